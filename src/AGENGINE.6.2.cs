@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using NetTopologySuite.Geometries;
+
+namespace AGE
+{
+    public partial class AGENGINE
+    {
+
+        /// <summary>
+        /// Only the first line of LLCOORDS is used. It is reversed in place when its end is nearer
+        /// PINI, then returned alone and as a flat sequence. An empty LLCOORDS throws.
+        /// </summary>
+        public static (List<List<NetTopologySuite.Geometries.Coordinate>> , List<NetTopologySuite.Geometries.Coordinate>) AGE_REORDER_SEGMENTS(List<List<NetTopologySuite.Geometries.Coordinate>> LLCOORDS , NetTopologySuite.Geometries.Coordinate PINI)
+        {
+          
+            List<List<NetTopologySuite.Geometries.Coordinate>> LLLCOORDS = new List<List<NetTopologySuite.Geometries.Coordinate>>();
+            List<NetTopologySuite.Geometries.Coordinate> LLCOORDSSEQ = new List<NetTopologySuite.Geometries.Coordinate>();
+            List<NetTopologySuite.Geometries.Coordinate> COORDis = LLCOORDS.First();
+
+            if (COORDis.First().Distance(PINI) > COORDis.Last().Distance(PINI)) 
+                {
+                    COORDis.Reverse(); 
+                }
+
+                LLLCOORDS.Add(COORDis);
+                LLCOORDSSEQ.AddRange(COORDis);
+                PINI = COORDis.Last();
+
+                return (LLLCOORDS, LLCOORDSSEQ);
+        }
+            
+    }
+ }
