@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using OSGeo.OGR;
-using OSGeo.OSR;
 using NetTopologySuite.Geometries;
-using Teltano.GeoAPI;
-using Teltano.Utils;
+using Tecgraf.GeoAPI;
+using Tecgraf.Utils;
 using NetTopologySuite.Simplify;
 
 namespace AGE
@@ -189,13 +187,13 @@ namespace AGE
                     {
                         for (int k = 0; k < LCORDESIMPLE[j].Count; k++)
                         {
-                            LTEMP = CS_Convertion.Reproject(LCORDESIMPLE[j][k], EPSGPROJETO, 4326);
+                            List<Coordinate> LTEMP3 = CS_Convertion.Reproject(LCORDESIMPLE[j][k], EPSGPROJETO, 4326);
 
                             // Each ring becomes a const in the single initMap scope, so all
                             // polygon and line names must still differ after JsIdentificador, or
                             // the page stops with a redeclaration error.
                             str.WriteLine("        const " + JsIdentificador(LNOMESIMPLE[j][k]) + " = [");
-                            foreach (Coordinate C in LTEMP)
+                            foreach (Coordinate C in LTEMP3)
                             {
                                 str.WriteLine("          { lat: " + C.Y.ToString("0.000000000000").Replace(",", ".") + ", lng: " + C.X.ToString("0.000000000000").Replace(",", ".") + " },");
                             }
@@ -242,10 +240,10 @@ namespace AGE
                     {
                         for (int k = 0; k < LCORDESIMPLE2[j].Count; k++)
                         {
-                            LTEMP = CS_Convertion.Reproject(LCORDESIMPLE2[j][k], EPSGPROJETO, 4326);
+                            List<Coordinate> LTEMP3 = CS_Convertion.Reproject(LCORDESIMPLE2[j][k], EPSGPROJETO, 4326);
 
                             str.WriteLine("        const " + JsIdentificador(LNOMESIMPLE2[j][k]) + " = [");
-                            foreach (Coordinate C in LTEMP)
+                            foreach (Coordinate C in LTEMP3)
                             {
                                 str.WriteLine("          { lat: " + C.Y.ToString("0.000000000000").Replace(",", ".") + ", lng: " + C.X.ToString("0.000000000000").Replace(",", ".") + " },");
                             }
@@ -418,7 +416,7 @@ namespace AGE
 
                 string LINKFINAL = UploadS3(Path.GetTempPath() + Guid + ".htm");
 
-                TeltanoIO.OpenURL(LINKFINAL);
+                TecgrafIO.OpenURL(LINKFINAL);
                 // Clipboard.SetText needs an STA thread, so this method must be called from the UI
                 // thread or another STA thread.
                 System.Windows.Forms.Clipboard.SetText(LINKFINAL);

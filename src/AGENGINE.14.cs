@@ -9,7 +9,6 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Buffer;
 using NetTopologySuite.Operation.Linemerge;
 using NetTopologySuite.Triangulate;
-using AG_ENGINE;
 
 namespace AGE
 {

@@ -26,14 +26,14 @@ namespace AGE
             AE_ESTENDE_CURVA2(Azul, 1000, true, true);
 
             
-            LineString V1P = new LineString(AgkOffset(Verde1, RGiro, false, true).ToArray());
-            LineString V1N = new LineString(AgkOffset(Verde1, -RGiro, false, true).ToArray());
+            LineString V1P = new LineString(AgkOffset_Fast(Verde1, RGiro, false, true).ToArray());
+            LineString V1N = new LineString(AgkOffset_Fast(Verde1, -RGiro, false, true).ToArray());
 
-            LineString V2P = new LineString(AgkOffset(Verde2, RGiro, false, true).ToArray());
-            LineString V2N = new LineString(AgkOffset(Verde2, -RGiro, false, true).ToArray());
+            LineString V2P = new LineString(AgkOffset_Fast(Verde2, RGiro, false, true).ToArray());
+            LineString V2N = new LineString(AgkOffset_Fast(Verde2, -RGiro, false, true).ToArray());
 
-            LineString AP = new LineString(AgkOffset(Azul, RGiro, false, true).ToArray());
-            LineString AN = new LineString(AgkOffset(Azul, -RGiro, false, true).ToArray());
+            LineString AP = new LineString(AgkOffset_Fast(Azul, RGiro, false, true).ToArray());
+            LineString AN = new LineString(AgkOffset_Fast(Azul, -RGiro, false, true).ToArray());
 
             List<LineString> lFIOS = new List<LineString>();
             lFIOS.Add(V1P);
@@ -143,8 +143,8 @@ namespace AGE
                 {
                     // Each path becomes two wheel lines at half the axle distance either side; an
                     // axle of 2.0 puts them 1.0 off the path.
-                    List<Coordinate> LVEI_E1 = AgkOffset(LVEI[i1], LEIXO, false, false);
-                    List<Coordinate> LVEI_E2 = AgkOffset(LVEI[i1], -LEIXO, false, false);
+                    List<Coordinate> LVEI_E1 = AgkOffset_Fast(LVEI[i1], LEIXO, false, false);
+                    List<Coordinate> LVEI_E2 = AgkOffset_Fast(LVEI[i1], -LEIXO, false, false);
 
                     LineString VEIC1 = new LineString(LVEI_E1.ToArray());
                     LineString VEIC2 = new LineString(LVEI_E2.ToArray());
@@ -289,8 +289,8 @@ namespace AGE
             List<LineString> LVEI1 = new List<LineString>();
             for (int i1 = 0; i1 < LVEI.Count; i1++)
             {
-                List<Coordinate> LVEI_E1 = AgkOffset(LVEI[i1], LEIXO, false, false);
-                List<Coordinate> LVEI_E2 = AgkOffset(LVEI[i1], -LEIXO, false, false);
+                List<Coordinate> LVEI_E1 = AgkOffset_Fast(LVEI[i1], LEIXO, false, false);
+                List<Coordinate> LVEI_E2 = AgkOffset_Fast(LVEI[i1], -LEIXO, false, false);
 
                 LineString VEIC1 = new LineString(LVEI_E1.ToArray());
                 LineString VEIC2 = new LineString(LVEI_E2.ToArray());

@@ -9,9 +9,6 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.Index;
 using NetTopologySuite.Index.Strtree;
 using NetTopologySuite.LinearReferencing;
-using DotSpatial.Data;
-using OSGeo.OGR;
-using OSGeo.GDAL;
 using Microsoft.Win32;
 using NetTopologySuite.Geometries.Prepared;
 

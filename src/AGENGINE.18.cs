@@ -333,7 +333,7 @@ namespace AGE
                             // The midpoint goes after each chain segment its connector crosses,
                             // unless within 0.25 of either end of that segment.
                             var xx = AGE_LINES_INTERSECTION(E1_SHARED[iii - 1], E1_SHARED[iii], nearestPoints[0], nearestPoints[1]);
-                            XX = xx.retorno;
+                            XX = xx.Item1;
 
                             if (XX)
                             {

@@ -1,4 +1,3 @@
-using Microsoft.Office.Interop.Word;
 using NetTopologySuite.Geometries;
 using DotSpatial.Data;
 using System;
@@ -11,10 +10,7 @@ using NetTopologySuite.Algorithm.Match;
 using NetTopologySuite.Operation.Buffer;
 using System.Net.NetworkInformation;
 using System.CodeDom;
-using OSGeo.OGR;
-using Feature = OSGeo.OGR.Feature;
 using DataTable = System.Data.DataTable;
-using OSGeo.OSR;
 using System.Windows.Forms;
 using NetTopologySuite.Index.Quadtree;
 using System.IO.Compression;

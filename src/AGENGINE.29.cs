@@ -338,8 +338,8 @@ namespace AGE
         /// </summary>
         public static (Coordinate, Coordinate) AGE_OFFSET_SIDE(List<Coordinate> COORDS_LIN, Coordinate COORD, double DIS)
         {
-            LineString CHOSE_LEFT = new LineString(AgkOffset(COORDS_LIN, DIS, false, true).ToArray());
-            LineString CHOSE_RIGHT = new LineString(AgkOffset(COORDS_LIN, -DIS, false, true).ToArray());
+            LineString CHOSE_LEFT = new LineString(AgkOffset_Fast(COORDS_LIN, DIS, false, true).ToArray());
+            LineString CHOSE_RIGHT = new LineString(AgkOffset_Fast(COORDS_LIN, -DIS, false, true).ToArray());
 
             NetTopologySuite.Geometries.Point P1 = new NetTopologySuite.Geometries.Point(COORD);
 

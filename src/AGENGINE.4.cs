@@ -2,12 +2,10 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.IO;
 using NetTopologySuite.Operation.Buffer;
 using NetTopologySuite.Operation.Union;
-using OSGeo.GDAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using OSGeo.OGR;
 
 namespace AGE
 {
@@ -215,8 +213,8 @@ namespace AGE
                 double DREF = REFLINE.Distance(p1);
                 // The curve is offset 0.1 to both sides. The offset nearer to PT tells which side
                 // the furrows grow toward. Closed curves use a polygon buffer instead.
-                LineString LINPOS = AGE_LINESTRING(DorlatiaOffset(CURVE, 0.1, ROUND, true));
-                LineString LINNEG = AGE_LINESTRING(DorlatiaOffset(CURVE, -0.1, ROUND, true));
+                LineString LINPOS = AGE_LINESTRING(AgkOffset_Fast(CURVE, 0.1, ROUND, true));
+                LineString LINNEG = AGE_LINESTRING(AgkOffset_Fast(CURVE, -0.1, ROUND, true));
                 double DLINPOS = LINPOS.Distance(p1);
                 double DLINNEG = LINNEG.Distance(p1);
                 Polygon APOLY = null;
@@ -240,7 +238,7 @@ namespace AGE
                 {
                     // Only the first field is used to measure the alignment gaps.
                     var T2 = new Polygon(new LinearRing(LFIELDS[0].ToArray()));
-                    LineString LREF = AGE_LINESTRING(DorlatiaOffset(CURVE, DREF*SIGNAL, ROUND, true));
+                    LineString LREF = AGE_LINESTRING(AgkOffset_Fast(CURVE, DREF*SIGNAL, ROUND, true));
                     double DBEGIN = REFLINE.Distance(T2);
                     double DEND = LREF.Distance(T2);
                     // DLATERAL is the field width crossed between the curve and PT. DOFFSET is
@@ -254,11 +252,11 @@ namespace AGE
                     // REFLINE keeps the unshifted curve.
                     if(DBEGIN>0 && ALIGN == 1)
                     {
-                        CURVE = DorlatiaOffset(CURVE, DBEGIN * SIGNAL, ROUND, true);
+                        CURVE = AgkOffset_Fast(CURVE, DBEGIN * SIGNAL, ROUND, true);
                     }
                     if(DBEGIN > 0 && DEND >0 && ALIGN == 2)
                     {
-                        CURVE = DorlatiaOffset(CURVE, (DBEGIN+DOFFSET) * SIGNAL, ROUND, true);
+                        CURVE = AgkOffset_Fast(CURVE, (DBEGIN+DOFFSET) * SIGNAL, ROUND, true);
                     }
                 }
 
@@ -274,7 +272,7 @@ namespace AGE
                         {
                             if (i > 0)
                             {
-                                RLINE = DorlatiaOffset(CURVE, SPC * i * SIGNAL, ROUND, true);
+                                RLINE = AgkOffset_Fast(CURVE, SPC * i * SIGNAL, ROUND, true);
                             }
                         }
                         else
@@ -423,7 +421,7 @@ namespace AGE
                                     }
                                     else
                                     {
-                                        LCROPSFUR.Add(DorlatiaOffset(CURVE, (SPC * i - (dif)) * SIGNAL, ROUND, true));
+                                        LCROPSFUR.Add(AgkOffset_Fast(CURVE, (SPC * i - (dif)) * SIGNAL, ROUND, true));
                                     }
                                     
                                 }
@@ -437,14 +435,14 @@ namespace AGE
                                         // this loop always offsets toward the positive side. With
                                         // SPC=5, i=1, QTDCROP=4 and SPCCROP=1, the strips are at
                                         // 3.5, 4.5, 5.5 and 6.5.
-                                        LCROPSFUR.Add(DorlatiaOffset(CURVE, ((SPC * i) * SIGNAL) + ((c * SPCCROP - (dif))), ROUND, true));
+                                        LCROPSFUR.Add(AgkOffset_Fast(CURVE, ((SPC * i) * SIGNAL) + ((c * SPCCROP - (dif))), ROUND, true));
                                     }
                                 }
                                 if (SIGNAL < 0 || i > 0)
                                 {
                                     for (int c = 1; c <= Math.Truncate(QTDCROP / 2); c++)
                                     {
-                                        LCROPSFUR.Add(DorlatiaOffset(CURVE, ((SPC * i) * SIGNAL) - (c * SPCCROP - (dif)), ROUND, true));
+                                        LCROPSFUR.Add(AgkOffset_Fast(CURVE, ((SPC * i) * SIGNAL) - (c * SPCCROP - (dif)), ROUND, true));
                                     }
                                 }
                             }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Windows.Forms;
 using NetTopologySuite;
 using NetTopologySuite.Geometries;
-using Tecgraf.Utils.Configuration;
-using Tecgraf.Utils.Module.Console;
 
 namespace AGE
 {
@@ -29,7 +27,7 @@ namespace AGE
             }
             if (XTEND == true)
             {
-                LPTS = AE_ESTENDE_CURVA2(LPTS, 1000, reta_inicial: true);
+                LPTS = AE_ESTENDE_CURVA2(LPTS, 1000, true, true);
             }
 
             List<List<Coordinate>> L2 = new List<List<Coordinate>>();
@@ -297,7 +295,7 @@ namespace AGE
 
             if (ok_talhao_fechado == false)
             {
-                CURVE = AE_ESTENDE_CURVA(CURVE, 1000, reta_inicial: true);
+                CURVE = AE_ESTENDE_CURVA(CURVE, 1000, true, true);
             }
 
             List<Coordinate> Coor_cob_total = new List<Coordinate>();
@@ -310,8 +308,8 @@ namespace AGE
                     Point MYPT = new Point(PT);
                     double d2 = MYLINE.Distance(MYPT);
 
-                    LineString MYLINE2 = AGE_LINESTRING(AgkOffset(CURVE, 0.1, false, true));
-                    LineString MYLINE3 = AGE_LINESTRING(AgkOffset(CURVE, -0.1, false, true));
+                    LineString MYLINE2 = AGE_LINESTRING(AgkOffset_Fast(CURVE, 0.1, false, true));
+                    LineString MYLINE3 = AGE_LINESTRING(AgkOffset_Fast(CURVE, -0.1, false, true));
 
                     double d3 = MYLINE2.Distance(MYPT);
 
@@ -331,8 +329,8 @@ namespace AGE
                     double dist = (Math.Truncate(d2 / SPC) * SPC + SPC / 2) * sinal - SPC / 2 * sinal;
                     double dist2 = SPC / 2 * -sinal + SPC / 2 * sinal;
 
-                    List<Coordinate> curve1 = AgkOffset(CURVE, dist, false, true);
-                    List<Coordinate> curve2 = AgkOffset(CURVE, dist2, false, true);
+                    List<Coordinate> curve1 = AgkOffset_Fast(CURVE, dist, false, true);
+                    List<Coordinate> curve2 = AgkOffset_Fast(CURVE, dist2, false, true);
 
                     curve2 = CURVE;
 
@@ -540,14 +538,14 @@ namespace AGE
                 if (LCURVES[j][0].Distance(LCURVES[j].Last()) > 0.1)
                 {
                     //Open Curve!
-                    List<Coordinate> curve = AE_ESTENDE_CURVA(LCURVES[j], 0.05, reta_inicial: true);
+                    List<Coordinate> curve = AE_ESTENDE_CURVA(LCURVES[j], 0.05, true, true);
 
                     LineString myline = new LineString(curve.ToArray());
                     List<Coordinate> curve2 = curve;
 
                     if (LBNDS.Count > 0)
                     {
-                        curve2 = AE_ESTENDE_CURVA(curve2, 10, reta_inicial: true);
+                        curve2 = AE_ESTENDE_CURVA(curve2, 10, true, true);
                     }
 
                     if (idpar == false)

@@ -1,3 +1,4 @@
+using System;
 using NetTopologySuite.Geometries;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,9 +6,6 @@ using System.Runtime.Remoting;
 using System.Data.Odbc;
 using System.Windows.Forms;
 using NetTopologySuite.Operation.Linemerge;
-using ogr = OSGeo.OGR;
-using Tecgraf.FieldData.AGK;
-using EixoClass;
 using System.IO;
 using NetTopologySuite.Operation.Union;
 

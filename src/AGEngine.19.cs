@@ -1,18 +1,13 @@
-using AGE_Logs;
-using AGE_Utils;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Distance;
 using NetTopologySuite.Operation.Union;
 using NetTopologySuite.Operation.Valid;
-using OSGeo.OGR;
-using OSGeo.OSR;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices.ComTypes;
 using System.Windows.Forms;
-using Tecgraf.FieldData;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 using Geometry = NetTopologySuite.Geometries.Geometry;
 using Point = NetTopologySuite.Geometries.Point;

@@ -249,7 +249,7 @@ namespace AGE {
       this.nrNVertices.BeginInit();
       this.nrDistancia.BeginInit();
       this.panel1.SuspendLayout();
-      this.pctIlustra.BeginInit();
+      ((System.ComponentModel.ISupportInitialize)this.pctIlustra).BeginInit();
       this.grpRound.SuspendLayout();
       this.SuspendLayout();
       this.grpCriterio.Controls.Add((Control) this.nrAngMin);
@@ -413,7 +413,7 @@ namespace AGE {
       this.nrNVertices.EndInit();
       this.nrDistancia.EndInit();
       this.panel1.ResumeLayout(false);
-      this.pctIlustra.EndInit();
+      ((System.ComponentModel.ISupportInitialize)this.pctIlustra).EndInit();
       this.grpRound.ResumeLayout(false);
       this.grpRound.PerformLayout();
       this.ResumeLayout(false);
