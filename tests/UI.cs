@@ -1,0 +1,22 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+
+// Answers a modal form the way a person would: a timer, ticking inside the form's own message
+// loop, finds the visible form of type T and runs ACT on it (set fields, press a button).
+public static class UI
+{
+    public static void ANSWER<T>(Action<T> ACT) where T : Form
+    {
+        var timer = new Timer { Interval = 50 };
+        timer.Tick += (s, e) =>
+        {
+            var form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+            if (form == null) return;
+            timer.Stop();
+            timer.Dispose();
+            ACT(form);
+        };
+        timer.Start();
+    }
+}
