@@ -20,3 +20,24 @@ public static class UI
         timer.Start();
     }
 }
+
+public static class BOX
+{
+    // Answers the next MessageBox (under Mono an internal Form subclass, MessageBoxForm) with R:
+    // presses its button for R. SEEN gets the box's text.
+    public static void ANSWER(DialogResult R, Action<string> SEEN = null)
+    {
+        var timer = new Timer { Interval = 50 };
+        timer.Tick += (s, e) =>
+        {
+            var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "MessageBoxForm");
+            if (form == null) return;
+            timer.Stop();
+            timer.Dispose();
+            SEEN?.Invoke(form.Text);
+            var b = form.Controls.OfType<Button>().FirstOrDefault(x => x.DialogResult == R);
+            if (b != null) b.PerformClick(); else form.DialogResult = R;
+        };
+        timer.Start();
+    }
+}
