@@ -80,4 +80,55 @@ public class FieldTests
         Assert.Equal(Enumerable.Range(1, 10).Select(i => (double)i), r.Select(c => c.COTA).Distinct().OrderBy(z => z));
         Assert.All(r, c => Assert.All(c.COORDS, p => Assert.Equal(c.COTA * 10 - 0.5, p.X, 6)));
     }
+
+    [Fact]
+    public void AGE_GET_FIELD_and_AGE_TOUCHES()
+    {
+        AGENGINE.AGE_ALLOWED_LIMITS = new List<List<FPoint>> { OPEN(0, 0, 100, 50) };
+        Assert.Equal(RECT(0, 0, 100, 50), Assert.Single(AGENGINE.AGE_GET_FIELD(50, 25)));
+        Assert.Empty(AGENGINE.AGE_GET_FIELD(100, 25));
+        var f = RECT(0, 0, 100, 50);
+        Assert.True(AGENGINE.AGE_TOUCHES(f, new List<Coordinate> { new Coordinate(50, -10), new Coordinate(50, 10) }, "CURVA"));
+        Assert.True(AGENGINE.AGE_TOUCHES(f, new List<Coordinate> { new Coordinate(50, 10) }, "PONTO"));
+        Assert.False(AGENGINE.AGE_TOUCHES(f, new List<Coordinate> { new Coordinate(150, 10) }, "PONTO"));
+    }
+
+    [Fact]
+    public void Polygon_grid_samples_by_grid_and_centroid()
+    {
+        var f = RECT(0, 0, 250, 150);
+        Assert.Equal(new Envelope(0, 250, 0, 150), new LineString(AGENGINE.AGE_GET_BBOX(f).ToArray()).EnvelopeInternal);
+        var cells = AGENGINE.AGE_POLYGON_GRID(f, 100);
+        Assert.Equal(6, cells.Count);
+        Assert.Equal(250 * 150, cells.Sum(c => new Polygon(new LinearRing(c.ToArray())).Area), 6);
+        var pts = new List<CoordinateZ>();
+        for (int x = 5; x < 250; x += 10) for (int y = 5; y < 150; y += 10) pts.Add(new CoordinateZ(x, y, x + y));
+        var s = AGENGINE.AGE_SAMPLES_BYGRID(f, pts, 100);
+        Assert.Equal(6, s.Count);
+        Assert.All(s, p => Assert.Equal(p.X + p.Y, p.Z));
+        Assert.Equal(6, s.Select(p => (int)(p.X / 100) * 10 + (int)(p.Y / 100)).Distinct().Count());
+        var u = new List<Coordinate> { new Coordinate(0, 0), new Coordinate(30, 0), new Coordinate(30, 30), new Coordinate(20, 30), new Coordinate(20, 10),
+            new Coordinate(10, 10), new Coordinate(10, 30), new Coordinate(0, 30), new Coordinate(0, 0) };
+        Assert.True(new Polygon(new LinearRing(u.ToArray())).Contains(new Point(AGENGINE.AGE_CENTROID(u))));
+    }
+
+    [Fact]
+    public void AGE_STR2COLOR_reads_r_g_b()
+    {
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 128, 0), AGENGINE.AGE_STR2COLOR("255,128,0"));
+        Assert.Throws<System.IndexOutOfRangeException>(() => AGENGINE.AGE_STR2COLOR("1,2"));
+    }
+
+    [Fact]
+    public void Thumbnail_bitmap_and_coordinates_file()
+    {
+        var b = AGENGINE.AGE_BITMAP(new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0), new Coordinate(100, 50) }, 255, 0, 0, 3, true);
+        Assert.Equal((800, 800), (b.Width, b.Height));
+        // 100 x 50 scaled by 7, centred: the bottom edge runs along row 800 - 225 from x 50 to 750.
+        Assert.Equal(System.Drawing.Color.Red.ToArgb(), b.GetPixel(400, 575).ToArgb());
+        Assert.Equal(System.Drawing.Color.White.ToArgb(), b.GetPixel(400, 400).ToArgb());
+        AGENGINE.AGE_WRITE_COORDS(new List<FPoint> { new FPoint(1.5, 2), new FPoint(3, 4) });
+        var back = Newtonsoft.Json.JsonConvert.DeserializeObject<List<FPoint>>(File.ReadAllText("c:/tecgraf/agrocad/data/thumb.js"));
+        Assert.Equal(new[] { 1.5, 2, 3, 4 }, back.SelectMany(p => new[] { p.X, p.Y }));
+    }
 }
