@@ -32,4 +32,88 @@ public class FurrowsTests
         Assert.Equal(new[] { 1.5, 4.5, 6.0 }, rings.Select(e => e.MinX));
         Assert.Equal(new[] { 48.5, 45.5, 44.0 }, rings.Select(e => e.MaxY));
     }
+
+    static List<Coordinate> RECT(double x0, double y0, double w, double h) => new List<Coordinate>
+        { new Coordinate(x0, y0), new Coordinate(x0 + w, y0), new Coordinate(x0 + w, y0 + h), new Coordinate(x0, y0 + h), new Coordinate(x0, y0) };
+    static Envelope ENV(List<Coordinate> l) => new LineString(l.ToArray()).EnvelopeInternal;
+    static void ENVNEAR(Envelope e, List<Coordinate> l, double tol)
+    {
+        var g = ENV(l);
+        Assert.True(System.Math.Abs(g.MinX - e.MinX) < tol && System.Math.Abs(g.MaxX - e.MaxX) < tol && System.Math.Abs(g.MinY - e.MinY) < tol && System.Math.Abs(g.MaxY - e.MaxY) < tol, g.ToString());
+    }
+    static List<Tecgraf.FieldData.Point> SEL() => new List<Tecgraf.FieldData.Point> { new Tecgraf.FieldData.Point(0, 0), new Tecgraf.FieldData.Point(100, 0), new Tecgraf.FieldData.Point(100, 50) };
+
+    [Fact]
+    public void Cover_based_furrows()
+    {
+        var field = RECT(0, 0, 100, 50);
+        var curve = new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0) };
+        // Worked outline from the curve to the last whole pass before PT (25 away, SPC 10: 20).
+        var (cover, del) = AGENGINE.AGE_COVER(curve, new Coordinate(50, 25), 10);
+        Assert.False(del);
+        ENVNEAR(new Envelope(0, 100, 0, 20), Assert.Single(AGENGINE.AGE_COVERED(new List<List<Coordinate>> { field }, cover, new List<List<Coordinate>>())), 1e-6);
+        ENVNEAR(new Envelope(0, 100, 20.1, 50), Assert.Single(AGENGINE.AGE_COVERED(new List<List<Coordinate>> { field }, field, new List<List<Coordinate>> { RECT(0, 0, 100, 20) })), 1e-6);
+        ENVNEAR(new Envelope(20, 80, 20, 30), AGENGINE.AGE_COVER(field, new Coordinate(50, 25), 10).Item1, 1e-6);
+
+        AGENGINE.AGK_CVR_SBUFFER(new LineString(curve.ToArray()), new Coordinate(50, 10.6));
+        Assert.Equal(10.6, System.Math.Abs(AGENGINE.DIST_FURROWS), 6);
+        Assert.Empty(AGENGINE.AGK_COVER_OFFSET(curve, 2));
+        Assert.Equal(new double[] { 2, 4, 6, 8, 10 }, AGENGINE.LST_FURROWS.Select(g => System.Math.Round(g.Coordinates.Average(c => c.Y), 6)));
+        AGENGINE.AGE_ALLOWED_LIMITS_SELECTED = new List<List<Tecgraf.FieldData.Point>>();
+        Assert.Empty(AGENGINE.AGK_FURROWS(field, new List<List<Coordinate>> { field }, new Coordinate(50, 10.6)));
+        AGENGINE.AGE_ALLOWED_LIMITS_SELECTED.Add(SEL());
+        var fur = AGENGINE.AGK_FURROWS(field, new List<List<Coordinate>> { field }, new Coordinate(50, 10.6));
+        Assert.Equal(new double[] { 2, 4, 6, 8, 10 }, fur.Select(l => System.Math.Round(l.Average(c => c.Y), 6)));
+        Assert.All(fur, l => Assert.Equal(100, new LineString(l.ToArray()).Length, 6));
+    }
+
+    [Fact]
+    public void AGE_CROP_LINES_around_closed_and_open_curves()
+    {
+        // Closed curve starting mid-edge (a corner start leaves buffer end-cap points in the rings).
+        var ring = new List<Coordinate> { new Coordinate(50, 0), new Coordinate(100, 0), new Coordinate(100, 50), new Coordinate(0, 50), new Coordinate(0, 0), new Coordinate(50, 0) };
+        var none = new List<List<Coordinate>>();
+        AGENGINE.AGE_ALLOWED_LIMITS_SELECTED = new List<List<Tecgraf.FieldData.Point>>();
+        Assert.Same(ring, Assert.Single(AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { ring }, none, 3, 2, false)));
+        AGENGINE.AGE_ALLOWED_LIMITS_SELECTED.Add(SEL());
+        var r = AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { ring }, none, 3, 2, false);
+        Assert.Equal(3, r.Count);
+        Assert.Same(ring, r[0]);
+        ENVNEAR(new Envelope(2, 98, 2, 48), r[1], 1e-6);
+        ENVNEAR(new Envelope(-2, 102, -2, 52), r[2], 1e-6);
+
+        var open = AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0) } },
+            new List<List<Coordinate>> { RECT(0, -20, 100, 40) }, 3, 2, false);
+        Assert.Equal(new double[] { 0, 2, -2 }, open.Select(l => System.Math.Round(l.Average(c => c.Y), 6)));
+        Assert.All(open, l => ENVNEAR(new Envelope(0, 100, l[0].Y, l[0].Y), l, 1e-6));
+    }
+
+    [Fact]
+    public void Roads_union_and_merge()
+    {
+        var f = new MultiPolygon(new[] { new Polygon(new LinearRing(RECT(0, 0, 100, 100).ToArray())) });
+        var (parts, rest) = AGENGINE.AGE_ROAD(new List<MultiPolygon> { f }, new List<LineString> { new LineString(new[] { new Coordinate(50, -10), new Coordinate(50, 110) }) }, 6);
+        Assert.Empty(rest);
+        Assert.Equal(2, parts.Count);
+        ENVNEAR(new Envelope(0, 47, 0, 100), parts.OrderBy(p => p[0].X).First(), 1e-6);
+        ENVNEAR(new Envelope(53, 100, 0, 100), parts.OrderBy(p => p[0].X).Last(), 1e-6);
+
+        MultiPolygon SQ(double x) => new MultiPolygon(new[] { new Polygon(new LinearRing(RECT(x, 0, 10, 10).ToArray())) });
+        var (u, urest) = AGENGINE.AGE_UNION(new List<MultiPolygon> { SQ(0), SQ(13) }, 2);
+        Assert.Empty(urest);
+        ENVNEAR(new Envelope(0, 23, 0, 10), Assert.Single(u), 0.01);
+
+        var m = AGENGINE.AGE_MERGE(new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(0, 0), new Coordinate(10, 0) }, new List<Coordinate> { new Coordinate(0, 3), new Coordinate(10, 3) } }, 2);
+        ENVNEAR(new Envelope(0, 10, 0, 3), Assert.Single(m), 0.1);
+    }
+
+    [Fact]
+    public void AGE_REFUELPTS_stops_every_DIS_or_at_an_earlier_limit_crossing()
+    {
+        // 1200 m, not jobs.md's 1000 m: a stop exactly at the end is issue 7 item 1.
+        var seq = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(500000, 7500000), new Coordinate(501200, 7500000) } };
+        Assert.Equal(new double[] { 500000, 500500, 501000 }, AGENGINE.AGE_REFUELPTS(seq, new List<List<Coordinate>>(), 500, 80).Select(c => c.X));
+        var lim = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(500450, 7499990), new Coordinate(500450, 7500010) } };
+        Assert.Equal(new double[] { 500000, 500450, 500950 }, AGENGINE.AGE_REFUELPTS(seq, lim, 500, 80).Select(c => c.X));
+    }
 }
