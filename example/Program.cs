@@ -20,7 +20,7 @@ static class Program
             var field = new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0), new Coordinate(100, 50), new Coordinate(0, 50), new Coordinate(0, 0) };
             var curve = new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0) };
             var r = AGENGINE.AGE_FURROWS(new List<List<Coordinate>> { field }, new List<List<Coordinate>>(), curve,
-                new Coordinate(50, 40), 10, false, 0, 0, 2, false, 0, 0, null);
+                new Coordinate(50, 45), 10, false, 0, 0, 2, false, 0, 0, null);
             Console.WriteLine("AGE_FURROWS: " + r.Item1.Count + " guide lines");
             for (int i = 0; i < r.Item1.Count; i++)
                 Console.WriteLine((r.Item3[i] ? "step " : "     ") + string.Join(" ", r.Item1[i].Select(c => $"({c.X:0.##}, {c.Y:0.##})")));
