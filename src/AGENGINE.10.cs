@@ -55,7 +55,7 @@ namespace AGE
                 List<Coordinate> LWGS84 = Tecgraf.GeoAPI.CS_Convertion.Reproject(LPOINTS, EPSGPROJETO, 4326);
 
                 //MONTA STRING
-                string WEBQUERY = "https://maps.google.com/maps/api/elevation/xml?locations=";
+                string WEBQUERY = AGE_GETKEY("SRV_03", "https://maps.google.com/maps/api/elevation/xml") + "?locations=";
                 for (int i = 0; i < LWGS84.Count; i++)
                 {
                     if (i > 0)

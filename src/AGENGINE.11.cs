@@ -459,7 +459,8 @@ namespace AGE
 
         public static string UploadS3(string localFile)
         {
-            var s3Client = new Amazon.S3.AmazonS3Client("YOUR_AWS_ACCESS_KEY_ID", "YOUR_AWS_SECRET_ACCESS_KEY", Amazon.RegionEndpoint.USEast1);
+            string S3URL = AGE_GETKEY("SRV_01", "https://s3.amazonaws.com");
+            var s3Client = new Amazon.S3.AmazonS3Client("YOUR_AWS_ACCESS_KEY_ID", "YOUR_AWS_SECRET_ACCESS_KEY", new Amazon.S3.AmazonS3Config { ServiceURL = S3URL, AuthenticationRegion = "us-east-1", ForcePathStyle = true });
 
             FileInfo f = new FileInfo(localFile);
             string key = "AG_UPLOADS/" + f.Name;
@@ -476,7 +477,7 @@ namespace AGE
             s3Client.PutObject(request);
 
             // The link is built from the bucket and key, not read from the upload response.
-            return "https://s3.amazonaws.com/resources.company.example/" + key;
+            return S3URL + "/resources.company.example/" + key;
         }
 
         /// <summary>

@@ -261,7 +261,7 @@ namespace AGE
             // No center or zoom is sent. The closed, fully transparent path traces the box, so the
             // service fits its 640x640 view around the box without drawing a visible line. Each
             // point is written latitude (Y) first, then longitude (X).
-            Stream LIMG = LESTREAM("https://maps.googleapis.com/maps/api/staticmap?maptype=satellite&scale=1&size=640x640&path=color:0x00000000|weight:1|"+
+            Stream LIMG = LESTREAM(AGE_GETKEY("SRV_02", "https://maps.googleapis.com/maps/api/staticmap") + "?maptype=satellite&scale=1&size=640x640&path=color:0x00000000|weight:1|"+
                 LST_13857[0].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[0].X.ToString("0.00000000000000", INVARIANT) + "|" +
                 LST_13857[1].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[1].X.ToString("0.00000000000000", INVARIANT) + "|" +
                 LST_13857[2].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[2].X.ToString("0.00000000000000", INVARIANT) + "|" +
