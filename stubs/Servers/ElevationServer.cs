@@ -23,7 +23,7 @@ namespace Servers
             this.LAT0 = LAT0; this.LNG0 = LNG0; this.STEP = STEP; this.Z = Z;
         }
 
-        public double ELEVATION(double lat, double lng)
+        double ELEVATION(double lat, double lng)
         {
             double fi = Math.Max(0, Math.Min(Z.GetLength(0) - 1, (lat - LAT0) / STEP));
             double fj = Math.Max(0, Math.Min(Z.GetLength(1) - 1, (lng - LNG0) / STEP));
