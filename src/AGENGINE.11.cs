@@ -809,14 +809,14 @@ namespace AGE
             var LWP2 = LWP;
             var fechar = false;
             // The curve counts as closed when its ends are within 0.1; the first point is then
-            // appended again after simplifying.
+            // appended again after simplifying, unless the ends already coincide.
             if (LWP.First().Distance(LWP.Last()) < 0.1) { fechar = true; }
             try
             {
                 var simplificador = new DouglasPeuckerLineSimplifier(LWP.ToArray());
                 simplificador.DistanceTolerance = TOL;
                 LWP2 = (simplificador.Simplify().ToList());
-                if (fechar) { LWP2.Add(LWP2.First()); }
+                if (fechar && !LWP2.Last().Equals2D(LWP2.First())) { LWP2.Add(LWP2.First()); }
             }
             catch { LWP2 = LWP; }
             return LWP2;

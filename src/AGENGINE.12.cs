@@ -196,17 +196,15 @@ namespace AGE
         {
             List<Coordinate> LCOORDS = new List<Coordinate>();
             List<LineString> LLINHAS = new List<LineString>();
-            List<Coordinate> COORDFILA = COORDS;
-
-            do
-            {
-            } while (COORDFILA.Count > 1);
+            List<Coordinate> COORDFILA = new List<Coordinate>(COORDS);
+            Coordinate P2 = COORDS.FirstOrDefault();
 
             for (int i = 0; i < COORDS.Count; i++)
             {
+                LCOORDS.Add(P2);
+                COORDFILA.Remove(P2);
                 double DISTANCIA = double.MaxValue;
-                Point PONTO1 = new Point(COORDS[i].X, COORDS[i].Y);
-                Coordinate P2 = new Coordinate();
+                Point PONTO1 = new Point(P2.X, P2.Y);
                 for (int j = 0; j < COORDFILA.Count; j++)
                 {
                     Coordinate PONTOLIVRE = COORDFILA[j];
@@ -217,6 +215,7 @@ namespace AGE
                     if (DISTPNTS > 0 && DISTPNTS < DISTANCIA)
                     {
                         DISTANCIA = DISTPNTS;
+                        P2 = PONTOLIVRE;
                     }
                 }
             }
@@ -301,15 +300,15 @@ namespace AGE
         public static string AGE_DECIMAL_DMS(double DEC_ANGLE)
         {
             // Rounds to whole seconds before splitting, so 59.6" carries into the minute. For
-            // 12.5: 45000 s gives 12d 30' 0". Abs keeps a negative input's sign on the degrees
-            // only.
+            // 12.5: 45000 s gives 12d 30' 0". A negative input keeps its sign on the degrees, or
+            // before them when they are 0.
             int DMS = (int)System.Math.Round(DEC_ANGLE * 3600);
             int D = DMS / 3600;
             DMS = Math.Abs(DMS % 3600);
             int M = DMS / 60;
             DMS = DMS % 60;
 
-            string STR = D.ToString("0") + "d " + M + "' " + DMS + "\"";
+            string STR = (D == 0 && DEC_ANGLE < 0 && M + DMS > 0 ? "-" : "") + D.ToString("0") + "d " + M + "' " + DMS + "\"";
 
             return STR;
         }
@@ -378,7 +377,7 @@ namespace AGE
                 LIN.RemoveAt(LIN.Count-1);
                 LIN.Insert(LIN.Count, NPTF);
             }
-            return RET;
+            return LIN;
         }
 
         public static bool AGE_IS_LINE_SHORT(List<Coordinate> LIN, double LEN)
@@ -403,9 +402,9 @@ namespace AGE
             if (NUMVERT < LIN.Count - 1)
             {
                 // The step is NUMVERT - 1, so each piece starts on the last vertex of the previous
-                // one. For 10 points and NUMVERT 4 the pieces start at 0, 3, 6 and 9. NUMVERT must
+                // one. For 10 points and NUMVERT 4 the pieces start at 0, 3 and 6. NUMVERT must
                 // be at least 2 or i never advances.
-                for (int i = 0; i < LIN.Count; i = i + NUMVERT - 1)
+                for (int i = 0; i < LIN.Count - 1; i = i + NUMVERT - 1)
                 {
                     if (i + NUMVERT < LIN.Count)
                     {
@@ -497,8 +496,8 @@ namespace AGE
             {
                 Point P = new Point(AGE_POINTATDIST(LIN, SEGLEN * i));
                 // Each cut is a 0.001 disc subtracted from the line, so neighbouring pieces end
-                // about 0.001 short of the cut point instead of sharing it. With no cuts UNION
-                // stays null and the result is empty.
+                // about 0.001 short of the cut point instead of sharing it. With no cuts the
+                // whole line is the one piece.
                 Geometry GEO = P.Buffer(0.001);
 
                 if (GEO != null)
@@ -520,6 +519,7 @@ namespace AGE
                     RET.Add(GEO.GetGeometryN(i).Coordinates.ToList());
                 }
             }
+            else { RET.Add(ls.Coordinates.ToList()); }
             return RET;
         }
 

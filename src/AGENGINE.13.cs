@@ -390,7 +390,7 @@ public partial class AGENGINE
                                     // improving points from the step search are used as they are.
                                     var PointInt = new LineString(new List<Coordinate> { AngPoint1E, PolarPoint(AngPoint1E, AngToP1a, 1000) }.ToArray()).Intersection(Lin01E);
 
-                                    if (PointInt != null)
+                                    if (!PointInt.IsEmpty)
                                     {
 
                                         NC2 = new List<Coordinate>();
@@ -500,7 +500,7 @@ public partial class AGENGINE
 
                                     var PointInt = new LineString(new List<Coordinate> { AngPoint1E, PolarPoint(AngPoint1E, AngToP1a, 1000) }.ToArray()).Intersection(Lin01E);
 
-                                    if (PointInt != null)
+                                    if (!PointInt.IsEmpty)
                                     {
 
                                         NC2 = new List<Coordinate>();
@@ -705,7 +705,7 @@ public partial class AGENGINE
 
                                     var PointInt = new LineString(new List<Coordinate> { AngPoint1E, PolarPoint(AngPoint1E, AngToP1a, 1000) }.ToArray()).Intersection(Lin02E);
 
-                                    if (PointInt != null)
+                                    if (!PointInt.IsEmpty)
                                     {
 
                                         NC2 = new List<Coordinate>();
@@ -807,7 +807,7 @@ public partial class AGENGINE
 
                                     var PointInt = new LineString(new List<Coordinate> { AngPoint1E, PolarPoint(AngPoint1E, AngToP1a, 1000) }.ToArray()).Intersection(Lin02E);
 
-                                    if (PointInt != null)
+                                    if (!PointInt.IsEmpty)
                                     {
 
                                         NC2 = new List<Coordinate>();

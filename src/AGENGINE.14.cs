@@ -420,7 +420,7 @@ namespace AGE
                                 
                             }
 
-                            if (m_o_atual.Last().Distance(mthis.Last()) < 0.10)
+                            else if (m_o_atual.Last().Distance(mthis.Last()) < 0.10)
                             {
                                 mthis.Reverse();
                                 mthis.RemoveAt(0);
@@ -431,7 +431,7 @@ namespace AGE
 
  
 
-                            if (m_o_atual[0].Distance(mthis[0]) < 0.10)
+                            else if (m_o_atual[0].Distance(mthis[0]) < 0.10)
                             {
                                 m_o_atual.Reverse();
                                 mthis.RemoveAt(0);
@@ -441,7 +441,7 @@ namespace AGE
 
                             }
 
-                            if (m_o_atual[0].Distance(mthis.Last()) < 0.10)
+                            else if (m_o_atual[0].Distance(mthis.Last()) < 0.10)
                             {
                                 m_o_atual.Reverse();
                                 mthis.Reverse();

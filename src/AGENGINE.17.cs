@@ -327,9 +327,9 @@ namespace AGE
         /// </summary>
         public static (List<Coordinate> COORD, List<List<string>> TAB_PE, List<List<string>> TAB_VER) AGE_VERTICES_TABLE(List<Coordinate> COORDS, Coordinate PT, string SEN_D)
         {
-            // COORDS needs at least three vertices. Orientation 1 maps to "A" and anything else
-            // maps to "H". SEN_D is compared without regard to case.
-            int SENTIDO = AGE_ORIENTATION(COORDS[0], COORDS[1], COORDS[2]);
+            // COORDS needs at least three vertices. Orientation 1 (clockwise ring) maps to "A" and
+            // anything else maps to "H". SEN_D is compared without regard to case.
+            int SENTIDO = NetTopologySuite.Algorithm.Orientation.IsCCW(COORDS.Concat(new[] { COORDS[0] }).ToArray()) ? 2 : 1;
             string SEN_DA = "H";
             if (SENTIDO == 1)
             {
@@ -455,7 +455,7 @@ namespace AGE
                     }
                     if (X > 1 && X < 2)
                     {
-                        XX = "N " + AGE_DECIMAL_DMS(180 - BDEG) + " W";
+                        XX = "N " + AGE_DECIMAL_DMS(BDEG - 90) + " W";
                     }
                     if (X > 2 && X < 3)
                     {
@@ -463,7 +463,7 @@ namespace AGE
                     }
                     if (X > 3 && X < 4)
                     {
-                        XX = "S " + AGE_DECIMAL_DMS(360 - BDEG) + " E";
+                        XX = "S " + AGE_DECIMAL_DMS(BDEG - 270) + " E";
                     }
                     break;
             }

@@ -273,12 +273,12 @@ namespace AGE
         public static List<Coordinate> AGE_PARALLELISM(List<Coordinate> COORDS1, List<Coordinate> COORDS2, double DPROX, double DDIST, double MAXDIS)
         {
             List<Coordinate> E1_SHARED = new List<Coordinate>();
-            // When the first segment is longer than 0.25, a PolarPoint vertex is inserted at index
-            // 0, ahead of the original start.
+            // When the first segment is longer than 0.25, a PolarPoint vertex is inserted 0.25
+            // along it, after the original start.
             if (COORDS1[0].Distance(COORDS1[1]) > 0.25)
-                COORDS1.Insert(0, AGENGINE.PolarPoint(COORDS1[0], AGENGINE.angpts(COORDS1[0], COORDS1[1]), 0.25));
+                COORDS1.Insert(1, AGENGINE.PolarPoint(COORDS1[0], AGENGINE.angpts(COORDS1[0], COORDS1[1]), 0.25));
             if (COORDS2[0].Distance(COORDS2[1]) > 0.25)
-                COORDS2.Insert(0, AGENGINE.PolarPoint(COORDS2[0], AGENGINE.angpts(COORDS2[0], COORDS2[1]), 0.25));
+                COORDS2.Insert(1, AGENGINE.PolarPoint(COORDS2[0], AGENGINE.angpts(COORDS2[0], COORDS2[1]), 0.25));
 
             // At the end the extra vertex goes before the last one, so the original end vertex
             // stays last.

@@ -265,14 +265,15 @@ namespace AGE
 				for (double COTA = START; COTA <= ZMAX; COTA += DV)
 				{
 					// Bit flags mark which edges span the level: 1 for V1-V2, 2 for V2-V3, 4 for
-					// V3-V1. 3, 5 and 6 name the two crossed edges; 7 means the level touches a
-					// vertex, so all three edges span it.
+					// V3-V1. An edge spans it when one end is below and the other at or above, so a
+					// level through a vertex or along a level edge is crossed once; 3, 5 and 6 name
+					// the two crossed edges.
 					int EDGES = 0;
-					if (COTA >= MIN12 && COTA <= MAX12)
+					if (COTA > MIN12 && COTA <= MAX12)
 						EDGES++;
-					if (COTA >= MIN23 && COTA <= MAX23)
+					if (COTA > MIN23 && COTA <= MAX23)
 						EDGES += 2;
-					if (COTA >= MIN31 && COTA <= MAX31)
+					if (COTA > MIN31 && COTA <= MAX31)
 						EDGES += 4;
 
 					List<CoordinateZ> CRUZAMENTOS = new List<CoordinateZ>();
@@ -311,9 +312,9 @@ namespace AGE
 							break;
 					}
 
-					// Only two-point crossings become segments; a level that touches the triangle
-					// at one vertex alone yields nothing.
-					if (CRUZAMENTOS.Count == 2)
+					// Only two distinct crossings become segments; a level that touches the
+					// triangle at one vertex alone yields nothing.
+					if (CRUZAMENTOS.Count == 2 && !CRUZAMENTOS[0].Equals2D(CRUZAMENTOS[1]))
 					{
 						TRECHO SEG = new TRECHO();
 						SEG.COTA = COTA;
@@ -370,6 +371,10 @@ namespace AGE
 
 		public static CoordinateZ Ponto_na_Cota(CoordinateZ V1, CoordinateZ V2, double ELEV)
 		{
+			// The ends are taken in X, Y order, so the triangles that share an edge get the same
+			// point, and an end at ELEV is returned as it is.
+			if (V1.X > V2.X || (V1.X == V2.X && V1.Y > V2.Y)) { CoordinateZ V = V1; V1 = V2; V2 = V; }
+			if (V2.Z == ELEV) return new CoordinateZ(V2.X, V2.Y, ELEV);
 			double DIST = Math.Sqrt(Math.Pow(V1.X - V2.X, 2) + Math.Pow(V1.Y - V2.Y, 2));
 			double AZ = Math.Atan2(V2.Y - V1.Y, V2.X - V1.X);
 			// HD is the height change per unit of horizontal distance and DIS the horizontal run

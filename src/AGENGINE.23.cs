@@ -30,7 +30,7 @@ namespace AGE
             {
                 double ANG = angpts(COORDS.First(), COORDS[1]);
                 Coordinate COORD_ADD = PolarPoints(COORDS.First(), ANG, DTIE);
-                COORDS.Insert(0, COORD_ADD);
+                COORDS.Insert(1, COORD_ADD);
             }
             return COORDS;
         }
@@ -74,8 +74,8 @@ namespace AGE
         {
             List<Coordinate> COORDS2 = new List<Coordinate>();
             LineString LN = new LineString(COORDS.ToArray());
-            Coordinate COORD = AGE_POINTATDIST(COORDS, DIS);
             if (END_EXT == true) { COORDS.Reverse(); }
+            Coordinate COORD = AGE_POINTATDIST(COORDS, DIS);
             for (int i = 0; i < COORDS.Count; i++)
             {
                 if (AGE_DISTATPOINT(COORDS, COORDS[i]) < DIS)

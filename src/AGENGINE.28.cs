@@ -42,14 +42,14 @@ namespace AGE
                 for (double CV = ECOTA; CV <= MAX; CV += DV)
                 {
                     int cota_index = 0;
-                    // Bit mask of the edges whose Z range holds the level: 1 for p1-p2, 2 for
-                    // p2-p3, 4 for p3-p1. Cases 3, 5 and 6 cut two edges. Case 7 means the level
-                    // touches a vertex, so the same point can come from two edges.
-                    if (CV >= MINP1P2 && CV <= MAXP1P2)
+                    // Bit mask of the edges with one end below the level and the other at or
+                    // above it: 1 for p1-p2, 2 for p2-p3, 4 for p3-p1. Cases 3, 5 and 6 cut two
+                    // edges, so a level through a vertex or along a level edge is cut once.
+                    if (CV > MINP1P2 && CV <= MAXP1P2)
                         cota_index += 1;
-                    if (CV >= MINP2P3 && CV <= MAXP2P3)
+                    if (CV > MINP2P3 && CV <= MAXP2P3)
                         cota_index += 2;
-                    if (CV >= MINP3P1 && CV <= MAXP3P1)
+                    if (CV > MINP3P1 && CV <= MAXP3P1)
                         cota_index += 4;
                     List<CoordinateZ> PONTOSONCOTA = new List<CoordinateZ>();
                     CoordinateZ PONTO = new CoordinateZ(0, 0, 0);
@@ -87,7 +87,7 @@ namespace AGE
                                 PONTOSONCOTA.Add(PONTO);
                             break;
                     }
-                    if(PONTOSONCOTA.Count==2)
+                    if(PONTOSONCOTA.Count==2 && !PONTOSONCOTA[0].Equals2D(PONTOSONCOTA[1]))
                     {
                         TRECHO trecho = new TRECHO();
                         trecho.COTA = CV;
@@ -427,8 +427,10 @@ namespace AGE
             List<List<Coordinate>> OFFLIN = new List<List<Coordinate>>();
             List<List<Coordinate>> POLO = new List<List<Coordinate>>();
             List<double> ANNLINES = new List<double>();
-            for (int i = 0; i < ANNLINES.Count; i++)
+            for (int i = 0; i < COORDS.Count; i++)
             {
+                // Each vertex's line bisects its corner, square to the line at the two ends.
+                ANNLINES.Add((angpts(COORDS[Math.Max(i - 1, 0)], COORDS[Math.Max(i, 1)]) + angpts(COORDS[Math.Min(i, COORDS.Count - 2)], COORDS[Math.Min(i + 1, COORDS.Count - 1)])) / 2 + Math.PI / 2);
                 Coordinate A = PolarPoint(COORDS[i], ANNLINES[i], DIS * 100);
                 Coordinate B = PolarPoint(COORDS[i], ANNLINES[i] + Math.PI, DIS * 100);
                 POLO.Add(new List<Coordinate> { A, B });

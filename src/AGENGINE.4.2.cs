@@ -25,8 +25,8 @@ namespace AGE
 
                     double dist = P1.Distance(P2);
                     // Strict comparison: a DIST ending exactly on an inner vertex is placed at the
-                    // start of the next segment.
-                    if (Cum + dist > DIST)
+                    // start of the next segment; one at the end of the line is placed on the last.
+                    if (Cum + dist > DIST || i == COORDS.Count - 1)
                     {
                         double ang = angpts(P1, P2);
                         R = PolarPoint(P1, ang, DIST - Cum);

@@ -657,7 +657,7 @@ namespace AGE
             List<List<NetTopologySuite.Geometries.Coordinate>> ret = new List<List<Coordinate>>();
             if (LCOORDS.Count > 0)
             {
-                ret = ret.OrderBy(x => x.Last().X).ToList();
+                ret = LCOORDS.OrderBy(x => x.Last().X).ToList();
             }
             return ret;
         }

@@ -416,7 +416,7 @@ namespace AGE
                     if (MIDPOLY_.GetGeometryN(j).Area > area_max)
                     {
                         area_max = MIDPOLY_.GetGeometryN(j).Area;
-                        LARGEST_POLYGON = MIDPOLY_.Coordinates.ToList();
+                        LARGEST_POLYGON = ((Polygon)MIDPOLY_.GetGeometryN(j)).Shell.Coordinates.ToList();
                     }
                 }
             }
