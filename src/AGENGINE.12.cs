@@ -576,6 +576,10 @@ namespace AGE
                 }
 
             }
+            // The loop above measures each segment from its start, so the last one is measured here.
+            double DISTF = COORDS.Count > 1 ? COORDS[COORDS.Count - 2].Distance(COORDS.Last()) : double.NaN;
+            if (EspMin > 0 && DISTF < EspMin) { RETESPEMIN.Add(new List<Coordinate>() { COORDS[COORDS.Count - 2], COORDS.Last() }); }
+            if (EspMax > 0 && DISTF > EspMax) { RETESPEMAX.Add(new List<Coordinate>() { COORDS[COORDS.Count - 2], COORDS.Last() }); }
 
             return (RETESPEMIN, RETESPEMAX, RETANGMIN, RETGIRO);
         }

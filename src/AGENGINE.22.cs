@@ -459,8 +459,6 @@ namespace AGE
             {
                 if (REF == 0)
                 {
-                    LNOUT.Add(COORDS[0]);
-
                     for (int i = 1; i < COORDS.Count; i++)
                     {
                         double distance = COORDS[i - 1].Distance(COORDS[i]);
