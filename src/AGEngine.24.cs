@@ -274,7 +274,7 @@ namespace AGE
                                         int currentBiggestTileHeight = bigPartHeight;
                                         if (tileOfImageNumber == rowCntTooBig - 1)
                                         {
-                                            currentBiggestTileHeight -= leftoverHeight;
+                                            currentBiggestTileHeight += leftoverHeight;
                                         }
                                         Bitmap bitmapWritable = new Bitmap(HEIGHTT, currentBiggestTileHeight, newformat);
                                         Rectangle rect = new Rectangle(0, 0, bitmapWritable.Width, bitmapWritable.Height);
@@ -624,7 +624,7 @@ namespace AGE
                     int currentBiggestTileHeight = bigPartHeight;
                     if (tileOfImageNumber == rowCntTooBig - 1)
                     {
-                        currentBiggestTileHeight -= leftoverHeight;
+                        currentBiggestTileHeight += leftoverHeight;
                     }
                     Bitmap bitmapWritable = new Bitmap(tile_width, currentBiggestTileHeight, newformat);
                     Rectangle rect = new Rectangle(0, 0, bitmapWritable.Width, bitmapWritable.Height);
