@@ -36,8 +36,8 @@ public static class FOLDERS
 
     /// <summary>
     /// Lays out the folders under ROOT (the working folder: relative paths resolve there), copies
-    /// the settings files that ship beside AGE.dll into place, and links each file of
-    /// C:\examplesoft\agrocad\config under its Windows name.
+    /// the settings files and the memorial template that ship beside AGE.dll into place, and links
+    /// each file of C:\examplesoft\agrocad\config under its Windows name.
     /// </summary>
     public static void LAYOUT(string ROOT)
     {
@@ -58,6 +58,7 @@ public static class FOLDERS
 
         string lib = Path.GetDirectoryName(typeof(AGE.AGENGINE).Assembly.Location);
         File.Copy(Path.Combine(lib, "COORDINATE_SYSTEMS.txt"), Path.Combine(ROOT, "c:", "tecgraf", "agengine", "config", "COORDINATE_SYSTEMS.txt"), true);
+        File.Copy(Path.Combine(lib, "MEMORIAL.docx"), Path.Combine(ROOT, "c:", "examplesoft", "agrocad", "config", "MEMORIAL.docx"), true);
 
         var literais = LITERAIS.ToList();
         foreach (string f in Directory.GetFiles(Path.Combine(ROOT, "c:", "examplesoft", "agrocad", "config")))

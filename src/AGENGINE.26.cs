@@ -248,6 +248,10 @@ namespace AGE
                     POLYGONDUP.Add(false);
                 }
             }
+            foreach (int i in EXTRALINES)
+            {
+                POLYGONDUP[i] = true;
+            }
             UFTMPROGRESS.Close();
             return (PTSDUP, LINESDUP, POLYGONDUP, NEWDUPS, NEWCUTS);
         }
@@ -347,6 +351,8 @@ namespace AGE
             public int DAP_EXTRATOR { get; set; }
             public double OFFSET { get; set; }
             public double ENGORD { get; set; }
+            public List<Tecgraf.FieldData.Point> COORDS;
+            public string DATA = "";
         }
         public static void AGE_WRITE_PROJECT(string ARQ, List<DAP_INFO> DAP_DATA)
         {
@@ -399,18 +405,6 @@ namespace AGE
         }
 
 
-
-
-        public class AGE_GEOMETRY
-        {
-            public string TIPO { get; set; }
-            public List<Coordinate> COORDS { get; set; }
-            public Coordinate CENTRO { get; set; }
-            public double RAIO { get; set; }
-            public double ANGINI { get; set; }
-            public double ANGFIN { get; set; }
-            public bool CCW { get; set; }
-        };
 
 
         public static List<Coordinate> AGE_CIRC2SEGS(AGE_GEOMETRY GEOM, double STEPANG, double STEPLEN)

@@ -137,12 +137,6 @@ namespace AGE
             public Coordinate POINT;
         }
 
-        public class DAP_INFO
-        {
-            public List<Tecgraf.FieldData.Point> COORDS;
-            public string DATA = "";
-        }
-
         public class AGE_GEOMETRY
         {
             public double RAIO;
