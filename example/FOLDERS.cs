@@ -58,7 +58,7 @@ public static class FOLDERS
 
         string lib = Path.GetDirectoryName(typeof(AGE.AGENGINE).Assembly.Location);
         File.Copy(Path.Combine(lib, "COORDINATE_SYSTEMS.txt"), Path.Combine(ROOT, "c:", "tecgraf", "agengine", "config", "COORDINATE_SYSTEMS.txt"), true);
-        File.Copy(Path.Combine(lib, "MEMORIAL.docx"), Path.Combine(ROOT, "c:", "examplesoft", "agrocad", "config", "MEMORIAL.docx"), true);
+        File.Copy(Path.Combine(lib, "memorial.docx"), Path.Combine(ROOT, "c:", "examplesoft", "agrocad", "config", "memorial.docx"), true);
 
         var literais = LITERAIS.ToList();
         foreach (string f in Directory.GetFiles(Path.Combine(ROOT, "c:", "examplesoft", "agrocad", "config")))
@@ -69,7 +69,9 @@ public static class FOLDERS
 
     static void LINK(string target, string link)
     {
-        if (!File.Exists(link) && !Directory.Exists(link) && symlink(target, link) != 0 && Marshal.GetLastWin32Error() != 17)
+        // No File.Exists / Directory.Exists first: under MONO_IOMAP=all they map the Windows name
+        // to the real file and so would skip the link; an existing link gives EEXIST (17).
+        if (symlink(target, link) != 0 && Marshal.GetLastWin32Error() != 17)
             throw new IOException("symlink " + link + " -> " + target + " failed: " + Marshal.GetLastWin32Error());
     }
 }
