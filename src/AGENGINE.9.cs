@@ -213,7 +213,7 @@ public partial class AGENGINE {
           }
 
           if (Split.Length >= 11) {
-            if (Convert.ToInt32(Split[10], INVARIANT) == 1) { chkCarreadores.Checked = true; chkCarreadores.Enabled = true; }
+            if (Convert.ToInt32(Split[10], INVARIANT) == 1) { chkCarreadores.Checked = true; nrCarreadores.Enabled = true; }
             else { chkCarreadores.Checked = false; nrCarreadores.Enabled = false; }
           }
 
