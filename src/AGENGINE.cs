@@ -760,7 +760,7 @@ namespace AGE
                 {
                     case "BEX": AUTOGROUP = I18n.TXT("@Adapt_obj_BoundaryExt").ToUpper(); break;
                     case "BIN": AUTOGROUP = I18n.TXT("@Adapt_obj_BoundaryInt").ToUpper(); break;
-                    case "BIP": AUTOGROUP = I18n.TXT("@Adapt_obj_BoundaryInt"); break;
+                    case "BIP": AUTOGROUP = I18n.TXT("@Adapt_obj_BoundaryInt").ToUpper(); break;
                     case "HBE": AUTOGROUP = I18n.TXT("@Adapt_obj_HeadlandExt").ToUpper(); break;
                     case "HBI": AUTOGROUP = I18n.TXT("@Adapt_obj_HeadlandInt").ToUpper(); break;
                     case "ADA": AUTOGROUP = I18n.TXT("@JD_EXP_CURVA").ToUpper(); break;
