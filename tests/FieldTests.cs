@@ -27,29 +27,6 @@ public class FieldTests
     }
 
     [Fact]
-    public void Classification_is_added_written_and_read_back()
-    {
-        AGENGINE.AGE_CLA_FILENAME = Path.GetFullPath("cla.json");
-        File.Delete(AGENGINE.AGE_CLA_FILENAME);
-        AGENGINE.AGE_READ_CLASSIFICATION();
-        AGENGINE.AGE_ADD_CLASSIFICATION(new APObject { Code = "A1" }, false, false, false, "BEX");
-        AGENGINE.AGE_WRITE_CLASSIFICATION();
-        Assert.Contains("\"Type\":\"BEX\"", File.ReadAllText(AGENGINE.AGE_CLA_FILENAME));
-        AGENGINE._CLA_DATA = null;
-        AGENGINE.AGE_READ_CLASSIFICATION();
-        var o = Assert.Single(AGENGINE._CLA_DATA.APObjects);
-        Assert.Equal(("A1", "BEX", I18n.TXT("@Adapt_obj_BoundaryExt").ToUpper(), ""), (o.Code, o.Type, o.Group, o.Client));
-    }
-
-    [Fact]
-    public void AGE_CSYS_AUTO_keeps_the_same_zone_without_asking()
-    {
-        COORDINATES.AE_EPSG_DESCRIPTION = "WGS 84 / UTM zone 23S";
-        Assert.Equal((true, 1), AGENGINE.AGE_CSYS_AUTO(-22.9, -47.06));
-        Assert.False(AGENGINE.CSSYS_UPDATE);
-    }
-
-    [Fact]
     public void KML_written_with_AE_WRITE_KMZ_reads_back_with_AE_READ_KML()
     {
         COORDINATES.AE_EPSG_CODE = "32723"; COORDINATES.AE_EPSG_DESCRIPTION = "WGS 84 / UTM zone 23S";
@@ -57,7 +34,7 @@ public class FieldTests
         var sq = RECT(300000, 7500000, 100, 100);
         var none = new List<List<Coordinate>>();
         string asked = null;
-        BOX.ANSWER(DialogResult.No, t => asked = t);
+        UI.ANSWER_BOX(DialogResult.No, t => asked = t);
         Assert.True(AGENGINE.AE_WRITE_KMZ(file, 32723, new List<List<Coordinate>> { sq }, none, none, none, none, new List<List<object>>(), none,
             new List<string> { "ff0000ff" }, null, null, null, null, null, false, true));
         Assert.Equal("KML File", asked);

@@ -8,4 +8,4 @@ runner="$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/
 work="$(mktemp -d /tmp/age-tests.XXXXXX)"
 cd "$work"
 AGE_TEST_DIR="$work" HOME="$work" MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x1024x24" \
-  mono "$runner" "$root/tests/bin/Debug/net48/AGE.Tests.dll" -noshadow -parallel none "$@"
+  timeout 1500 mono "$runner" "$root/tests/bin/Debug/net48/AGE.Tests.dll" -noshadow -parallel none "$@"
