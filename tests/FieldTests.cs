@@ -11,9 +11,7 @@ using FPoint = Tecgraf.FieldData.Point;
 [Collection("AGE")]
 public class FieldTests
 {
-    static List<Coordinate> RECT(double x0, double y0, double w, double h) => new List<Coordinate>
-        { new Coordinate(x0, y0), new Coordinate(x0 + w, y0), new Coordinate(x0 + w, y0 + h), new Coordinate(x0, y0 + h), new Coordinate(x0, y0) };
-    static List<FPoint> OPEN(double x0, double y0, double w, double h) => RECT(x0, y0, w, h).Take(4).Select(c => new FPoint(c.X, c.Y)).ToList();
+    static List<FPoint> OPEN(double x0, double y0, double w, double h) => G.RECT(x0, y0, w, h).Take(4).Select(c => new FPoint(c.X, c.Y)).ToList();
 
     [Fact]
     public void AGE_FILTER_CANDIDATES_selects_the_allowed_limit_and_rejects_the_far_candidate()
@@ -31,7 +29,7 @@ public class FieldTests
     {
         COORDINATES.AE_EPSG_CODE = "32723"; COORDINATES.AE_EPSG_DESCRIPTION = "WGS 84 / UTM zone 23S";
         string file = @"c:\tecgraf\agengine\data\doc.kml";
-        var sq = RECT(300000, 7500000, 100, 100);
+        var sq = G.RECT(300000, 7500000, 100, 100);
         var none = new List<List<Coordinate>>();
         string asked = null;
         UI.ANSWER_BOX(DialogResult.No, t => asked = t);
@@ -62,9 +60,9 @@ public class FieldTests
     public void AGE_GET_FIELD_and_AGE_TOUCHES()
     {
         AGENGINE.AGE_ALLOWED_LIMITS = new List<List<FPoint>> { OPEN(0, 0, 100, 50) };
-        Assert.Equal(RECT(0, 0, 100, 50), Assert.Single(AGENGINE.AGE_GET_FIELD(50, 25)));
+        Assert.Equal(G.RECT(0, 0, 100, 50), Assert.Single(AGENGINE.AGE_GET_FIELD(50, 25)));
         Assert.Empty(AGENGINE.AGE_GET_FIELD(100, 25));
-        var f = RECT(0, 0, 100, 50);
+        var f = G.RECT(0, 0, 100, 50);
         Assert.True(AGENGINE.AGE_TOUCHES(f, new List<Coordinate> { new Coordinate(50, -10), new Coordinate(50, 10) }, "CURVA"));
         Assert.True(AGENGINE.AGE_TOUCHES(f, new List<Coordinate> { new Coordinate(50, 10) }, "PONTO"));
         Assert.False(AGENGINE.AGE_TOUCHES(f, new List<Coordinate> { new Coordinate(150, 10) }, "PONTO"));
@@ -73,7 +71,7 @@ public class FieldTests
     [Fact]
     public void Polygon_grid_samples_by_grid_and_centroid()
     {
-        var f = RECT(0, 0, 250, 150);
+        var f = G.RECT(0, 0, 250, 150);
         Assert.Equal(new Envelope(0, 250, 0, 150), new LineString(AGENGINE.AGE_GET_BBOX(f).ToArray()).EnvelopeInternal);
         var cells = AGENGINE.AGE_POLYGON_GRID(f, 100);
         Assert.Equal(6, cells.Count);

@@ -33,8 +33,6 @@ public class FurrowsTests
         Assert.Equal(new[] { 48.5, 45.5, 44.0 }, rings.Select(e => e.MaxY));
     }
 
-    static List<Coordinate> RECT(double x0, double y0, double w, double h) => new List<Coordinate>
-        { new Coordinate(x0, y0), new Coordinate(x0 + w, y0), new Coordinate(x0 + w, y0 + h), new Coordinate(x0, y0 + h), new Coordinate(x0, y0) };
     static Envelope ENV(List<Coordinate> l) => new LineString(l.ToArray()).EnvelopeInternal;
     static void ENVNEAR(Envelope e, List<Coordinate> l, double tol)
     {
@@ -46,13 +44,13 @@ public class FurrowsTests
     [Fact]
     public void Cover_based_furrows()
     {
-        var field = RECT(0, 0, 100, 50);
+        var field = G.RECT(0, 0, 100, 50);
         var curve = new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0) };
         // Worked outline from the curve to the last whole pass before PT (25 away, SPC 10: 20).
         var (cover, del) = AGENGINE.AGE_COVER(curve, new Coordinate(50, 25), 10);
         Assert.False(del);
         ENVNEAR(new Envelope(0, 100, 0, 20), Assert.Single(AGENGINE.AGE_COVERED(new List<List<Coordinate>> { field }, cover, new List<List<Coordinate>>())), 1e-6);
-        ENVNEAR(new Envelope(0, 100, 20.1, 50), Assert.Single(AGENGINE.AGE_COVERED(new List<List<Coordinate>> { field }, field, new List<List<Coordinate>> { RECT(0, 0, 100, 20) })), 1e-6);
+        ENVNEAR(new Envelope(0, 100, 20.1, 50), Assert.Single(AGENGINE.AGE_COVERED(new List<List<Coordinate>> { field }, field, new List<List<Coordinate>> { G.RECT(0, 0, 100, 20) })), 1e-6);
         ENVNEAR(new Envelope(20, 80, 20, 30), AGENGINE.AGE_COVER(field, new Coordinate(50, 25), 10).Item1, 1e-6);
 
         AGENGINE.AGK_CVR_SBUFFER(new LineString(curve.ToArray()), new Coordinate(50, 10.6));
@@ -83,7 +81,7 @@ public class FurrowsTests
         ENVNEAR(new Envelope(-2, 102, -2, 52), r[2], 1e-6);
 
         var open = AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0) } },
-            new List<List<Coordinate>> { RECT(0, -20, 100, 40) }, 3, 2, false);
+            new List<List<Coordinate>> { G.RECT(0, -20, 100, 40) }, 3, 2, false);
         Assert.Equal(new double[] { 0, 2, -2 }, open.Select(l => System.Math.Round(l.Average(c => c.Y), 6)));
         Assert.All(open, l => ENVNEAR(new Envelope(0, 100, l[0].Y, l[0].Y), l, 1e-6));
     }
@@ -91,14 +89,14 @@ public class FurrowsTests
     [Fact]
     public void Roads_union_and_merge()
     {
-        var f = new MultiPolygon(new[] { new Polygon(new LinearRing(RECT(0, 0, 100, 100).ToArray())) });
+        var f = new MultiPolygon(new[] { new Polygon(new LinearRing(G.RECT(0, 0, 100, 100).ToArray())) });
         var (parts, rest) = AGENGINE.AGE_ROAD(new List<MultiPolygon> { f }, new List<LineString> { new LineString(new[] { new Coordinate(50, -10), new Coordinate(50, 110) }) }, 6);
         Assert.Empty(rest);
         Assert.Equal(2, parts.Count);
         ENVNEAR(new Envelope(0, 47, 0, 100), parts.OrderBy(p => p[0].X).First(), 1e-6);
         ENVNEAR(new Envelope(53, 100, 0, 100), parts.OrderBy(p => p[0].X).Last(), 1e-6);
 
-        MultiPolygon SQ(double x) => new MultiPolygon(new[] { new Polygon(new LinearRing(RECT(x, 0, 10, 10).ToArray())) });
+        MultiPolygon SQ(double x) => new MultiPolygon(new[] { new Polygon(new LinearRing(G.RECT(x, 0, 10, 10).ToArray())) });
         var (u, urest) = AGENGINE.AGE_UNION(new List<MultiPolygon> { SQ(0), SQ(13) }, 2);
         Assert.Empty(urest);
         ENVNEAR(new Envelope(0, 23, 0, 10), Assert.Single(u), 0.01);

@@ -5,11 +5,12 @@ using AGE;
 using NetTopologySuite.Geometries;
 using Xunit;
 
-// Short builders shared by PassTests and UtilityTests.
+// Short builders shared by the tests.
 static class G
 {
     public static List<Coordinate> P(params double[] v) { var l = new List<Coordinate>(); for (int i = 0; i < v.Length; i += 2) l.Add(new Coordinate(v[i], v[i + 1])); return l; }
     public static List<List<Coordinate>> L(params List<Coordinate>[] l) => l.ToList();
+    public static List<Coordinate> RECT(double x0, double y0, double w, double h) => P(x0, y0, x0 + w, y0, x0 + w, y0 + h, x0, y0 + h, x0, y0);
     public static void Near(List<Coordinate> exp, List<Coordinate> got, double tol = 0.01)
     {
         Assert.True(exp.Count == got.Count, $"{exp.Count} points expected, got {got.Count}: {string.Join(" ", got)}");
