@@ -49,13 +49,13 @@ namespace AGE
                 MultiPolygon LRGPOLY_MULTI = new MultiPolygon(LRGPOLY.ToArray());
 
                 var MULT_INT = LRGPOLY_MULTI.Intersection(LINSEC);
-                if (MULT_INT != null)
+                if (!MULT_INT.IsEmpty)
                 {
                     for (int REGCNT = 0; REGCNT < MULT_INT.NumGeometries; REGCNT++)
                     {
                         LRGPTS.Add(MULT_INT.GetGeometryN(REGCNT).Coordinates.ToList());
                     }
-                } //MULT_INT=NULL NO COMMON INTERSECTION
+                } //MULT_INT EMPTY = NO COMMON INTERSECTION
 
                 var MULT_DIF = LINSEC.Difference(LRGPOLY_MULTI);
                 if (MULT_DIF != null)
@@ -537,9 +537,10 @@ namespace AGE
                 }
                 else
                 {
-                    // Added as a single geometry, so if the union has several parts their
-                    // coordinates come out as one list, unlike the per-part split above.
-                    BUF_CURVE.Add(BAND);
+                    for (int GEXT_CNT = 0; GEXT_CNT < BAND.NumGeometries; GEXT_CNT++)
+                    {
+                        BUF_CURVE.Add(BAND.GetGeometryN(GEXT_CNT));
+                    }
                 }
 
                 foreach (var BUFF_CURVE in BUF_CURVE)

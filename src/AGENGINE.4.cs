@@ -61,7 +61,7 @@ namespace AGE
                     }
                     // An empty or failed buffer at this distance adds nothing for this level.
                     NetTopologySuite.Geometries.Geometry dif = bufOp.GetResultGeometry(BD * SIGNAL);
-                    if (dif != null)
+                    if (!dif.IsEmpty)
                     {
                         for (int ingeo = 0; ingeo < dif.NumGeometries; ingeo++)
                         {
@@ -140,6 +140,7 @@ namespace AGE
                                             // The crop buffer is read with the same part index as
                                             // the level buffer, so parts are matched by position.
                                             NetTopologySuite.Geometries.Geometry difcrop = bufOp.GetResultGeometry((BD * SIGNAL) + (DBUFCROP * SIGNALVAL));
+                                            if (difcrop.IsEmpty) continue;
                                             for (int j = 0; j < difcrop.GetGeometryN(ingeo).Coordinates.Count(); j++)
                                             {
                                                 lst_coord.Add(difcrop.GetGeometryN(ingeo).Coordinates[j]);

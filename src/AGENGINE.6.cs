@@ -219,6 +219,7 @@ namespace AGE
 
             }
 
+            othersAuxList.RemoveAll(OTHER => USADAS.Contains(LLPTS.IndexOf(OTHER)));
             // Indices in USADAS refer to the list being scanned, so they are reset when LLPTS
             // switches to the leftovers.
             USADAS = new List<int>();
@@ -522,7 +523,7 @@ namespace AGE
             };
             Geometry part = CURVE.Buffer(SPC, bparameters);
             List<Geometry> MB = new List<Geometry>();
-            int c = 1;
+            int c = 2;
 
             // Stops as soon as the buffer no longer partly overlaps BND, for instance once it
             // covers the whole boundary. If the first buffer does not overlap, the list is empty.

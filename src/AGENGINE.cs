@@ -580,6 +580,7 @@ namespace AGE
                         // The first allowed limit that AGE_CHECK accepts is recorded, not the
                         // candidate, so two candidates matching the same limit add it twice.
                         AGE_ALLOWED_LIMITS_SELECTED.Add(LLALL);
+                        AGE_ALLOWED_DESCRIPTIONS_SELECTED.Add(AGE_ALLOWED_DESCRIPTIONS[plannum]);
                         break;
                     }
                     plannum++;

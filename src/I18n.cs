@@ -5,7 +5,7 @@ using System.IO;
 namespace AGK_Translation_Loader
 {
     /// <summary>
-    /// Textos da interface lidos de AGE_I18N.txt, ao lado da biblioteca (chave=texto por linha).
+    /// Textos da interface lidos de AGE_I18N.txt, ao lado da biblioteca (chave=texto por linha; \r\n escrito no texto vira quebra de linha).
     /// Uma chave desconhecida volta como foi dada.
     /// </summary>
     public static class I18n
@@ -23,7 +23,7 @@ namespace AGK_Translation_Loader
                     foreach (string linha in File.ReadAllLines(arq))
                     {
                         int i = linha.IndexOf('=');
-                        if (linha.StartsWith("@") && i > 0) textos[linha.Substring(0, i)] = linha.Substring(i + 1);
+                        if (linha.StartsWith("@") && i > 0) textos[linha.Substring(0, i)] = linha.Substring(i + 1).Replace("\\r\\n", "\r\n");
                     }
                 }
                 _textos = textos;

@@ -18,6 +18,7 @@ public class FieldTests
     {
         var allowed = OPEN(0, 0, 100, 50);
         AGENGINE.AGE_ALLOWED_LIMITS = new List<List<FPoint>> { allowed };
+        AGENGINE.AGE_ALLOWED_DESCRIPTIONS = new List<string> { "A" };
         var far = OPEN(1000, 1000, 100, 50);
         Assert.True(AGENGINE.AGE_FILTER_CANDIDATES(new List<List<FPoint>> { OPEN(0.3, 0.3, 100, 50), far }, 1, 0.9, true, true));
         Assert.Same(allowed, Assert.Single(AGENGINE.AGE_ALLOWED_LIMITS_SELECTED));

@@ -122,7 +122,7 @@ public class PresetTests
         var rtb = new RichTextBox();
         AGENGINE.AE_STATISTICS(rtb, 0, 0, 10, 10000, 0, 0, 0, 0, 0, 0, AGENGINE.AE_MPOLYGONS(new List<List<Coordinate>> { square }),
             new List<LineString>(), 5, 20, 3, 6, 60000, 80, 0.5, 5, 200, 15);
-        foreach (string line in new[] { "1000.00 m", "Manobras: 0 h 13 min ", "Deslocamento:\t2 h 0 min ", "1.0000 ha" })
+        foreach (string line in new[] { "1000.00 m", "Manobras: 0 h 13 min ", "\r\nDeslocamento:\t2 h 0 min ", "1.0000 ha" })
             Assert.Contains(line, AGENGINE.LTABELA_STATS);
         Assert.Contains("ESTATÍSTICAS DE PLANTIO", rtb.Text);
         Assert.Contains("1.0000 ha", rtb.Text);
