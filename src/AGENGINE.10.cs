@@ -35,7 +35,7 @@ namespace AGE
                 double MAXY = Math.Max(P1.Y, P2.Y);
                 double DELTAX = Math.Abs(MAXX - MINX);
                 double DELTAY = Math.Abs(MAXY - MINY);
-                // The grid spans each axis in 15 steps, giving up to 16 values per axis and 256
+                // The grid spans each axis in 15 steps, giving 16 values per axis and 256
                 // points in all. For a 1500 m span the step is 100 m, with samples at 0, 100, ...,
                 // 1500.
                 double STEPX = DELTAX / 15.00;
@@ -43,9 +43,9 @@ namespace AGE
 
                 //GERA PONTOS NO D
                 List<Coordinate> LPOINTS = new List<Coordinate>();
-                for (double i = MINX; i <= MAXX; i = i + STEPX)
+                for (double i = MINX; i <= MAXX + STEPX / 2; i = i + STEPX)
                 {
-                    for (double j = MINY; j <= MAXY; j = j + STEPY)
+                    for (double j = MINY; j <= MAXY + STEPY / 2; j = j + STEPY)
                     {
                         LPOINTS.Add(new Coordinate(i, j));
                     }

@@ -28,7 +28,7 @@ namespace AGE
             // LNOMES_POL must have at least as many entries as LCOORDS_POL, or the index throws.
             foreach (List<Coordinate> L in LCOORDS_POL)
             {
-                if (!SIMPLIFICAR)
+                if (SIMPLIFICAR)
                     LTEMP.Add(AGE_MINIMIZE_VERTICES(L));
                 else
                     LTEMP.Add(L);
@@ -45,7 +45,7 @@ namespace AGE
 
             foreach (List<Coordinate> L in LCOORDS_LIN)
             {
-                if (!SIMPLIFICAR)
+                if (SIMPLIFICAR)
                     LTEMP.Add(AGE_MINIMIZE_VERTICES(L));
                 else
                     LTEMP.Add(L);

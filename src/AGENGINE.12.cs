@@ -399,7 +399,7 @@ namespace AGE
         {
             List<List<Coordinate>> RET = new List<List<Coordinate>>();
 
-            if (NUMVERT < LIN.Count - 1)
+            if (NUMVERT < LIN.Count)
             {
                 // The step is NUMVERT - 1, so each piece starts on the last vertex of the previous
                 // one. For 10 points and NUMVERT 4 the pieces start at 0, 3 and 6. NUMVERT must

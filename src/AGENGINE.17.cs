@@ -470,7 +470,7 @@ namespace AGE
             BDEG = BEAR_DEG;
             // This turns the counterclockwise angle from east into a clockwise azimuth from north.
             // For example, 30 becomes 60, 120 becomes 330, 200 becomes 250 and 300 becomes 150.
-            if (Math.Sin(BEAR_RAD) > 0 && Math.Cos(BEAR_RAD) > 0)
+            if (Math.Sin(BEAR_RAD) >= 0 && Math.Cos(BEAR_RAD) > 0)
             {
                 BDEG = 90 - BDEG;
             }

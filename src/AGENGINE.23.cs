@@ -19,10 +19,10 @@ namespace AGE
             if (COORDS.Last().Distance(COORDS[COORDS.Count - 2]) > DTIE * 2)
             {
                 double ANG = angpts(COORDS[COORDS.Count - 2], COORDS.Last());
-                Coordinate COORD_ADD = PolarPoints(COORDS[COORDS.Count - 2], ANG, DTIE);
+                Coordinate COORD_ADD = PolarPoints(COORDS.Last(), ANG, -DTIE);
                 // Inserts just before the last point when the last segment is longer than twice
-                // DTIE. For example, with DTIE 1 and a last segment of 5, a point is added 1 along
-                // it.
+                // DTIE. For example, with DTIE 1 and a last segment of 5, a point is added 1 before
+                // the end.
                 COORDS.Insert(COORDS.Count - 1, COORD_ADD);
             }
             //---verify start point
@@ -152,8 +152,6 @@ namespace AGE
 
             for (int i = 0; i < HL.Count; i++)
             {
-                // Removes every repeated coordinate, not only neighbouring ones.
-                HL[i] = HL[i].Distinct().ToList();
                 LineString LN = new LineString(HL[i].ToArray());
                 if (LN.Length > MINLEN)
                 {
@@ -161,6 +159,8 @@ namespace AGE
                     // but not extended.
                     if (HL[i].First().Distance(HL[i].Last()) > 0.001)
                     {
+                        // Removes every repeated coordinate, not only neighbouring ones.
+                        HL[i] = HL[i].Distinct().ToList();
                         double ANG1 = angpts(HL[i][1], HL[i][0]);
                         double ANG2 = angpts(HL[i][HL[i].Count - 2], HL[i][HL[i].Count - 1]);
                         Coordinate COORD1 = PolarPoints(HL[i].First(), ANG1, MAXEXT);

@@ -187,13 +187,13 @@ namespace AGE
                                 }
                             }
 
-                            // After sorting, First and Last are the contact points nearest and
-                            // farthest along the kept side. First throws if no circle passed the
+                            // After sorting, Last and First are the contact points farthest and
+                            // nearest along the kept side. First throws if no circle passed the
                             // filter.
                             arrayDists.Sort();
  
-                            var ptInt1 = AGE_POINTATDIST(newObsPart[0], arrayDists.First());
-                            var ptInt2 = AGE_POINTATDIST(newObsPart[0], arrayDists.Last());
+                            var ptInt1 = AGE_POINTATDIST(newObsPart[0], arrayDists.Last());
+                            var ptInt2 = AGE_POINTATDIST(newObsPart[0], arrayDists.First());
 
                             newPointsTouching.Add(ptInt1);
                             newPointsTouching.Add(ptInt2) ;
@@ -235,8 +235,8 @@ namespace AGE
 
                                 var distX = AGE_DISTATPOINT(newObsPart[0], ptInt1);
                                 bool checkSave = false;
-                                // The tail starts at ptInt1 and copies the vertices after the
-                                // first one lying beyond it.
+                                // The tail starts at ptInt1 and copies the vertices lying beyond
+                                // it.
                                 for (int iii = 0; iii < newObsPart[0].Count; iii++)
                                 {
                                     
@@ -248,7 +248,7 @@ namespace AGE
                                         if (AGE_DISTATPOINT(newObsPart[0], newObsPart[0][iii]) > distX)
                                         {
                                             checkSave = true;
-                                            
+                                            finalLine.Add(newObsPart[0][iii]);
                                         }
                                     }
                                 }

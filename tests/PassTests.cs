@@ -68,7 +68,7 @@ public class PassTests
 
         // The obstacle crosses the boundary y=0; circles of radius 3 touch its inner side (towards PTLADO).
         var x = AGENGINE.AGE_OBSTACLES_EXTRA(obs, G.P(0, 0, 100, 0), 3, new Coordinate(50, 10));
-        G.Near(G.P(60, 3, 40, 3), x.Item2);
+        G.Near(G.P(40, 3, 60, 3), x.Item2);
         Assert.Equal(3, x.Item1.Count);
         Assert.All(x.Item1[1], c => Assert.Equal(3, c.Distance(new Coordinate(37, 3)), 2));
         Assert.All(x.Item1[2], c => Assert.Equal(3, c.Distance(new Coordinate(63, 3)), 2));

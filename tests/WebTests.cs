@@ -25,7 +25,7 @@ public class WebTests
         using (var s3 = new S3Server())
         {
             AGENGINE.AGE_SETKEY("SRV_01", s3.Url);
-            var field = L(C(300000, 7400000), C(300100, 7400000), C(300100, 7400100), C(300000, 7400100), C(300000, 7400000));
+            var field = L(C(300000, 7400000), C(300050, 7400000), C(300100, 7400000), C(300100, 7400100), C(300000, 7400100), C(300000, 7400000));
             Assert.True(AGENGINE.AE_MAPS_PUBLISH(L(field), L(L(C(300000, 7400200), C(300100, 7400200))), L(C(300050, 7400050)),
                 L("F1"), L("R1"), L("P1"), L("#ff0000"), L("#00ff00"), L("#0000ff"), 31983, true));
 
@@ -34,6 +34,9 @@ public class WebTests
             string page = Encoding.UTF8.GetString(new WebClient().DownloadData(link));
             Assert.Equal(File.ReadAllText(Path.Combine(Path.GetTempPath(), Path.GetFileName(link))), page.TrimStart('\uFEFF'));
             Assert.Contains("const F1 = [", page);
+            // 7 (issue 12): SIMPLIFICAR true drops the collinear vertex (300050,7400000).
+            string f1 = page.Substring(page.IndexOf("const F1 = ["));
+            Assert.Equal(5, f1.Substring(0, f1.IndexOf("];")).Count(ch => ch == '{'));
             Assert.Contains("const R1 = [", page);
             Assert.Contains("var P1 = new google.maps.Marker", page);
         }
@@ -87,6 +90,11 @@ public class WebTests
             var geo = Tecgraf.GeoAPI.CS_Convertion.Reproject(grid.Select(g => (Coordinate)g).ToList(), 31983, 4326);
             for (int k = 0; k < grid.Count; k++)
                 Assert.Equal(700 + 200 * (geo[k].Y + 23.55) + 100 * (geo[k].X + 47), grid[k].Z, 2);
+
+            // 6 (issue 12): a box whose span is not a round multiple of the step still reaches MAXX and MAXY.
+            var box = AGENGINE.AE_READ_MAPS(C(312000, 7418000), C(313000, 7418700), 31983);
+            Assert.Equal(256, box.Count);
+            Assert.True(box.Last().Distance(C(313000, 7418700)) < 0.05, "last point " + box.Last());
         }
     }
 }
