@@ -487,20 +487,8 @@ namespace AGE
             }
             else
             {
-                List<List<Geometry>> CT1 = new List<List<Geometry>>();
-                for (int i = 0; i < lln.Count; i++)
-                {
-                    List<Geometry> CT2 = new List<Geometry>();
-
-                    for (int j = i + 1; j < gccc.Count; j++)
-                    {
-                        if (gccc[j].Intersects(lln[i]))
-                        {
-                            CT2.Add(gccc[j]);
-                        }
-                    }
-                    CT1.Add(CT2);
-                }
+                // Each row cut by the zones of the later rows it meets, as one flat list.
+                RESULT_TOO_CLOSE = AGE_CUT_TOO_CLOSE(LPLA, MAXDIS).SelectMany(l => l).ToList();
             }
 
 

@@ -210,7 +210,7 @@ namespace AGE
                                             // cg[0] is the sample on line i and cg[1] the nearest
                                             // point on g, so each entry is a two-point connector.
                                             Coordinate[] cg = new DistanceOp(new Point(c), g[gg]).NearestPoints();
-                                            if (cg[0].X != 0 && cg[0].Y != 0)
+                                            if (cg[0].X != 0 || cg[0].Y != 0)
                                             {
                                                 lpara_maximo.Add(cg.ToList());
                                             }
@@ -248,7 +248,7 @@ namespace AGE
                                                 c = cc.Last();
 
                                             Coordinate[] cg = new DistanceOp(new Point(c), g[gg]).NearestPoints();
-                                            if (cg[0].X != 0 && cg[0].Y != 0)
+                                            if (cg[0].X != 0 || cg[0].Y != 0)
                                             {
                                                 lpara_minimo.Add(cg.ToList());
                                             }

@@ -350,7 +350,7 @@ namespace AGE
                     {
                         Point pt1 = new Point(LLCOORDS[F][SHIFT]);
                         GeometryFactory geometryFactory = new GeometryFactory();
-                        initialSpl = new DistanceOp(LINE1, pt1).NearestPoints()[1];
+                        initialSpl = new DistanceOp(LINE1, pt1).NearestPoints()[0];
                     }
 
                     // achar ponto mais próximo da LINE2 aumentando a tolerância de 0.005 em 0.005 até ter intersecção
@@ -407,7 +407,7 @@ namespace AGE
                     {
                         Point pt2 = new Point(LLCOORDS[F][SHIFT2]);
                         GeometryFactory geometryFactory = new GeometryFactory();
-                        initialRnd = new DistanceOp(LINE2, pt2).NearestPoints()[1];
+                        initialRnd = new DistanceOp(LINE2, pt2).NearestPoints()[0];
                     }
 
                     // This keeps the inclusive run of vertices between the two found indices in

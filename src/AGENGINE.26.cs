@@ -372,9 +372,9 @@ namespace AGE
         // compress the file into a .agx file
         static string AE_COMPRESS_AGX(string sourceFileName)
         {
-            // ZipFile.Open in Create mode makes a new file and throws if the .AGX already exists.
-            // In that case the plain JSON file is left on disk. The archive holds a single entry
-            // named after the plain file.
+            // ZipFile.Open in Create mode throws if the .AGX already exists, so an earlier .AGX is
+            // deleted first. The archive holds a single entry named after the plain file.
+            File.Delete(System.IO.Path.ChangeExtension(sourceFileName, ".AGX"));
             using (var archive = ZipFile.Open(System.IO.Path.ChangeExtension(sourceFileName, ".AGX"), ZipArchiveMode.Create))
             {
                 archive.CreateEntryFromFile(sourceFileName, System.IO.Path.GetFileName(sourceFileName));

@@ -461,10 +461,10 @@ namespace AGE
                     }
                     else
                     {
-                        // Nearest-neighbour step per output pixel, using integer division. For
-                        // example, 4000 px reduced to 1000 px takes every 4th pixel.
-                        int XX = (int)(HEIGHTT / h1);
-                        int YY = (int)(WIDTHT / h2);
+                        // Nearest-neighbour step per output pixel, kept fractional so the whole
+                        // source is used. For example, 120 px reduced to 36 px steps 3.33 px.
+                        double XX = (double)HEIGHTT / h1;
+                        double YY = (double)WIDTHT / h2;
                         using (Bitmap b = new Bitmap(h1, h2))
                         {
                             fr.andamento.Maximum = h1;
@@ -480,7 +480,7 @@ namespace AGE
                                 fr.andamento.Value = x + 1;
                                 for (var y = 0; y < b.Height; y++)
                                 {
-                                    b.SetPixel(x, y, getSample(x * XX, y * YY, raster, HEIGHTT, WIDTHT));
+                                    b.SetPixel(x, y, getSample((int)(x * XX), (int)(y * YY), raster, HEIGHTT, WIDTHT));
                                 }
                             }
 

@@ -295,12 +295,12 @@ namespace AGE
                     List<List<Coordinate>> SIDES = new List<List<Coordinate>>();
                     if (METODO == 0)
                     {
-                        // With n points after closing, the first side is indices 1..(n-1)/2 and
-                        // the second is the same count taken backwards from the closing point. For
-                        // n = 7 the pairs are (1,0), (2,5), (3,4).
-                        SIDES.Add(LINE.GetRange(1, (LINE.Count - 1) / 2));
-                        LINE.Reverse();
+                        // With n points after closing, the first side is indices 0..(n-1)/2-1 and
+                        // the second is the same count taken backwards from the point before the
+                        // closing one. For n = 7 the pairs are (0,5), (1,4), (2,3).
                         SIDES.Add(LINE.GetRange(0, (LINE.Count - 1) / 2));
+                        LINE.Reverse();
+                        SIDES.Add(LINE.GetRange(1, (LINE.Count - 1) / 2));
                         List<Coordinate> AX = new List<Coordinate>();
                         for (int i = 0; i < Math.Min(SIDES[0].Count, SIDES[1].Count); i++)
                         {
@@ -434,12 +434,12 @@ namespace AGE
                 LineString LX = new LineString(SEG.ToArray());
                 LINES.Add(LX);
             }
-            for (int i = 1; i < CMID.Count; i++)
+            for (int i = 1; i <= CMID.Count && CMID.Count > 1; i++)
             {
                 //PERVENDICULAR LINE
-                double AG = angpts(CMID[i - 1], CMID[i]);
+                double AG = angpts(CMID[Math.Min(i, CMID.Count - 1) - 1], CMID[Math.Min(i, CMID.Count - 1)]);
                 // This builds a 2000-unit cross line through the earlier point of each step,
-                // perpendicular to that step.
+                // perpendicular to that step; the last point takes the last step's.
                 Coordinate PERVIN = PolarPoints(CMID[i - 1], AG + (Math.PI / 2), 1000);
                 Coordinate PERVOUT = PolarPoints(CMID[i - 1], AG - (Math.PI / 2), 1000);
                 LineString PERVLINE = new LineString(new List<Coordinate>() { PERVIN, PERVOUT }.ToArray());
@@ -461,8 +461,7 @@ namespace AGE
                     }
                 }
                 // A point moves only when exactly one segment crosses its perpendicular; none or
-                // several keep it in place. The last CMID point is never visited, so the result
-                // has one point fewer, and an empty or single-point CMID gives an empty list.
+                // several keep it in place. An empty or single-point CMID gives an empty list.
                 if (CNT == 0 || CNT > 1)
                 {
                     CMID_.Add(CMID[i - 1]);

@@ -103,6 +103,21 @@ public class ImageTests
         }
     }
 
+    [Fact] // 8 (issue 12)
+    public void AGE_IMAGE_PROCESSING_samples_the_whole_source_when_the_ratio_is_not_whole()
+    {
+        COORDINATES.AE_EPSG_CODE = "32723";
+        // 120 x 80 px in quadrants: red, green above; blue, white below. 30 % gives 36 x 24, edges at column 18 and row 12.
+        string q = GEOTIFF("quad.tif", 120, 80, 3, 8, SampleFormat.UINT,
+            r => Enumerable.Range(0, 120).SelectMany(c => r < 40 ? (c < 60 ? new byte[] { 255, 0, 0 } : new byte[] { 0, 255, 0 }) : (c < 60 ? new byte[] { 0, 0, 255 } : new byte[] { 255, 255, 255 })).ToArray());
+        using (var jpg = new Bitmap(AGENGINE.AGE_IMAGE_PROCESSING(q, false, false, true, false, 10, 30, "JPG").RASTERPATH))
+        {
+            Assert.Equal((36, 24), (jpg.Width, jpg.Height));
+            Assert.Equal(new[] { false, true, true }, new[] { 17, 18, 19 }.Select(x => jpg.GetPixel(x, 5).G > jpg.GetPixel(x, 5).R));
+            Assert.Equal(new[] { false, true, true }, new[] { 11, 12, 13 }.Select(y => jpg.GetPixel(5, y).B > jpg.GetPixel(5, y).R));
+        }
+    }
+
     [Fact]
     public void AGE_ADJUST_SPACING_splits_the_line_in_equal_pieces_near_the_spacing()
     {

@@ -44,8 +44,8 @@ public class UtilityTests
     [Fact]
     public void Centrelines_of_coverage_strips_and_gap_fixing()
     {
-        // A 10 x 2 strip, a vertex every unit, starting at a corner on its short side.
-        var ring = G.P(0, 2, 0, 0);
+        // A 10 x 2 strip, a vertex every unit, starting at a corner along its long side.
+        var ring = G.P(0, 0);
         for (int x = 1; x <= 10; x++) ring.Add(new Coordinate(x, 0));
         for (int x = 10; x >= 0; x--) ring.Add(new Coordinate(x, 2));
         var ax = Assert.Single(AGENGINE.AGE_CVG2AXS(G.L(ring), 0));
