@@ -84,6 +84,7 @@ public class SlipTests
     [Fact] // 11
     public void TIE_ENDPOINTS_and_PARALLELISM_put_the_new_start_vertex_second()
     {
+        // Issue 12 item 5: the end tie lies DTIE before the end.
         Assert.Equal("(0,0) (1,0) (10,0) (19,0) (20,0)", S(AGENGINE.AGE_TIE_ENDPOINTS(L(0, 0, 10, 0, 20, 0), 1)));
         var c1 = L(0, 0, 10, 0); var c2 = L(0, 1, 10, 1);
         var m = AGENGINE.AGE_PARALLELISM(c1, c2, 1, 1, 2);
