@@ -437,7 +437,8 @@ namespace AGE
             for (int i = 1; i <= CMID.Count && CMID.Count > 1; i++)
             {
                 //PERVENDICULAR LINE
-                double AG = angpts(CMID[Math.Min(i, CMID.Count - 1) - 1], CMID[Math.Min(i, CMID.Count - 1)]);
+                int STEP = Math.Min(i, CMID.Count - 1);
+                double AG = angpts(CMID[STEP - 1], CMID[STEP]);
                 // This builds a 2000-unit cross line through the earlier point of each step,
                 // perpendicular to that step; the last point takes the last step's.
                 Coordinate PERVIN = PolarPoints(CMID[i - 1], AG + (Math.PI / 2), 1000);
