@@ -23,7 +23,7 @@ namespace AGE
         /// <returns>LISTA DE COORDENADAS</returns>
         public static List<CoordinateZ> AE_READ_MAPS(Coordinate P1, Coordinate P2, int EPSGPROJETO)
         {
-            // Stays empty when the read fails with IOException.
+            // Stays empty when the read fails with IOException or WebException.
             List<CoordinateZ> LMAP = new List<CoordinateZ>();
 
             try
@@ -48,7 +48,10 @@ namespace AGE
                     for (double j = MINY; j <= MAXY + STEPY / 2; j = j + STEPY)
                     {
                         LPOINTS.Add(new Coordinate(i, j));
+                        // Com altura zero o passo é zero: uma só linha, senão o laço não avança.
+                        if (STEPY == 0) break;
                     }
+                    if (STEPX == 0) break;
                 }
 
                 //REPROJETA
@@ -94,8 +97,9 @@ namespace AGE
                         XmlNode ELEV = LELEVATION[i];
                         XmlNode LAT = LLAT[i];
                         XmlNode LNG = LLNG[i];
-                        LZ.Add(Convert.ToDouble(ELEV.InnerText, INVARIANT));
+                        double Z = Convert.ToDouble(ELEV.InnerText, INVARIANT);
                         LPOINTS.Add(new Coordinate(Convert.ToDouble(LNG.InnerText, INVARIANT), Convert.ToDouble(LAT.InnerText, INVARIANT)));
+                        LZ.Add(Z);
                     }
                     catch
                     {
@@ -111,7 +115,7 @@ namespace AGE
                     LMAP.Add(c);
                 }
             }
-            catch (IOException ERROR)
+            catch (Exception ERROR) when (ERROR is IOException || ERROR is WebException)
             {
                 System.Windows.Forms.MessageBox.Show("Impossible to read URL: " + ERROR.Message);
                 System.Windows.Forms.Application.Exit();
@@ -168,7 +172,7 @@ namespace AGE
                         List<string> LLINE1 = new List<string>();
 
                         //REPLACES
-                        foreach (var item in xreader.ReadString().Split(' '))
+                        foreach (var item in xreader.ReadString().Split(' ', '\t', '\r', '\n'))
                         {
                             if (item.Trim() != " " && item.Trim() != "" && item.Trim() != "\n")
                             {
@@ -210,6 +214,11 @@ namespace AGE
             }
             xreader.Close();
 
+            // Sem nenhum elemento coordinates não há o que ler.
+            if (list.Count == 0)
+            {
+                return list;
+            }
             (bool status, int EPSGPROJECT) = AGE_CSYS_AUTO(list[0][0].Y, list[0][0].X);
             // When no coordinate system fits, the caller gets an empty list instead of unprojected
             // lon/lat.
@@ -222,7 +231,8 @@ namespace AGE
                 List<List<Coordinate>> LOK = new List<List<Coordinate>>();
                 foreach (var item in list)
                 {
-                    var lsaida = CS_Convertion.Reproject(item, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
+                    // Vai para o sistema pedido, ou para o novo sistema quando o usuário aceitou a zona detectada.
+                    var lsaida = CS_Convertion.Reproject(item, 4326, CSSYS_UPDATE ? Convert.ToInt32(COORDINATES.AE_EPSG_CODE) : EPSGPROJETO);
                     LOK.Add(lsaida);
                 }
                 return LOK;
@@ -422,7 +432,7 @@ namespace AGE
             }
             catch
             {
-                ;
+                return false;
             }
 
             return true;
@@ -502,6 +512,7 @@ namespace AGE
             kmlfile.WriteLine("<name> " + NAME + " </name>");
             kmlfile.WriteLine("<Style>");
             kmlfile.WriteLine("<LineStyle>");
+            kmlfile.WriteLine("<color> " + COLORLINE + " </color>");
             kmlfile.WriteLine("<width> " + WIDTH.ToString("0") + " </width>");
             kmlfile.WriteLine("</LineStyle>");
             kmlfile.WriteLine("<PolyStyle>");

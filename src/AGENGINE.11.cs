@@ -336,11 +336,11 @@ namespace AGE
                     str.WriteLine("                map.setCenter(pos);");
                     str.WriteLine("              },");
                     str.WriteLine("              () => {");
-                    str.WriteLine("                handleLocationError(true, infoWindow, map.getCenter());");
+                    str.WriteLine("                handleLocationError(true, infoWindow, map.getCenter(), map);");
                     str.WriteLine("              }, options");
                     str.WriteLine("            );");
                     str.WriteLine("          } else {");
-                    str.WriteLine("            handleLocationError(false, infoWindow, map.getCenter());");
+                    str.WriteLine("            handleLocationError(false, infoWindow, map.getCenter(), map);");
                     str.WriteLine("          }");
                     str.WriteLine("        });");
 
@@ -366,7 +366,7 @@ namespace AGE
                     str.WriteLine("        setInterval(function(){ posicao(map, POSICAO); }, 5000);");
                     str.WriteLine("      }");
 
-                    str.WriteLine("      function handleLocationError(browserHasGeolocation, infoWindow, pos) {");
+                    str.WriteLine("      function handleLocationError(browserHasGeolocation, infoWindow, pos, map) {");
                     str.WriteLine("        infoWindow.setPosition(pos);");
                     str.WriteLine("        infoWindow.setContent(");
                     str.WriteLine("          browserHasGeolocation");
@@ -394,13 +394,13 @@ namespace AGE
                     str.WriteLine("               POSICAO.setPosition(pos);");
                     str.WriteLine("            },");
                     str.WriteLine("            () => {");
-                    str.WriteLine("              handleLocationError(true, infoWindow, map.getCenter());");
+                    str.WriteLine("              handleLocationError(true, infoWindow, map.getCenter(), map);");
                     str.WriteLine("            }, options");
                     str.WriteLine("          );");
                     str.WriteLine("        }");
                     str.WriteLine("        else");
                     str.WriteLine("        {");
-                    str.WriteLine("          handleLocationError(false, infoWindow, map.getCenter());");
+                    str.WriteLine("          handleLocationError(false, infoWindow, map.getCenter(), map);");
                     str.WriteLine("        }");
                     str.WriteLine("      }");
                     // The loader script below calls initMap by its global name, so this export and

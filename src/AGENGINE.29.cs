@@ -296,16 +296,16 @@ namespace AGE
             
             const int IMGDIM = 1400;
 
-            // Math.Truncate rounds toward zero, so a negative origin is moved down one more tile
-            // to reach the tile below MINX. For example, MINX = 2900 gives 2800, while MINX =
-            // -2900 gives -2800 - 1400 = -4200.
+            // Math.Truncate rounds toward zero, so for a negative MINX the origin is moved down one
+            // more tile to reach the tile below MINX. For example, MINX = 2900 gives 2800, while
+            // MINX = -2900 gives -2800 - 1400 = -4200 and MINX = -700 gives -1400.
             double ZEROX = (Math.Truncate(MINX / IMGDIM)) * IMGDIM;
             double ZEROY = (Math.Truncate(MINY / IMGDIM)) * IMGDIM;
-            if (ZEROX < 0)
+            if (MINX < 0)
             {
                 ZEROX -= IMGDIM;
             }
-            if (ZEROY < 0)
+            if (MINY < 0)
             {
                 ZEROY -= IMGDIM;
             }

@@ -104,7 +104,7 @@ namespace AGE
                             catch
                             {
                                 ((Word::_Application)wApp).Quit();
-
+                                throw;
                             }
 
                         }

@@ -44,6 +44,29 @@ public class FieldTests
         var back = Assert.Single(AGENGINE.AE_READ_KML(file, 32723));
         Assert.Equal(5, back.Count);
         for (int i = 0; i < 5; i++) Assert.True(back[i].Distance(sq[i]) < 0.01, back[i].ToString());
+        // 60 (issue 16): the field colour is the outline's; 56: a file that cannot be written gives false.
+        Assert.Matches("<LineStyle>\\s*<color> ff0000ff </color>", kml);
+        Assert.False(AGENGINE.AE_WRITE_KMZ(Path.Combine(Path.GetTempPath(), "no-such-folder", "t.kml"), 32723, new List<List<Coordinate>> { sq }, none, none, none, none,
+            new List<List<object>>(), none, new List<string> { "ff0000ff" }, null, null, null, null, null, false, false));
+    }
+
+    [Fact]
+    public void AE_READ_KML_reads_tuples_on_separate_lines_into_the_asked_system()
+    {
+        // Issue 16: 58 tuples split by newlines, 1 the asked system (32722, not the global 32723), 62 no coordinates.
+        COORDINATES.AE_EPSG_CODE = "32723"; COORDINATES.AE_EPSG_DESCRIPTION = "WGS 84 / UTM zone 23S";
+        string file = Path.GetFullPath("lines.kml");
+        File.WriteAllText(file, "<kml><Placemark><coordinates>-47.1,-22.3,0\n-47.2,-22.3,0\n-47.2,-22.4,0\n-47.1,-22.3,0</coordinates></Placemark></kml>");
+        var geo = new List<Coordinate> { new Coordinate(-47.1, -22.3), new Coordinate(-47.2, -22.3), new Coordinate(-47.2, -22.4), new Coordinate(-47.1, -22.3) };
+        foreach (int epsg in new[] { 32723, 32722 })
+        {
+            var want = Tecgraf.GeoAPI.CS_Convertion.Reproject(geo, 4326, epsg);
+            var got = Assert.Single(AGENGINE.AE_READ_KML(file, epsg));
+            Assert.Equal(4, got.Count);
+            for (int i = 0; i < 4; i++) Assert.True(got[i].Distance(want[i]) < 0.01, epsg + ": " + got[i]);
+        }
+        File.WriteAllText(file, "<kml><Placemark><name>A</name></Placemark></kml>");
+        Assert.Empty(AGENGINE.AE_READ_KML(file, 32723));
     }
 
     [Fact]

@@ -38,4 +38,18 @@ public class MemorialTests
         Assert.Contains("até o vértice 1; </w:t>", text);
         Assert.DoesNotContain("@", text);
     }
+
+    [Fact]
+    public void AGE_MEMORIAL_reports_a_save_that_fails()
+    {
+        // 36 (issue 16): the picked file is held open elsewhere, so saving fails and the error reaches the caller.
+        string saved = Path.GetFullPath("locked.docx");
+        using (var held = new FileStream(saved, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+        {
+            UI.ANSWER_FILE(saved);
+            UI.ANSWER_BOX(DialogResult.Yes);
+            var segs = new List<List<string>> { new List<string> { "1 - 2", "100.00", "S 90d 0' 0\" E" } };
+            Assert.ThrowsAny<IOException>(() => AGENGINE.AGE_MEMORIAL(segs, new List<Coordinate> { new Coordinate(0, 0), new Coordinate(100, 0), new Coordinate(100, 100) }, "memorial.docx"));
+        }
+    }
 }

@@ -70,6 +70,8 @@ public class WebTests
         var all = AGENGINE.AGE_ROUNDGRADE_CENTROIDS(2900, 2900, 4300, 4300, new List<string>());
         Assert.Equal(new[] { "3500 3500", "3500 4900", "4900 3500", "4900 4900" }, all.Select(c => c.X + " " + c.Y));
         Assert.Equal(3, AGENGINE.AGE_ROUNDGRADE_CENTROIDS(2900, 2900, 4300, 4300, L("35004900")).Count);
+        // 10 (issue 16): a box starting just left of the origin also gets the tile below zero.
+        Assert.Equal(new[] { "-700 700", "700 700" }, AGENGINE.AGE_ROUNDGRADE_CENTROIDS(-700, 100, 600, 600, new List<string>()).Select(c => c.X + " " + c.Y));
     }
 
     [Fact]
@@ -95,6 +97,17 @@ public class WebTests
             var box = AGENGINE.AE_READ_MAPS(C(312000, 7418000), C(313000, 7418700), 31983);
             Assert.Equal(256, box.Count);
             Assert.True(box.Last().Distance(C(313000, 7418700)) < 0.05, "last point " + box.Last());
+
+            // 47 (issue 16): a box of zero width gives one column of 16 points.
+            var flat = AGENGINE.AE_READ_MAPS(C(300000, 7400000), C(300000, 7401500), 31983);
+            Assert.Equal(16, flat.Count);
+            Assert.All(flat, p => Assert.Equal(300000, p.X, 1));
         }
+        // 37 (issue 16): a server that cannot be reached gives the message and an empty grid.
+        AGENGINE.AGE_SETKEY("SRV_03", "http://127.0.0.1:1/elevation/xml");
+        string seen = null;
+        UI.ANSWER_BOX(SEEN: t => seen = t);
+        Assert.Empty(AGENGINE.AE_READ_MAPS(C(301500, 7401500), C(300000, 7400000), 31983));
+        Assert.NotNull(seen);
     }
 }
