@@ -32,17 +32,17 @@ public partial class AGENGINE {
     salva.InitialDirectory = @"c:\tecgraf\agengine\config\STS\";
     if (salva.ShowDialog() == DialogResult.OK) {
       string sLin = "";
-      sLin += nrTempoManobra.Value.ToString("0.00") + ";";
-      sLin += nrVelocidadeMedia.Value.ToString("0.00") + ";";
-      sLin += nrConsumoMedio.Value.ToString("0.00") + ";";
-      sLin += nrLarguraTerracos.Value.ToString("0.00") + ";";
-      sLin += nrLargMaximaCar.Value.ToString("0.00") + ";";
-      sLin += nrDensidadeDesejada.Value.ToString("0.00") + ";";
-      sLin += nrPoderGerminativo.Value.ToString("0.00") + ";";
-      sLin += nrEntreLinhas.Value.ToString("0.00") + ";";
-      sLin += nrCapMaquina.Value.ToString("0.00") + ";";
-      sLin += nrPesoPor1000.Value.ToString("0.00") + ";";
-      sLin += nrTempoRecarga.Value.ToString("0.00");
+      sLin += nrTempoManobra.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrVelocidadeMedia.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrConsumoMedio.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrLarguraTerracos.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrLargMaximaCar.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrDensidadeDesejada.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrPoderGerminativo.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrEntreLinhas.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrCapMaquina.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrPesoPor1000.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrTempoRecarga.Value.ToString("0.00", INVARIANT);
       // An existing file of the same name is overwritten, not appended to.
       using (StreamWriter sw = new StreamWriter(salva.FileName)) {
         sw.WriteLine(sLin);
@@ -93,13 +93,13 @@ public partial class AGENGINE {
   public static void AE_DEFAULT_SMOOTHING(NumericUpDown nrSpcSamples, NumericUpDown nrEspMin, NumericUpDown nrEspMax, NumericUpDown nrAngInc, NumericUpDown nrRaio, CheckBox chkApagar, CheckBox chkEspMin, CheckBox chkEspMax, CheckBox chkAngInc, CheckBox chkRaioG) {
     // escreve user settings como default no sistema
     string sLin = "";
-    sLin += nrSpcSamples.Value.ToString("0.00") + ";";
+    sLin += nrSpcSamples.Value.ToString("0.00", INVARIANT) + ";";
     // An unchecked option is stored as the bare text "0", not "0.00". AE_LOAD_SMOOTHING relies on
     // that exact text to tell a disabled option from a value.
-    if (chkEspMin.Checked) sLin += nrEspMin.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
-    if (chkEspMax.Checked) sLin += nrEspMax.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
-    if (chkAngInc.Checked) sLin += nrAngInc.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
-    if (chkRaioG.Checked) sLin += nrRaio.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
+    if (chkEspMin.Checked) sLin += nrEspMin.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
+    if (chkEspMax.Checked) sLin += nrEspMax.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
+    if (chkAngInc.Checked) sLin += nrAngInc.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
+    if (chkRaioG.Checked) sLin += nrRaio.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
     if (chkApagar.Checked) sLin += "1"; else sLin += "0";
     using (StreamWriter sw = new StreamWriter(@"c:\tecgraf\agengine\config\smo\" + "DEFAULT" + ".SMO")) {
       sw.WriteLine(sLin);
@@ -117,11 +117,11 @@ public partial class AGENGINE {
     salva.InitialDirectory = @"c:\tecgraf\agengine\config\SMO\";
     if (salva.ShowDialog() == DialogResult.OK) {
       string sLin = "";
-      sLin += nrSpcSamples.Value.ToString("0.00") + ";";
-      if (chkEspMin.Checked) sLin += nrEspMin.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
-      if (chkEspMax.Checked) sLin += nrEspMax.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
-      if (chkAngInc.Checked) sLin += nrAngInc.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
-      if (chkRaioG.Checked) sLin += nrRaio.Value.ToString("0.00") + ";"; else sLin += "0" + ";";
+      sLin += nrSpcSamples.Value.ToString("0.00", INVARIANT) + ";";
+      if (chkEspMin.Checked) sLin += nrEspMin.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
+      if (chkEspMax.Checked) sLin += nrEspMax.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
+      if (chkAngInc.Checked) sLin += nrAngInc.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
+      if (chkRaioG.Checked) sLin += nrRaio.Value.ToString("0.00", INVARIANT) + ";"; else sLin += "0" + ";";
       if (chkApagar.Checked) sLin += "1"; else sLin += "0";
       using (StreamWriter sw = new StreamWriter(salva.FileName)) {
         sw.WriteLine(sLin);
@@ -288,18 +288,18 @@ public partial class AGENGINE {
       // nrEspCurvas and nrEspac keep four decimals and nrAngInc keeps one. Formatting rounds, so
       // 0.12345 becomes "0.1235" and 12.34 becomes "12.3", and finer values are lost on a round
       // trip.
-      sLin += nrEspCurvas.Value.ToString("0.0000") + ";";
-      sLin += nrLinhas.Value.ToString("0.00") + ";";
-      sLin += nrEspac.Value.ToString("0.0000") + ";";
-      sLin += nrPassadas.Value.ToString("0.00") + ";";
-      sLin += nrVertices.Value.ToString("0.00") + ";";
+      sLin += nrEspCurvas.Value.ToString("0.0000", INVARIANT) + ";";
+      sLin += nrLinhas.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrEspac.Value.ToString("0.0000", INVARIANT) + ";";
+      sLin += nrPassadas.Value.ToString("0.00", INVARIANT) + ";";
+      sLin += nrVertices.Value.ToString("0.00", INVARIANT) + ";";
       sLin += Vs + ";";
       sLin += Rs + ";";
       sLin += Cars + ";";
-      sLin += nrCarreadores.Value.ToString("0.00") + ";";
+      sLin += nrCarreadores.Value.ToString("0.00", INVARIANT) + ";";
       sLin += Spins + ";";
       sLin += Refined + ";";
-      sLin += nrAngInc.Value.ToString("0.0");
+      sLin += nrAngInc.Value.ToString("0.0", INVARIANT);
       using (StreamWriter sw = new StreamWriter(salva.FileName)) {
         sw.WriteLine(sLin);
         sw.Close();
@@ -337,18 +337,18 @@ public partial class AGENGINE {
     sLin += Gs + ";";
     sLin += GCs + ";";
     sLin += Cs + ";";
-    sLin += nrEspCurvas.Value.ToString("0.0000") + ";";
-    sLin += nrLinhas.Value.ToString("0.00") + ";";
-    sLin += nrEspac.Value.ToString("0.0000") + ";";
-    sLin += nrPassadas.Value.ToString("0.00") + ";";
-    sLin += nrVertices.Value.ToString("0.00") + ";";
+    sLin += nrEspCurvas.Value.ToString("0.0000", INVARIANT) + ";";
+    sLin += nrLinhas.Value.ToString("0.00", INVARIANT) + ";";
+    sLin += nrEspac.Value.ToString("0.0000", INVARIANT) + ";";
+    sLin += nrPassadas.Value.ToString("0.00", INVARIANT) + ";";
+    sLin += nrVertices.Value.ToString("0.00", INVARIANT) + ";";
     sLin += Vs + ";";
     sLin += Rs + ";";
     sLin += Cars + ";";
-    sLin += nrCarreadores.Value.ToString("0.00") + ";";
+    sLin += nrCarreadores.Value.ToString("0.00", INVARIANT) + ";";
     sLin += Spins + ";";
     sLin += Refined + ";";
-    sLin += nrAngInc.Value.ToString("0.0");
+    sLin += nrAngInc.Value.ToString("0.0", INVARIANT);
     using (StreamWriter sw = new StreamWriter(@"c:\tecgraf\agengine\config\lin\" + "DEFAULT" + ".LIN")) {
       sw.WriteLine(sLin);
       sw.Close();

@@ -16,8 +16,8 @@ using Xunit;
 [Collection("AGE")]
 public class PresetTests
 {
-    // The writers format with the current culture and the readers parse invariant (jobs.md J6
-    // slip a), so these tests fix the culture as the dialogs do.
+    // The readers parse invariant; AE_DEFAULT_STATISTICS still formats with the current culture
+    // (jobs.md J6 slip a), so these tests fix the culture as the dialogs do.
     public PresetTests() => Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
     static string PATH(string p) => Path.GetFullPath(p);
@@ -88,6 +88,32 @@ public class PresetTests
         Assert.Equal(a.VALUES, b.VALUES);
         Assert.Equal(a.CHECKS, b.CHECKS);
         Assert.True(b.nr[4].Enabled && b.nr[5].Enabled);
+    }
+
+    [Fact] // 33 (issue 16)
+    public void Presets_saved_under_a_comma_culture_load_back_the_same_values()
+    {
+        var a = new HOST();
+        decimal[] s = { 80, 5.5m, 20, 3, 6, 600, 80, 0.5m, 5, 200, 15 };
+        for (int i = 0; i < s.Length; i++) a.nr[i].Value = s[i];
+        string sts = PATH("c:/tecgraf/agengine/config/sts/VIRGULA.STS"), lin = PATH("c:/tecgraf/agengine/config/lin/VIRGULA.LIN");
+        var b = new HOST();
+        var c = new HOST();
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+        try
+        {
+            UI.ANSWER_FILE(sts);
+            a.CALL(AGENGINE.AE_SAVE_STATISTICS);
+            UI.ANSWER_FILE(sts);
+            b.CALL(AGENGINE.AE_LOAD_STATISTICS);
+            UI.ANSWER_FILE(lin);
+            a.CALL(AGENGINE.AE_SAVE_LINES);
+            UI.ANSWER_FILE(lin);
+            c.CALL(AGENGINE.AE_LOAD_LINES);
+        }
+        finally { Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture; }
+        Assert.Equal(s, b.VALUES);
+        Assert.Equal(s.Take(7), c.VALUES.Take(7));
     }
 
     [Fact]
