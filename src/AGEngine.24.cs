@@ -185,13 +185,14 @@ namespace AGE
                         // World-file order: pixel X size, two rotation terms, pixel Y size
                         // (negative here), then X and Y. Pixel sizes are scaled by 100/SCALING so
                         // the smaller JPEG covers the same ground, for example 0.5 m at 25 %
-                        // becomes 2.0 m.
-                        file.WriteLine((scaleX * (100 / SCALING)).ToString());
+                        // becomes 2.0 m. Numbers are written with INVARIANT, so the decimal
+                        // point is '.' whatever the system's culture.
+                        file.WriteLine((scaleX * (100 / SCALING)).ToString(INVARIANT));
                         file.WriteLine("0.0");
                         file.WriteLine("0.0");
-                        file.WriteLine((scaleY * (100 / SCALING)).ToString());
-                        file.WriteLine(ORIGINX.ToString());
-                        file.WriteLine(ORIGINY.ToString());
+                        file.WriteLine((scaleY * (100 / SCALING)).ToString(INVARIANT));
+                        file.WriteLine(ORIGINX.ToString(INVARIANT));
+                        file.WriteLine(ORIGINY.ToString(INVARIANT));
                         file.Close();
                     }
 
@@ -251,8 +252,10 @@ namespace AGE
                                 byte[] tempBuf = new byte[tif.ScanlineSize()];
 
                                 double aspectRatio = HEIGHTT/(double)height;
-                                int writeToBitmapWidth = newWidth;
-                                int writeToBitmapHeight = (int)(writeToBitmapWidth / aspectRatio);
+                                // The output is h1 x h2, SCALING percent of the source, the size the
+                                // world file and the returned sizes give.
+                                int writeToBitmapWidth = h1;
+                                int writeToBitmapHeight = h2;
 
                                 float newWidthToOldWidth = (float)writeToBitmapWidth / HEIGHTT;
 
@@ -289,10 +292,13 @@ namespace AGE
                                                 fr.andamento.Update();
                                                 int tifRowNumber = bigPartHeight * tileOfImageNumber + tileRow;
                                                 tif.ReadScanline(tempBuf, 0, tifRowNumber, 0);
-                                                // Scanline bytes are copied unchanged into the GDI+
-                                                // rows. This relies on the file's interleaved
-                                                // samples having the same byte size as the chosen
-                                                // pixel format.
+                                                // Scanline bytes are copied into the GDI+ rows. This
+                                                // relies on the file's interleaved samples having the
+                                                // same byte size as the chosen pixel format. The TIFF
+                                                // keeps R, G, B and GDI+ B, G, R, so the first and
+                                                // third byte of each pixel are swapped first.
+                                                if (nBandsSize == 24 || nBandsSize == 32)
+                                                    for (int p = 0; p + 2 < tempBuf.Length; p += nBandsSize / 8) { byte t = tempBuf[p]; tempBuf[p] = tempBuf[p + 2]; tempBuf[p + 2] = t; }
                                                 Marshal.Copy(tempBuf, 0, new IntPtr(bmpd.Scan0.ToInt64() + bmpd.Stride * tileRow), tempBuf.Length);
                                             }
 
@@ -302,6 +308,7 @@ namespace AGE
                                         catch (Exception)
                                         {
                                         }
+                                        finally { bitmapWritable.Dispose(); }
                                     }
                                     catch { }
                                 }
@@ -309,6 +316,8 @@ namespace AGE
                                 {
                                     writeToBitmap.Save(ARQOUT, System.Drawing.Imaging.ImageFormat.Jpeg);
                                 }
+                                g.Dispose();
+                                writeToBitmap.Dispose();
                             }
                             catch (Exception xgh)
                             {
@@ -365,8 +374,8 @@ namespace AGE
                             array_size = matriz_array_size;
 
 
-                            // The output width is the longer side divided by the factor, and the
-                            // height keeps the image's proportion.
+                            // The working bitmap's width is the longer side divided by the factor,
+                            // and its height keeps the image's proportion.
                             int WH = (int)Math.Round(Math.Max(WIDTHT / array_size, HEIGHTT / array_size));
                             Double proporcao = (double)HEIGHTT / (double)WIDTHT;
                             int alturaOutput = (int)((double)WH / proporcao);
@@ -456,7 +465,10 @@ namespace AGE
                             // JPEG quality is fixed at 75.
                             EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 75L);
                             myEncoderParameters.Param[0] = myEncoderParameter;
-                            b.Save(ARQOUT, jgpEncoder, myEncoderParameters);
+                            // The reduced image is saved at h1 x h2, SCALING percent of the source,
+                            // the size the world file and the returned sizes give.
+                            using (Bitmap bs = new Bitmap(b, h1, h2)) bs.Save(ARQOUT, jgpEncoder, myEncoderParameters);
+                            b.Dispose();
                         }
                     }
                     else
@@ -575,6 +587,7 @@ namespace AGE
                 fr.Close();
             }
 
+          tif.Dispose();
           // COORDSOUT holds reprojected X, Y, elevation triples only when GCSV, GSHP or GPTS was
           // set.
           return (RASTERPATH, CSYSID, ORIGIN, WTH, HGT, RSZ, DPT, (CSYSN, COORDSOUT));
@@ -636,6 +649,9 @@ namespace AGE
                         {
                             int tifRowNumber = bigPartHeight * tileOfImageNumber + tileRow;
                             tif.ReadScanline(tempBuf, 0, tifRowNumber, 0);
+                            // R, G, B of the TIFF become the B, G, R that GDI+ keeps.
+                            if (nBandsSize == 24 || nBandsSize == 32)
+                                for (int p = 0; p + 2 < tempBuf.Length; p += nBandsSize / 8) { byte t = tempBuf[p]; tempBuf[p] = tempBuf[p + 2]; tempBuf[p + 2] = t; }
                             Marshal.Copy(tempBuf, 0, new IntPtr(bmpd.Scan0.ToInt64() + bmpd.Stride * tileRow), tempBuf.Length);
                         }
 
@@ -648,9 +664,11 @@ namespace AGE
                         // a band bitmap is swallowed, and that band stays blank.
                         return null;
                     }
+                    finally { bitmapWritable.Dispose(); }
                 }
                 catch { }
             }
+            g.Dispose();
             return writeToBitmap;
         }
         private static ImageCodecInfo GetEncoder(ImageFormat format)
