@@ -179,6 +179,7 @@ namespace AGE
 					// KEYNAME, and the default is returned.
 					Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Tecgraf\AgEngine");
 					key.SetValue(KEYNAME, DEFAULTVALUE);
+					key.Close();
 				}
 
 				regKey.Close();
@@ -197,6 +198,7 @@ namespace AGE
 			// way.
 			Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Tecgraf\AgEngine");
 			key.SetValue(KEYNAME, VALUE);
+			key.Close();
 		}
 
 		public static List<CNIVEL> AGE_CREATE_CONTOURS(List<CoordinateZ> PTLST, double DV, double MAXSZ)

@@ -306,7 +306,7 @@ namespace AGE
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_013")); //"Comprimento: "
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, LEN_GUIDELINES.ToString("0.00") + " m");
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_014")); //"Comprimento Médio: "
-            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (LEN_GUIDELINES / NUM_GUIDELINES).ToString("0.00") + " m");
+            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (NUM_GUIDELINES > 0 ? LEN_GUIDELINES / NUM_GUIDELINES : 0).ToString("0.00") + " m");
 
 
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Arial", 10, System.Drawing.FontStyle.Bold, AGK_Translation_Loader.I18n.TXT("@AGENGINE_015")); //"Linhas Otimizadas"
@@ -315,7 +315,7 @@ namespace AGE
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_013")); //"Comprimento: "
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, LEN_OPTIMIZEDS.ToString("0.00") + " m");
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_014")); //"Comprimento Médio: "
-            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (LEN_OPTIMIZEDS / NUM_OPTIMIZEDS).ToString("0.00") + " m");
+            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (NUM_OPTIMIZEDS > 0 ? LEN_OPTIMIZEDS / NUM_OPTIMIZEDS : 0).ToString("0.00") + " m");
 
 
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Arial Black", 12, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_016")); //"Carreadores"
@@ -324,7 +324,7 @@ namespace AGE
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_013")); //"Comprimento: "
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, LEN_CROPLINES.ToString("0.00") + " m");
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_014")); //"Comprimento Médio: "
-            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (LEN_CROPLINES / NUM_CROPLINES).ToString("0.00") + " m");
+            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (NUM_CROPLINES > 0 ? LEN_CROPLINES / NUM_CROPLINES : 0).ToString("0.00") + " m");
 
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Arial Black", 12, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_033")); //"Linhas de Plantio"
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_011")); //"Número: "
@@ -332,7 +332,7 @@ namespace AGE
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_013")); //"Comprimento: "
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, LEN_POINTROWS.ToString("0.00") + " m");
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_014")); //"Comprimento Médio: " 
-            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (LEN_POINTROWS / NUM_POINTROWS).ToString("0.00") + " m");
+            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, (NUM_POINTROWS > 0 ? LEN_POINTROWS / NUM_POINTROWS : 0).ToString("0.00") + " m");
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Courier New", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_034")); //"% de Linhas Guia Otimizadas: "
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Bold, ((LEN_POINTROWS / LEN_GUIDELINES) * 100).ToString("0.00") + "%");
 

@@ -67,6 +67,8 @@ namespace AGE {
         // The image loads last, so a missing file, swallowed by the catch, still leaves the keys
         // and enabled states updated.
         Image image = Image.FromFile("C:\\Mapsoft\\AGENGINE\\IMAGES\\BREAK_A.png");
+        // a imagem anterior é libertada, com o ficheiro que ela prende
+        this.pctIlustra.Image?.Dispose();
         this.pctIlustra.Image = image;
       } catch {
       }
@@ -164,6 +166,8 @@ namespace AGE {
         AGENGINE.AGE_SETKEY("BRE_03", "0");
         this.liga_desliga_controles();
         Image image = Image.FromFile("C:\\Mapsoft\\AGENGINE\\IMAGES\\BREAK_D.png");
+        // a imagem anterior é libertada, com o ficheiro que ela prende
+        this.pctIlustra.Image?.Dispose();
         this.pctIlustra.Image = image;
       } catch {
       }
@@ -176,6 +180,8 @@ namespace AGE {
         AGENGINE.AGE_SETKEY("BRE_03", "0");
         this.liga_desliga_controles();
         Image image = Image.FromFile("C:\\Mapsoft\\AGENGINE\\IMAGES\\BREAK_V.png");
+        // a imagem anterior é libertada, com o ficheiro que ela prende
+        this.pctIlustra.Image?.Dispose();
         this.pctIlustra.Image = image;
       } catch {
       }

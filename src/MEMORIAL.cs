@@ -484,7 +484,7 @@ namespace AGE
                         double VALDEC = Convert.ToDouble(ANG[0]);
                         if (VALDEC <= 90 && VALDEC >= 0)
                         {
-                            if (TIPO_ANG == "NE" || TIPO_ANG == "NO" || TIPO_ANG == "SE" || TIPO_ANG == "SO")
+                            if (TIPO_ANG == VNE || TIPO_ANG == VNO || TIPO_ANG == VSE || TIPO_ANG == VSO)
                             {
                                 if (TIPO_ANG == VNE) { VALANG = 90 - VALDEC; }
                                 if (TIPO_ANG == VNO) { VALANG = 90 + VALDEC; }

@@ -128,7 +128,7 @@ namespace AGE
         AGENGINE.AGE_SETKEY("TRN_02", nrAfa.Value.ToString("0.00"));
       } catch
       {
-        nrAfa.Value = Convert.ToDecimal("0.0");
+        nrAfa.Value = Convert.ToDecimal("0.50");
       }
     }
 

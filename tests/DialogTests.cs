@@ -151,6 +151,24 @@ public class DialogTests
         Assert.Equal(0, AGENGINE._memorialRet.RETURN);
     }
 
+    [Fact] // 20 (issue 16)
+    public void MEMORIAL_takes_a_two_part_bearing_in_the_translated_quadrants()
+    {
+        Color cor = Color.Empty;
+        UI.ANSWER<MEMORIAL>(f =>
+        {
+            f.VNO = "NW";
+            var g = UI.C<DataGridView>(f, "dgMemo");
+            g.Rows.Clear();
+            LEG(g, "1", "2", "RUM", "30 NW", "100");
+            cor = g.Rows[0].Cells[3].Style.BackColor;
+            UI.KEY(f, Keys.Escape);
+        });
+        new MEMORIAL().ShowDialog();
+        Assert.Equal(Color.White, cor);
+        Assert.Equal("120.0000", MEMORIAL.DADOS.Single()[5]);
+    }
+
     [Fact]
     public void MEMORIAL_refuses_a_leg_with_a_bad_angle()
     {
