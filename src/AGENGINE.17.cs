@@ -184,11 +184,11 @@ namespace AGE
             double PYMIN = Math.Min(C1.Y, C2.Y);
             LES_LIN_COORDS.Add(PXMIN);
             LN_SU_LIN_COORDS.Add(PYMIN);
-            // Truncate rounds toward zero. For example, PXMIN 1250 with ESPX 100 gives X1 1200, so
-            // the interior lines start at 1300. The exact box edges are always added as the first
-            // and last lines.
-            double X1 = Math.Truncate(PXMIN / ESPX) * ESPX;
-            double Y1 = Math.Truncate(PYMIN / ESPY) * ESPY;
+            // Floor rounds down, also for negatives. For example, PXMIN 1250 with ESPX 100 gives X1
+            // 1200, so the interior lines start at 1300; PXMIN -1250 gives -1300, so they start at
+            // -1200. The exact box edges are always added as the first and last lines.
+            double X1 = Math.Floor(PXMIN / ESPX) * ESPX;
+            double Y1 = Math.Floor(PYMIN / ESPY) * ESPY;
             double PROX_X = X1 + ESPX;
             double PROX_Y = Y1 + ESPY;
 
@@ -255,7 +255,7 @@ namespace AGE
         {
 
             // Only exact duplicate coordinates are removed here. Distinct points that project to
-            // the same place still collide below.
+            // the same place share one cut below.
             pts = pts.ToList().Distinct().ToArray();
             List<List<Coordinate>> RET = new List<List<Coordinate>>();
             try
@@ -273,15 +273,13 @@ namespace AGE
                 foreach (var p in pts)
                 {
                     double locIndex = lil.Project(p);
-                    // SortedList.Add throws on a duplicate key, so a point that projects to 0, to
-                    // the full length, or to the same length index as another point aborts the
-                    // split. The catch below then returns an empty list, because RET is only
-                    // filled after every segment is cut.
-                    splits.Add(locIndex, locater0.GetLocation(locIndex));
+                    // A point that projects to 0, to the full length, or to the same length index
+                    // as another point takes the same key, so it cuts the line only once.
+                    splits[locIndex] = locater0.GetLocation(locIndex);
                 }
                 loc1 = new LinearLocation();
                 loc1.SetToEnd(ls);
-                splits.Add(ls.Length, loc1);
+                splits[ls.Length] = loc1;
                 loc0 = null;
                 foreach (var loc in splits.Values)
                 {

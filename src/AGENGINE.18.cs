@@ -460,9 +460,10 @@ namespace AGE
             if (bufferP != null)
             {
                 // Coordinates of all parts and holes merge into one list. If the shrink leaves
-                // nothing, the list is empty and First() throws.
+                // nothing, the list stays empty.
                 newcoords = bufferP.Coordinates.Distinct().ToList();
-                newcoords.Add(newcoords.First());
+                if (newcoords.Count > 0)
+                    newcoords.Add(newcoords.First());
             }
             return newcoords;
         }

@@ -391,12 +391,15 @@ namespace AGE
                     {
                         try
                         {
-                            // Area inside fields is summed per field and per coverage, so
-                            // overlapping passes are counted once each.
+                            // Area inside fields is summed per field and per coverage, less the
+                            // coverages that overlap it, so only area covered by one pass counts.
                             IGeometry APPLVALEF = CVG.Intersection(BND);
                             if (APPLVALEF != null)
                             {
-                                TOTAPPAREA = TOTAPPAREA + (APPLVALEF.Area / 10000.0);
+                                IGeometry UMAVEZ = APPLVALEF;
+                                foreach (DotSpatial.Topology.Polygon OUTRA in CVGPOLS)
+                                    if (OUTRA != CVG && CVG.Overlaps(OUTRA)) UMAVEZ = UMAVEZ.Difference(OUTRA);
+                                TOTAPPAREA = TOTAPPAREA + (UMAVEZ.Area / 10000.0);
                                 for (int j = 0; j < APPLVALEF.NumGeometries; j++)
                                 {
                                     if (APPLVALEF.GetGeometryN(j).Area > 0)
@@ -493,10 +496,8 @@ namespace AGE
             Tecgraf.GeoAPI.Featureset USLS2 = Tecgraf.GeoAPI.DSExtensions.To_Tecgraf_Featureset(USLS);
             Tecgraf.GeoAPI.Featureset UANA2 = Tecgraf.GeoAPI.DSExtensions.To_Tecgraf_Featureset(APPB);
 
-            // Each overlap lies in two coverages, so it was counted twice in TOTAPPAREA;
-            // subtracting it twice leaves the area covered by exactly one pass. Two 10 ha passes
-            // sharing 2 ha inside a field give 20 - 2*2 = 16 ha.
-            TOTAPPAREA = TOTAPPAREA - TOTOVLAREA * 2;
+            // TOTAPPAREA holds the area covered by exactly one pass: two 10 ha passes sharing
+            // 2 ha inside a field give 8 + 8 = 16 ha.
 
             return (APPA2, TOTAPPAREA, OVLP2, TOTOVLAREA, USLS2, TOTUSLAREA, UANA2, TOTUANAREA);
         }

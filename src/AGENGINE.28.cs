@@ -35,11 +35,12 @@ namespace AGE
                 double MAXP3P1 = Math.Max((double)p3.Z, (double)p1.Z);
                 // First multiple of DV at or above MIN. Example: MIN 12.3 and DV 5 give 10, which
                 // is then raised to 15. Truncation rounds negatives toward zero, so MIN -3.2 and
-                // DV 1 give -3 with no raise.
+                // DV 1 give -3 with no raise. Each level is a whole number times DV, so every
+                // triangle computes the same level to the last bit.
                 double ECOTA = Math.Truncate(MIN / DV) * DV;
                 if (ECOTA < MIN)
-                    ECOTA = ECOTA + DV;
-                for (double CV = ECOTA; CV <= MAX; CV += DV)
+                    ECOTA = (Math.Round(ECOTA / DV) + 1) * DV;
+                for (double CV = ECOTA; CV <= MAX; CV = (Math.Round(CV / DV) + 1) * DV)
                 {
                     int cota_index = 0;
                     // Bit mask of the edges with one end below the level and the other at or
@@ -258,9 +259,12 @@ namespace AGE
             // 20 and 10 it is 15. The points at this level on the two edges leaving the highest
             // vertex form a level line. The perpendicular from the highest vertex to that line
             // gives the steepest descent direction.
-            double ref_z = (COORDS[2].Z + COORDS[1].Z) / 2.0;
+            // When the highest and middle vertices share Z, the level is taken halfway to the
+            // lowest vertex instead, and its first point is the middle of the middle-lowest edge.
+            bool TOPO_PLANO = COORDS[2].Z == COORDS[1].Z;
+            double ref_z = (COORDS[2].Z + COORDS[TOPO_PLANO ? 0 : 1].Z) / 2.0;
             double distp_ref = (COORDS[2].Z - ref_z) / declividadeOP;
-            Coordinate PRefOP = PolarPoints(COORDS[2], angOP, distp_ref);
+            Coordinate PRefOP = TOPO_PLANO ? new Coordinate((COORDS[1].X + COORDS[0].X) / 2.0, (COORDS[1].Y + COORDS[0].Y) / 2.0) : PolarPoints(COORDS[2], angOP, distp_ref);
             double distOP2 = COORDS[2].Distance(COORDS[0]);
             double angOP2 = angpts(new Coordinate(COORDS[2].X, COORDS[2].Y), new Coordinate(COORDS[0].X, COORDS[0].Y));
             double declividadeOP2 = Math.Abs(((double)COORDS[0].Z - (double)COORDS[2].Z) / distOP2);

@@ -166,7 +166,7 @@ namespace AGE
                     int LINE_CNT1 = LINE.Count;
                     if (LINE.Count > 5)
                     {
-                        if (included_angle(LINE[0], LINE[1], LINE[2]) < 135)
+                        if (included_angle(LINE[0], LINE[1], LINE[2]) / Math.PI * 180 < 135)
                         {
                             // Reverse and RemoveAt change the caller's list.
                             LINE.Reverse();
@@ -333,7 +333,7 @@ namespace AGE
                                 PX = new List<Coordinate>() { LINE[i - 1] };
                             }
                         }
-                        PX.Add(LINE[LINE.Count - 2]);
+                        // The loop already added the point before the closing one.
                         PX.Add(LINE[LINE.Count - 1]);
                         SIDES.Add(PX);
                         // At least four sides are needed; with fewer, this throws and the outer

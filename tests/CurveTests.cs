@@ -40,6 +40,10 @@ public class CurveTests
         NEAR(L(0, 0, 10, 0, 15, 0), AGENGINE.AGE_EXTEND_CURVE(L(0, 0, 10, 0), 5, new Coordinate(12, 0)));
         NEAR(L(-5, 0, 0, 0, 10, 0, 15, 0), AGENGINE.AGE_EXTEND_CURVE(L(0, 0, 10, 0), 5, new Coordinate(0, 0)));
         NEAR(L(0, 50, 10, 50, 90, 50, 100, 50), AGENGINE.AGE_STRETCH_CUT(L(10, 50, 90, 50), L(0, 0, 100, 0, 100, 100, 0, 100, 0, 0)));
+        var cut = AGENGINE.AGE_SPLIT_LS_BYPOINTS(L(0, 0, 10, 0), new[] { new Coordinate(4, 1), new Coordinate(4, -1), new Coordinate(10, 0) });
+        Assert.Equal(2, cut.Count);
+        NEAR(L(0, 0, 4, 0), cut[0]);
+        NEAR(L(4, 0, 10, 0), cut[1]);
         var (p, q) = AGENGINE.AGE_OFFSET_SIDE(L(0, 0, 100, 0), new Coordinate(50, -20), 5);
         NEAR(L(50, -20, 50, -5), new List<Coordinate> { p, q });
     }

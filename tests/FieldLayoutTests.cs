@@ -66,4 +66,13 @@ public class FieldLayoutTests
         Assert.Equal(15, AGENGINE.AGE_DTM_ELE_FROM_PT(new Coordinate(5, 5)), 6);
         Assert.Equal(0, AGENGINE.AGE_DTM_ELE_FROM_PT(new Coordinate(50, 5)));
     }
+
+    [Fact]
+    public void AGE_DTM_TRIANGLE_NATURAL_SLOPE_runs_square_to_a_level_top_edge()
+    {
+        // Z = 10 - Y: the highest and middle vertices share Z 10, the slope falls 100 % toward +Y.
+        var s = AGENGINE.AGE_DTM_TRIANGLE_NATURAL_SLOPE(NetTopologySuite.Triangulate.Tri.Tri.Create(new CoordinateZ(0, 0, 10), new CoordinateZ(10, 0, 10), new CoordinateZ(0, 10, 0)));
+        Assert.Equal(Math.PI / 2, s.NIA, 6);
+        Assert.Equal(-100, s.PC, 6);
+    }
 }

@@ -51,5 +51,11 @@ public class ShapefileTests
             Shapefile.ReadAllGeometries("c:/tecgraf/agrocad/data/" + n + ".shp").Sum(g => g.Area)).ToArray();
         Assert.Equal(new[] { 11000.0, 1000, 2000, 500 }, areas.Select(a => System.Math.Round(a, 6)));
         Assert.Equal(2000, r.Item3.Geometries.Sum(g => g.Area), 6);
+
+        // A third pass x 50-100: covered once are only 0-40 (A) and 90-100 (C).
+        r = AGENGINE.AGE_COVEREDAREA(new List<List<DS.Coordinate>> { DSQ(0, 0, 100, 100) },
+            new List<List<DS.Coordinate>> { DSQ(0, 0, 60, 100), DSQ(40, 0, 90, 100), DSQ(50, 0, 100, 100) },
+            new List<string> { "APP", "NAPP", "OVL", "OUT" });
+        Assert.Equal(0.5, r.Item2, 6);
     }
 }

@@ -157,6 +157,9 @@ public class SlipTests
                     tris.Add(Tri.Create(a, b, c)); tris.Add(Tri.Create(a, c, d));
                 }
             ONE_LINE_PER_LEVEL(AGENGINE.AGE_DTM_CONTOURS(tris, 1), x0);
+            // A step of 0.1 on a tenth of the heights gives the same ten lines.
+            tris = tris.Select(t => Tri.Create(new CoordinateZ(t.GetCoordinate(0).X, t.GetCoordinate(0).Y, t.GetCoordinate(0).Z / 10), new CoordinateZ(t.GetCoordinate(1).X, t.GetCoordinate(1).Y, t.GetCoordinate(1).Z / 10), new CoordinateZ(t.GetCoordinate(2).X, t.GetCoordinate(2).Y, t.GetCoordinate(2).Z / 10))).ToList();
+            Assert.Equal(10, AGENGINE.AGE_DTM_CONTOURS(tris, 0.1).Count);
         }
     }
 }

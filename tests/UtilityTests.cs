@@ -29,6 +29,10 @@ public class UtilityTests
         Assert.All(g.COORD_EW, l => Assert.Equal(new[] { 1250.0, 1500.0 }, l.Select(c => c.Y)));
         Assert.Equal(new double[] { 1250, 1300, 1400, 1500 }, g.COORD_NS.Select(l => l[0].Y));
         Assert.Equal(new[] { "1250.00", "1300.00", "1400.00", "1500.00" }, g.TXT_EW.Select(t => t[0]));
+        // South/west of the origin the first interior line is the next multiple up, -1500.
+        g = AGENGINE.AGE_GRID_COORDS(new Coordinate(-1550, -1550), new Coordinate(-1250, -1250), 100, 100, 0, 0);
+        Assert.Equal(new double[] { -1550, -1500, -1400, -1300, -1250 }, g.COORD_EW.Select(l => l[0].X));
+        Assert.Equal(new double[] { -1550, -1500, -1400, -1300, -1250 }, g.COORD_NS.Select(l => l[0].Y));
 
         // An L-shape: its centroid (28.7, 28.7) lies outside, the label lands inside the upright arm.
         var (pos, area) = AGENGINE.AGE_LABEL_AREA(G.P(0, 0, 100, 0, 100, 10, 10, 10, 10, 100, 0, 100));
@@ -50,6 +54,8 @@ public class UtilityTests
         for (int x = 10; x >= 0; x--) ring.Add(new Coordinate(x, 2));
         var ax = Assert.Single(AGENGINE.AGE_CVG2AXS(G.L(ring), 0));
         G.Near(Enumerable.Range(0, 11).Select(x => new Coordinate(x, 1)).ToList(), ax);
+        // METODO 1 pairs the right end (10,0)-(10,2) with the left end (0,0)-(0,2) point by point.
+        G.Near(G.P(5, 0, 5, 1, 5, 2), Assert.Single(AGENGINE.AGE_CVG2AXS(G.L(G.P(0, 0, 10, 0, 10, 1, 10, 2, 0, 2, 0, 1)), 1)));
 
         // (10,1) and (20,1) move onto the one segment across them; (0,1) has two and stays.
         var fixd = AGENGINE.AGE_FIXGAPS(G.P(0, 1, 10, 1, 20, 1, 30, 1), G.L(G.P(8, 3, 12, 3), G.P(15, -2, 25, -2), G.P(-1, 2, 1, 2), G.P(-1, -2, 1, -2)));
@@ -100,6 +106,7 @@ public class UtilityTests
 
         var inner = G.P(1, 1, 1, 9, 9, 9, 9, 1, 1, 1);
         G.Near(inner, AGENGINE.AGE_AFASTA(G.P(0, 0, 10, 0, 10, 10, 0, 10), 1));
+        Assert.Empty(AGENGINE.AGE_AFASTA(G.P(0, 0, 10, 0, 10, 10, 0, 10), 6));
         G.Near(inner, Assert.Single(AGENGINE.AGE_AFASTA_BDY(G.P(0, 0, 10, 0, 10, 10, 0, 10), 1)));
 
         var pieces = AGENGINE.AGE_CUT_LINE(G.P(-5, 5, 25, 5), G.L(G.P(0, 0, 10, 0, 10, 10, 0, 10), G.P(15, 0, 25, 0, 25, 10, 15, 10, 15, 0)));
