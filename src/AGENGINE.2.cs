@@ -259,12 +259,13 @@ namespace AGE
 
 				// Truncate rounds toward zero, so for positive heights START can fall below ZMIN
 				// and is raised one step. Example: ZMIN 12.3, DV 0.5 gives 12.0, then 12.5; ZMIN
-				// -1.3 gives -1.0, which is kept.
+				// -1.3 gives -1.0, which is kept. Each level is a whole number times DV, so every
+				// triangle computes the same level to the last bit.
 				double START = Math.Truncate(ZMIN / DV) * DV;
 				if (START < ZMIN)
-					START += DV;
+					START = (Math.Round(START / DV) + 1) * DV;
 
-				for (double COTA = START; COTA <= ZMAX; COTA += DV)
+				for (double COTA = START; COTA <= ZMAX; COTA = (Math.Round(COTA / DV) + 1) * DV)
 				{
 					// Bit flags mark which edges span the level: 1 for V1-V2, 2 for V2-V3, 4 for
 					// V3-V1. An edge spans it when one end is below and the other at or above, so a

@@ -507,17 +507,17 @@ namespace AGE
         {
 
             var tmpSTS = "";
-            tmpSTS += nrTempoManobra.Value.ToString("0.00") + ";";
-            tmpSTS += nrVelocidadeMedia.Value.ToString("0.00") + ";";
-            tmpSTS += nrConsumoMedio.Value.ToString("0.00") + ";";
-            tmpSTS += nrLarguraTerracos.Value.ToString("0.00") + ";";
-            tmpSTS += nrLargMaximaCar.Value.ToString("0.00") + ";";
-            tmpSTS += nrDensidadeDesejada.Value.ToString("0.00") + ";";
-            tmpSTS += nrPoderGerminativo.Value.ToString("0.00") + ";";
-            tmpSTS += nrEntreLinhas.Value.ToString("0.00") + ";";
-            tmpSTS += nrCapMaquina.Value.ToString("0.00") + ";";
-            tmpSTS += nrPesoPor1000.Value.ToString("0.00") + ";";
-            tmpSTS += nrTempoRecarga.Value.ToString("0.00");
+            tmpSTS += nrTempoManobra.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrVelocidadeMedia.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrConsumoMedio.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrLarguraTerracos.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrLargMaximaCar.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrDensidadeDesejada.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrPoderGerminativo.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrEntreLinhas.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrCapMaquina.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrPesoPor1000.Value.ToString("0.00", INVARIANT) + ";";
+            tmpSTS += nrTempoRecarga.Value.ToString("0.00", INVARIANT);
 
             // The file is overwritten on each save. The folder must already exist or StreamWriter
             // throws before the message is shown.

@@ -67,7 +67,7 @@ namespace AGE {
         // The image loads last, so a missing file, swallowed by the catch, still leaves the keys
         // and enabled states updated.
         Image image = Image.FromFile("C:\\Mapsoft\\AGENGINE\\IMAGES\\BREAK_A.png");
-        // a imagem anterior é libertada, com o ficheiro que ela prende
+        // a imagem anterior é liberada, com o arquivo que ela prende
         this.pctIlustra.Image?.Dispose();
         this.pctIlustra.Image = image;
       } catch {
@@ -166,7 +166,7 @@ namespace AGE {
         AGENGINE.AGE_SETKEY("BRE_03", "0");
         this.liga_desliga_controles();
         Image image = Image.FromFile("C:\\Mapsoft\\AGENGINE\\IMAGES\\BREAK_D.png");
-        // a imagem anterior é libertada, com o ficheiro que ela prende
+        // a imagem anterior é liberada, com o arquivo que ela prende
         this.pctIlustra.Image?.Dispose();
         this.pctIlustra.Image = image;
       } catch {
@@ -180,7 +180,7 @@ namespace AGE {
         AGENGINE.AGE_SETKEY("BRE_03", "0");
         this.liga_desliga_controles();
         Image image = Image.FromFile("C:\\Mapsoft\\AGENGINE\\IMAGES\\BREAK_V.png");
-        // a imagem anterior é libertada, com o ficheiro que ela prende
+        // a imagem anterior é liberada, com o arquivo que ela prende
         this.pctIlustra.Image?.Dispose();
         this.pctIlustra.Image = image;
       } catch {

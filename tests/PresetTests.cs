@@ -16,8 +16,8 @@ using Xunit;
 [Collection("AGE")]
 public class PresetTests
 {
-    // The readers parse invariant; AE_DEFAULT_STATISTICS still formats with the current culture
-    // (jobs.md J6 slip a), so these tests fix the culture as the dialogs do.
+    // The readers parse and the writers format invariant; these tests fix the culture as the
+    // dialogs do.
     public PresetTests() => Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
     static string PATH(string p) => Path.GetFullPath(p);
@@ -99,6 +99,7 @@ public class PresetTests
         string sts = PATH("c:/tecgraf/agengine/config/sts/VIRGULA.STS"), lin = PATH("c:/tecgraf/agengine/config/lin/VIRGULA.LIN");
         var b = new HOST();
         var c = new HOST();
+        var d = new HOST();
         Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
         try
         {
@@ -110,10 +111,15 @@ public class PresetTests
             a.CALL(AGENGINE.AE_SAVE_LINES);
             UI.ANSWER_FILE(lin);
             c.CALL(AGENGINE.AE_LOAD_LINES);
+            UI.ANSWER_BOX();
+            a.CALL(AGENGINE.AE_DEFAULT_STATISTICS);
+            UI.ANSWER_FILE(PATH("c:/tecgraf/agengine/config/sts/DEFAULT.STS"));
+            d.CALL(AGENGINE.AE_LOAD_STATISTICS);
         }
         finally { Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture; }
         Assert.Equal(s, b.VALUES);
         Assert.Equal(s.Take(7), c.VALUES.Take(7));
+        Assert.Equal(s, d.VALUES);
     }
 
     [Fact]

@@ -150,6 +150,7 @@ public class SlipTests
         {
             var g = GRID(z);
             ONE_LINE_PER_LEVEL(AGENGINE.AGE_CREATE_CONTOURS(g, 1, 0), x0);
+            Assert.Equal(10, AGENGINE.AGE_CREATE_CONTOURS(GRID(x => z(x) / 10), 0.1, 0).Count);
             var tris = new List<Tri>();
             for (int i = 0; i < 10; i++) for (int j = 0; j < 10; j++)
                 {
