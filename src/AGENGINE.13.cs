@@ -235,10 +235,11 @@ public partial class AGENGINE
 
                         // Candidate centres for the first circle are where the border, shrunk by
                         // RGiro, meets the outline of CV2 buffered by RGiro. Each candidate is
-                        // RGiro from both, and the one nearest the end of C1 is kept.
+                        // RGiro from both, and the one nearest the end of C1 is kept. When
+                        // they do not meet, no centre is found and the path stays empty.
                         var POINT1 = LEdgebuffer.Intersection(new LineString(new LineString(CV2.ToArray()).Buffer(RGiro).Coordinates));
 
-                        if (POINT1 != null)
+                        if (!POINT1.IsEmpty)
                         {
                             var POINT1C = POINT1.Coordinates[0];
                             var DIST2 = double.MaxValue;
@@ -576,7 +577,7 @@ public partial class AGENGINE
 
                         var POINT1 = LEdgebuffer.Intersection(new LineString(new LineString(CV1.ToArray()).Buffer(RGiro).Coordinates));
 
-                        if (POINT1 != null)
+                        if (!POINT1.IsEmpty)
                         {
                             var POINT1C = POINT1.Coordinates[0];
                             var DIST2 = double.MaxValue;

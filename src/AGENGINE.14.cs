@@ -777,10 +777,17 @@ namespace AGE
                         {
                             List<Coordinate> lk = merged[k].Coordinates.ToList();
 
-                            // Each merged line is added at whichever end of lcoordM lies nearer
-                            // its first point, giving a single output list.
+                            // A merged line whose first point is the nearer to the end of
+                            // lcoordM is added there. Otherwise its last point meets whichever
+                            // end of lcoordM lies nearer it, so it is reversed before being
+                            // added at the end, or inserted as it is at the front.
                             if (lk[0].Distance(lcoordM.Last()) < lk.Last().Distance(lcoordM.Last()))
                             {
+                                lcoordM.AddRange(lk);
+                            }
+                            else if (lk.Last().Distance(lcoordM.Last()) < lk.Last().Distance(lcoordM[0]))
+                            {
+                                lk.Reverse();
                                 lcoordM.AddRange(lk);
                             }
                             else

@@ -600,8 +600,9 @@ namespace AGE
 
                     MultiPolygon MPols = new MultiPolygon(Lpols.ToArray());
 
-                    // A route that does not touch the cut area is passed on unchanged.
-                    if (SUL.Intersects(ISUs))
+                    // A route that does not touch the cut area, or has none to touch, is passed
+                    // on unchanged.
+                    if (ISUs != null && SUL.Intersects(ISUs))
                     {
                         // Difference keeps the route parts outside the obstacles and turn zones.
                         // Each part is added as its own piece.

@@ -33,7 +33,9 @@ namespace AGE
                 bool fail = false;
 
                 //c - list of points current
-                for (int c = 0; c < LLPTS.Count; c++)
+                // Only the lines after p are partners: the earlier ones are already in the result,
+                // and removing one of them would shift the next line out of reach.
+                for (int c = p + 1; c < LLPTS.Count; c++)
                 {
                     List<Coordinate> COMPARE_L = LLPTS[c];
                     // End pairs are tried in a fixed else-if order: first-first, first-last,

@@ -139,6 +139,8 @@ namespace AGE
 
             for (int i = 0; i < List_AGENGINE_NODES.Count; i++)
             {
+                // A node already bridged as a partner takes no second bridge.
+                if (List_AGENGINE_NODES[i].CODE == 0) continue;
 
                 double valorMenor = double.MaxValue;
                 int indiceMenor = -1;

@@ -20,7 +20,7 @@ namespace AGE
        
             /// <summary>
             /// Returns empty lists unless the obstacle crosses the boundary line at two or more
-            /// points and splits into exactly two parts.
+            /// points, splits into exactly two parts and a clearance circle touches the kept part.
             /// </summary>
             public static ValueTuple<List<List<Coordinate>>,List<Coordinate>> AGE_OBSTACLES_EXTRA(List<Coordinate> COORDS_OBS, List<Coordinate> COORDS_LIN, double RAIO,Coordinate PTLADO)
         {
@@ -188,9 +188,10 @@ namespace AGE
                             }
 
                             // After sorting, Last and First are the contact points farthest and
-                            // nearest along the kept side. First throws if no circle passed the
-                            // filter.
+                            // nearest along the kept side. If no circle passed the filter, the
+                            // empty lists are returned.
                             arrayDists.Sort();
+                            if (arrayDists.Count == 0) return new ValueTuple<List<List<Coordinate>>, List<Coordinate>>(newObs, newPointsTouching);
  
                             var ptInt1 = AGE_POINTATDIST(newObsPart[0], arrayDists.Last());
                             var ptInt2 = AGE_POINTATDIST(newObsPart[0], arrayDists.First());

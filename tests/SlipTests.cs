@@ -73,6 +73,16 @@ public class SlipTests
         Assert.Equal("(10,90)", S(r.CV1.Skip(r.CV1.Count - 1)));
     }
 
+    [Fact] // issue 17 find 38
+    public void TURN_with_no_centre_near_the_border_returns_an_empty_path()
+    {
+        // The passes end 50 from the border, so CV2 buffered by 5 never meets the border shrunk by 5.
+        var c1 = L(50, 50, 50, 150); var c2 = L(60, 150, 60, 50);
+        var r = AGENGINE.AGE_TURN(c1, c2, c1, c2, L(0, 0, 200, 0, 200, 200, 0, 200), 5);
+        Assert.False(r.BEst);
+        Assert.Empty(r.CV1);
+    }
+
     [Fact] // 10
     public void CONNECT_TURNS_joins_each_piece_once()
     {
