@@ -123,10 +123,10 @@ namespace AGE
                     }
 
                     // A crossing left after the last stop is taken if it passes the same
-                    // percentage test.
+                    // percentage test against the next target, one DIS after that stop.
                     if (CAND[i].Count > LISTAMIN)
                     {
-                        if (CAND[i].Last().DIST>= (DISTTRECHO + DISTACUM) * (PCTMIN / 100))
+                        if (CAND[i].Last().DIST>= (DISTTRECHO + DIS + DISTACUM) * (PCTMIN / 100))
                         {
                             DISTTRECHO = CAND[i].Last().DIST - DISTACUM;
                             NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
@@ -146,19 +146,20 @@ namespace AGE
                     DISTTRECHO = 0;
                     if (CAND[i].Count>0)
                     {
-                        if (CAND[i].Last().DIST>= (DIS + DISTACUM) * (PCTMIN / 100))
+                        if (CAND[i].Last().DIST>= (O + DISTACUM) * (PCTMIN / 100))
                         {
                             DISTTRECHO = CAND[i].Last().DIST - DISTACUM;
                             NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
                             P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
                             if (P.X != 0) { R.Add(P); }
+                            O = DISTTRECHO + DIS;
                         }
                        
                     }
 
 
                     // A line shorter than O gets no spaced stop; only its last crossing may be
-                    // added.
+                    // added, and spacing restarts from it.
                     O = O - TRECHO;
                 }
 

@@ -113,5 +113,12 @@ public class FurrowsTests
         Assert.Equal(new double[] { 500000, 500500, 501000 }, AGENGINE.AGE_REFUELPTS(seq, new List<List<Coordinate>>(), 500, 80).Select(c => c.X));
         var lim = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(500450, 7499990), new Coordinate(500450, 7500010) } };
         Assert.Equal(new double[] { 500000, 500450, 500950 }, AGENGINE.AGE_REFUELPTS(seq, lim, 500, 80).Select(c => c.X));
+        // A crossing 10 after the stop at 1000 is short of 80% of the next target (1500).
+        var lim2 = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(501010, 7499990), new Coordinate(501010, 7500010) } };
+        Assert.Equal(new double[] { 500000, 500500, 501000 }, AGENGINE.AGE_REFUELPTS(seq, lim2, 500, 80).Select(c => c.X));
+        // A 200 m line short of the carried 300 takes its crossing at 1300; spacing restarts there.
+        var seq3 = new List<List<Coordinate>> { seq[0], new List<Coordinate> { new Coordinate(501200, 7500000), new Coordinate(501400, 7500000) }, new List<Coordinate> { new Coordinate(501400, 7500000), new Coordinate(502400, 7500000) } };
+        var lim3 = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(501300, 7499990), new Coordinate(501300, 7500010) } };
+        Assert.Equal(new double[] { 500000, 500500, 501000, 501300, 501800, 502300 }, AGENGINE.AGE_REFUELPTS(seq3, lim3, 500, 50).Select(c => c.X));
     }
 }
