@@ -565,12 +565,12 @@ namespace AGE
 
                             Geometry MYGEO = buffer.GetResultGeometry((t0 * DIS - d7) * sinal);
 
-                            List<Coordinate> LPTS = new List<Coordinate>();
-
                             if (MYGEO != null)
                             {
                                 for (int m = 0; m < MYGEO.NumGeometries; m++)
                                 {
+                                    List<Coordinate> LPTS = new List<Coordinate>();
+
                                     foreach (Coordinate c in MYGEO.GetGeometryN(m).Coordinates)
                                     {
                                         // Removing the source curve's own vertices leaves only the
@@ -686,10 +686,10 @@ namespace AGE
 
                             Geometry MYGEO = buffer.GetResultGeometry((DIS * (t2 + 1) - d7) * sinal);
 
-                            List<Coordinate> LCOORDS = new List<Coordinate>();
-
                             for (int m = 0; m < MYGEO.NumGeometries; m++)
                             {
+                                List<Coordinate> LCOORDS = new List<Coordinate>();
+
                                 for (int m2 = 0; m2 < MYGEO.GetGeometryN(m).Coordinates.Count(); m2++)
                                 {
 

@@ -84,6 +84,11 @@ public class FurrowsTests
             new List<List<Coordinate>> { G.RECT(0, -20, 100, 40) }, 3, 2, false);
         Assert.Equal(new double[] { 0, 2, -2 }, open.Select(l => System.Math.Round(l.Average(c => c.Y), 6)));
         Assert.All(open, l => ENVNEAR(new Envelope(0, 100, l[0].Y, l[0].Y), l, 1e-6));
+
+        // Spacing far beyond a short curve: its buffers come in several parts, each its own line.
+        System.Func<List<List<Coordinate>>, int> SHARED = ls => ls.Sum(l => l.Distinct().Count()) - ls.SelectMany(l => l).Distinct().Count();
+        Assert.Equal(0, SHARED(AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { G.P(0, 0, 10, 0, 10, 10, 0, 0) }, none, 3, 40, false).Skip(1).ToList()));
+        Assert.Equal(0, SHARED(AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { G.P(0, 0, 10, 0, 10, 10) }, new List<List<Coordinate>> { G.RECT(-500, -500, 1000, 1000) }, 3, 100, false)));
     }
 
     [Fact]
