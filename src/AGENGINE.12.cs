@@ -232,11 +232,11 @@ namespace AGE
 
             for (int i = 0; i < POLS.Count; i++)
             {
-                // Only lists whose ends lie within 0.0001 of each other become polygons; open ones
-                // are skipped.
+                // Only lists whose ends lie within 0.0001 of each other become polygons, closed on
+                // the first point; open ones are skipped.
                 if (POLS[i].Last().Distance(POLS[i].First()) < 0.0001)
                 {
-                    LinearRing LIMITE = new LinearRing(POLS[i].ToArray());
+                    LinearRing LIMITE = new LinearRing(POLS[i].Take(POLS[i].Count - 1).Append(POLS[i][0]).ToArray());
                     Polygon POLG = new Polygon(LIMITE);
                     POL.Add(POLG);
                 }

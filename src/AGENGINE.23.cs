@@ -53,7 +53,7 @@ namespace AGE
             {
                 if (COORD_CVERED.Last().Distance(COORD_CVERED.First()) < 0.001)
                 {
-                    Polygon PLGN = new Polygon(new LinearRing(COORD_CVERED.ToArray()));
+                    Polygon PLGN = new Polygon(new LinearRing(COORD_CVERED.Take(COORD_CVERED.Count - 1).Append(COORD_CVERED[0]).ToArray()));
                     if (PLGN.Intersects(MPT))
                     { EMPTY.Add(false); }
                     else { EMPTY.Add(true); }
@@ -74,7 +74,8 @@ namespace AGE
         {
             List<Coordinate> COORDS2 = new List<Coordinate>();
             LineString LN = new LineString(COORDS.ToArray());
-            if (END_EXT == true) { COORDS.Reverse(); }
+            // Reverses a copy, so the caller's list keeps its order.
+            if (END_EXT == true) { COORDS = COORDS.ToList(); COORDS.Reverse(); }
             Coordinate COORD = AGE_POINTATDIST(COORDS, DIS);
             for (int i = 0; i < COORDS.Count; i++)
             {

@@ -177,5 +177,7 @@ public class PassTests
         Assert.True(AGENGINE.AGE_COVERED_CONTAINS(sq, G.P(5, 5, 20, 5)));
         Assert.False(AGENGINE.AGE_COVERED_CONTAINS(sq, G.P(15, 5, 20, 5)));
         Assert.Equal(new[] { false, true }, AGENGINE.AGE_INDEX_EMPTY_COVERED(G.P(5, 5, 50, 50), G.L(sq, G.P(70, 70, 80, 70, 80, 80, 70, 70))));
+        // Ends 0.0005 apart, within the tolerance: closed on the first point.
+        Assert.Equal(new[] { false }, AGENGINE.AGE_INDEX_EMPTY_COVERED(G.P(75, 72), G.L(G.P(70, 70, 80, 70, 80, 80, 70, 70.0005))));
     }
 }

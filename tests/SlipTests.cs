@@ -95,7 +95,9 @@ public class SlipTests
     [Fact] // 12
     public void EXTRACT_EXT_measures_the_end_piece_from_the_end()
     {
-        Assert.Equal("(7,0) (10,0)", S(AGENGINE.AGE_EXTRACT_EXT(L(0, 0, 10, 0), 3, true)));
+        var line = L(0, 0, 10, 0);
+        Assert.Equal("(7,0) (10,0)", S(AGENGINE.AGE_EXTRACT_EXT(line, 3, true)));
+        Assert.Equal("(0,0) (10,0)", S(line));
     }
 
     [Fact] // 13, 14

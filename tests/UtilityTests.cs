@@ -110,6 +110,8 @@ public class UtilityTests
         var enc = AGENGINE.AGE_ENCLOSED_AREAS(G.L(sq), G.L(G.P(5, -1, 5, 11)));
         Assert.Equal(2, enc.Item1.Count);
         Assert.All(enc.Item2, a => Assert.Equal(50, a, 3));
+        // Ends 0.00005 apart, within the tolerance: closed on the first point.
+        Assert.Equal(2, AGENGINE.AGE_ENCLOSED_AREAS(G.L(G.P(0, 0, 10, 0, 10, 10, 0, 10, 0, 0.00005)), G.L(G.P(5, -1, 5, 11))).Item1.Count);
         Assert.Equal(new double[] { 100, 5, 105 }, AGENGINE.AGE_SUM_AREAS(G.L(sq, G.P(0, 0, 5, 0, 5, 1, 0, 1, 0, 0))));
 
         // Points of an L-shaped 10 m grid: the hull follows the inner corner.
