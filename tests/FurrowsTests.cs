@@ -84,6 +84,11 @@ public class FurrowsTests
             new List<List<Coordinate>> { G.RECT(0, -20, 100, 40) }, 3, 2, false);
         Assert.Equal(new double[] { 0, 2, -2 }, open.Select(l => System.Math.Round(l.Average(c => c.Y), 6)));
         Assert.All(open, l => ENVNEAR(new Envelope(0, 100, l[0].Y, l[0].Y), l, 1e-6));
+
+        // Spacing far beyond a short curve: its buffers come in several parts, each its own line.
+        System.Func<List<List<Coordinate>>, int> SHARED = ls => ls.Sum(l => l.Distinct().Count()) - ls.SelectMany(l => l).Distinct().Count();
+        Assert.Equal(0, SHARED(AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { G.P(0, 0, 10, 0, 10, 10, 0, 0) }, none, 3, 40, false).Skip(1).ToList()));
+        Assert.Equal(0, SHARED(AGENGINE.AGE_CROP_LINES(new List<List<Coordinate>> { G.P(0, 0, 10, 0, 10, 10) }, new List<List<Coordinate>> { G.RECT(-500, -500, 1000, 1000) }, 3, 100, false)));
     }
 
     [Fact]
@@ -113,5 +118,12 @@ public class FurrowsTests
         Assert.Equal(new double[] { 500000, 500500, 501000 }, AGENGINE.AGE_REFUELPTS(seq, new List<List<Coordinate>>(), 500, 80).Select(c => c.X));
         var lim = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(500450, 7499990), new Coordinate(500450, 7500010) } };
         Assert.Equal(new double[] { 500000, 500450, 500950 }, AGENGINE.AGE_REFUELPTS(seq, lim, 500, 80).Select(c => c.X));
+        // A crossing 10 after the stop at 1000 is short of 80% of the next target (1500).
+        var lim2 = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(501010, 7499990), new Coordinate(501010, 7500010) } };
+        Assert.Equal(new double[] { 500000, 500500, 501000 }, AGENGINE.AGE_REFUELPTS(seq, lim2, 500, 80).Select(c => c.X));
+        // A 200 m line short of the carried 300 takes its crossing at 1300; spacing restarts there.
+        var seq3 = new List<List<Coordinate>> { seq[0], new List<Coordinate> { new Coordinate(501200, 7500000), new Coordinate(501400, 7500000) }, new List<Coordinate> { new Coordinate(501400, 7500000), new Coordinate(502400, 7500000) } };
+        var lim3 = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(501300, 7499990), new Coordinate(501300, 7500010) } };
+        Assert.Equal(new double[] { 500000, 500500, 501000, 501300, 501800, 502300 }, AGENGINE.AGE_REFUELPTS(seq3, lim3, 500, 50).Select(c => c.X));
     }
 }
