@@ -7,7 +7,7 @@ namespace AGE
     public partial class AGENGINE
     {
         /// <summary>
-        /// Distance along COORDS from its start to PT, which must lie within 0.05 of the path.
+        /// Distance along COORDS from its start to the foot of PT, which must lie within 0.05 of the path.
         /// Otherwise the full length is returned, and 0 for fewer than two points.
         /// </summary>
         public static double AGE_DISTATPOINT(List<NetTopologySuite.Geometries.Coordinate> COORDS, NetTopologySuite.Geometries.Coordinate PT)
@@ -32,7 +32,7 @@ namespace AGE
                     (bool fInter, NetTopologySuite.Geometries.Coordinate pInter) = AGE_LINES_INTERSECTION(P1, P2, PT1, PT2);
                     if (fInter)
                     {
-                        dist = P1.Distance(PT);
+                        dist = P1.Distance(pInter);
                         R = R + dist;
                         break;
                     }

@@ -91,8 +91,8 @@ namespace AGE
                 Geometry LINEVALIDATION = new LineString(COORDVALIDATION.ToArray()).Intersection(linhaUnidaProLado);
                 // There are at most two attempts. The first uses the inner offset of the headland,
                 // and the second uses the buffer of the extended curve. The second runs only
-                // through the continue below or through the catch. If no candidate point is found,
-                // nothing is added and the loop still ends because p is set to 2.
+                // through the continue below, the catch, or a first attempt with no candidate point.
+                // If the second finds none either, nothing is added.
                 for (int p = 0; p < 2; p++)
                 {
                     if (LINEVALIDATION != null)
@@ -289,9 +289,11 @@ namespace AGE
                                 LLCOORDS.Add(LNCOORD1);
                                 LLCOORDS.Add(LNCOORD2);
                             }
-                            // Setting p to 2 ends the attempt loop after a pass that did not hit
-                            // the continue.
-                            p = 2;
+                            // Setting p to 2 ends the attempt loop after a pass that found a
+                            // candidate and did not hit the continue. A pass with no candidate
+                            // moves on to the extended-curve candidates.
+                            if (coordNear != null) p = 2;
+                            else LINEVALIDATION = new LineString(COORDVALIDATION2.ToArray()).Intersection(linhaUnidaProLado);
                         }
                         catch (Exception ex)
                         {

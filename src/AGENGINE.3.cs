@@ -53,7 +53,8 @@ namespace AGE
                 {
                     for (int REGCNT = 0; REGCNT < MULT_INT.NumGeometries; REGCNT++)
                     {
-                        LRGPTS.Add(MULT_INT.GetGeometryN(REGCNT).Coordinates.ToList());
+                        // Um toque num só ponto da borda não é trecho a suavizar.
+                        if (MULT_INT.GetGeometryN(REGCNT).NumPoints > 1) LRGPTS.Add(MULT_INT.GetGeometryN(REGCNT).Coordinates.ToList());
                     }
                 } //MULT_INT EMPTY = NO COMMON INTERSECTION
 
@@ -167,6 +168,7 @@ namespace AGE
                     var ANGINI = angpts(LPTS[1], LPTS[0]);
                     ANTPT = PolarPoint(LPTS[0], ANGINI, 1);
                 }
+                else ANTPT = LRET[LRET.Count - 2]; // VÉRTICE ANTERIOR
 
                 var CURPT = LRET.Last();
                 Coordinate BESTPT = new Coordinate(0, 0);
@@ -367,6 +369,7 @@ namespace AGE
                 if (RET_LIST.Count > 1)
                 {
                     bool BESTANG = false;
+                    double SPCOK = MINSPA; // DISTÂNCIA DO PONTO GUARDADO
                     //VERIFICA SE NUM INTERV MAX O MENOR ANG*LENGTH DE BUSCA
                     for (; MINSPC <= MAXSPA; MINSPC += 0.1)
                     {
@@ -377,6 +380,7 @@ namespace AGE
                         {
                             BESTANG = true;
                             RESULT = BESTPT;
+                            SPCOK = MINSPC;
                         }
                         else
                         {
@@ -392,7 +396,7 @@ namespace AGE
                             }
                         }
                     }
-                    POS += MINSPC; //PODE ESTOURAR O TAMANHO DA LINHA <--- TRATA NO FINAL DO LOOP
+                    POS += SPCOK; //PODE ESTOURAR O TAMANHO DA LINHA <--- TRATA NO FINAL DO LOOP
                     if (BESTANG)
                     {
                         RET_LIST.Add(RESULT);
@@ -441,7 +445,7 @@ namespace AGE
                 var BUFFER_CURVE = LCURVE[CUR_CNT].Buffer(SPC / 2, BUFFER_PARAMS);
                 if (BUFFER_CURVE != null)
                 {
-                    var LBUFF_CURVE = new Polygon(new LinearRing(BUFFER_CURVE.Coordinates));
+                    var LBUFF_CURVE = (Polygon)BUFFER_CURVE; // COM OS FUROS DE UMA CURVA EM LAÇO
                     BUF_CURVE_MULT[CUR_CNT] = LBUFF_CURVE;
                 }
             }
@@ -468,7 +472,7 @@ namespace AGE
             }
 
             List<List<Coordinate>> RESULT_PTS = new List<List<Coordinate>>();
-            foreach (var BUFF_CURVE in BUF_CURVE)
+            foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
             {
                 var EXT_COORDS = BUFF_CURVE.Coordinates;
                 var LCOORDS = new List<Coordinate>();
@@ -543,10 +547,10 @@ namespace AGE
                     }
                 }
 
-                foreach (var BUFF_CURVE in BUF_CURVE)
+                foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
                 {
-                    // Coordinates lists the shell and then any hole rings, so a piece with holes
-                    // becomes one list. Z is dropped by copying only X and Y.
+                    // Each ring of a piece, its shell and then each hole, becomes a list of its own.
+                    // Z is dropped by copying only X and Y.
                     var EXT_COORDS = BUFF_CURVE.Coordinates;
                     var LCOORDS = new List<Coordinate>();
                     foreach (var CUR in EXT_COORDS)
@@ -602,7 +606,7 @@ namespace AGE
                 }
             }
 
-            foreach (var BUFF_CURVE in BUF_CURVE)
+            foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
             {
                 var EXT_COORDS = BUFF_CURVE.Coordinates;
                 var LCOORDS = new List<Coordinate>();
@@ -654,7 +658,7 @@ namespace AGE
             }
 
             var RESULT_PTS = new List<List<Coordinate>>();
-            foreach (var BUFF_CURVE in BUF_CURVE)
+            foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
             {
                 var EXT_COORDS = BUFF_CURVE.Coordinates;
                 var LCOORDS = new List<Coordinate>();

@@ -138,9 +138,10 @@ namespace AGE
                                                 DBUFCROP += SPCCROP;
                                             }
                                             // The crop buffer is read with the same part index as
-                                            // the level buffer, so parts are matched by position.
+                                            // the level buffer, so parts are matched by position; a
+                                            // level part past the crop buffer's parts gets no strip.
                                             NetTopologySuite.Geometries.Geometry difcrop = bufOp.GetResultGeometry((BD * SIGNAL) + (DBUFCROP * SIGNALVAL));
-                                            if (difcrop.IsEmpty) continue;
+                                            if (difcrop.IsEmpty || ingeo >= difcrop.NumGeometries) continue;
                                             for (int j = 0; j < difcrop.GetGeometryN(ingeo).Coordinates.Count(); j++)
                                             {
                                                 lst_coord.Add(difcrop.GetGeometryN(ingeo).Coordinates[j]);
@@ -343,8 +344,9 @@ namespace AGE
                                     foreach(var VCC in LCVR)
                                     {
                                         Polygon VPOLCOR = new Polygon(new LinearRing(VCC.ToArray()));
-                                        VPOLCOR = new Polygon(new LinearRing(VPOLCOR.Buffer(0.01).Intersection(LNEW).Coordinates));
-                                        LMLPL.Add(VPOLCOR);
+                                        // O corte pode ter várias partes e furos (obstáculos): cada parte entra inteira.
+                                        var VCORTE = VPOLCOR.Buffer(0.01).Intersection(LNEW);
+                                        for (int gc = 0; gc < VCORTE.NumGeometries; gc++) if (VCORTE.GetGeometryN(gc) is Polygon VPC) LMLPL.Add(VPC);
                                     }
 
                                     var MLPL = new MultiPolygon(LMLPL.ToArray());

@@ -26,6 +26,15 @@ public class CurveTests
         var r = Assert.Single(AGENGINE.AGE_SMOOTH_CURVE(z, 5, 1, 10, 1, 0, new List<List<Coordinate>>()));
         Assert.True(r.First().Distance(new Coordinate(0, 0)) < 1e-6 && r.Last().Distance(new Coordinate(100, 0)) < 1e-6);
         Assert.InRange(r.Max(c => c.Y), 1, 4.9);
+
+        // A region that the curve only touches at its apex leaves the curve as it is.
+        NEAR(L(0, 0, 50, 10, 100, 0), Assert.Single(AGENGINE.AGE_SMOOTH_CURVE(L(0, 0, 50, 10, 100, 0), 10, 1, 10, 5, 1, new List<List<Coordinate>> { L(40, 10, 60, 10, 60, 20, 40, 20, 40, 10) })));
+
+        // The private sampler measures each angle at the last kept point from the one before it: on a
+        // straight line every angle is 180°, so the shortest spacing wins.
+        var s = (List<Coordinate>)typeof(AGENGINE).GetMethod("AGKSampleCurve", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+            .Invoke(null, new object[] { L(100, 100, 200, 100), 5.0, 20.0, 170.0, 0.5 });
+        for (int i = 1; i < s.Count - 1; i++) Assert.InRange(s[i].X - s[i - 1].X, 4.9, 5.2);
     }
 
     [Fact]

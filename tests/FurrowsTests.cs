@@ -19,6 +19,10 @@ public class FurrowsTests
         var ys = r.Item1.Select(l => System.Math.Round(l.Average(c => c.Y))).OrderBy(y => y).ToList();
         Assert.Equal(new double[] { 0, 10, 20, 30, 40 }, ys);
         Assert.Equal(new[] { true, false, true, false, true }, r.Item3);
+
+        // A cover zone over the whole field, whose obstacle leaves a hole: the line at y=20 is cut in two.
+        r = AGENGINE.AGE_FURROWS(G.L(G.RECT(0, 0, 100, 50)), G.L(G.RECT(40, 15, 20, 10)), G.P(0, 0, 100, 0), new Coordinate(50, 45), 10, false, 0, 0, 2, false, 0, 0, G.L(G.RECT(0, 0, 100, 50)));
+        Assert.Equal(new double[] { 0, 10, 20, 20, 30, 40 }, r.Item1.Select(l => System.Math.Round(l.Average(c => c.Y))).OrderBy(y => y));
     }
 
     [Fact]
@@ -31,6 +35,13 @@ public class FurrowsTests
         var rings = plines.Concat(hdext).Select(l => new LineString(l.ToArray()).EnvelopeInternal).ToList();
         Assert.Equal(new[] { 1.5, 4.5, 6.0 }, rings.Select(e => e.MinX));
         Assert.Equal(new[] { 48.5, 45.5, 44.0 }, rings.Select(e => e.MaxY));
+
+        // Three squares joined by necks 10 and 6 wide: at 6 in the level has three parts, while the
+        // strip 2 outside it keeps the wider neck and has two.
+        var three = G.P(0, 0, 30, 0, 30, 10, 40, 10, 40, 0, 70, 0, 70, 12, 80, 12, 80, 0, 110, 0, 110, 30, 80, 30, 80, 18, 70, 18, 70, 30, 40, 30, 40, 20, 30, 20, 30, 30, 0, 30, 0, 0);
+        var (p3, c3, _, _) = AGENGINE.AGE_HEADLANDS(G.L(three), 1, -12, true, 2, 4, false);
+        Assert.Equal(3, p3.Count);
+        Assert.Equal(5, c3.Count);
     }
 
     static Envelope ENV(List<Coordinate> l) => new LineString(l.ToArray()).EnvelopeInternal;
@@ -95,6 +106,13 @@ public class FurrowsTests
         Assert.Equal(2, parts.Count);
         ENVNEAR(new Envelope(0, 47, 0, 100), parts.OrderBy(p => p[0].X).First(), 1e-6);
         ENVNEAR(new Envelope(53, 100, 0, 100), parts.OrderBy(p => p[0].X).Last(), 1e-6);
+        // A looped road: the outer piece's shell and hole, and the island inside, each a closed ring.
+        var loop = new List<LineString> { new LineString(G.RECT(30, 30, 40, 40).ToArray()) };
+        foreach (var road in new[] { AGENGINE.AGE_ROAD(new List<MultiPolygon> { f }, loop, 6).Item1, AGENGINE.AGE_ROAD_OLD(new List<MultiPolygon> { f }, loop, 6) })
+        {
+            Assert.Equal(new[] { 0.0, 27, 33 }, road.Select(l => ENV(l).MinX).OrderBy(x => x));
+            Assert.All(road, l => Assert.Equal(l[0], l.Last()));
+        }
 
         MultiPolygon SQ(double x) => new MultiPolygon(new[] { new Polygon(new LinearRing(G.RECT(x, 0, 10, 10).ToArray())) });
         var (u, urest) = AGENGINE.AGE_UNION(new List<MultiPolygon> { SQ(0), SQ(13) }, 2);

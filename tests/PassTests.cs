@@ -34,6 +34,12 @@ public class PassTests
         Assert.Contains(path, c => c.Equals2D(new Coordinate(95, 0)));
         Assert.True(r.Item3.Distance(path.First()) < 0.01 && r.Item4.Distance(path.Last()) < 0.01);
 
+        // A strip 6 wide is too narrow to round with radius 5, and so is its headland's inner offset:
+        // the extended curve gives the zigzag from the left side at (0,5) to the right side at (6,13).
+        var z = AGENGINE.AGE_ROUND_GEOMETRY(G.RECT(0, 0, 6, 20), 5, G.P(0, 0, 6, 0), G.RECT(0, 0, 6, 20), G.P(0, 20, 0, 0), G.P(6, 0, 6, 20));
+        Assert.Equal(2, z.Item2.Count);
+        G.Near(G.P(0, 5, 6, 13), new List<Coordinate> { z.Item3, z.Item4 });
+
         G.Near(G.P(0, 0, 10, 0, 15, 0), AGENGINE.AGE_REMOVE_SEGMENT(G.P(0, 0, 10, 0, 20, 0), new Coordinate(15, 0), 0));
         G.Near(G.P(15, 0, 20, 0), AGENGINE.AGE_REMOVE_SEGMENT(G.P(0, 0, 10, 0, 20, 0), new Coordinate(15, 0), 1));
 
