@@ -118,6 +118,12 @@ public class FurrowsTests
         var (u, urest) = AGENGINE.AGE_UNION(new List<MultiPolygon> { SQ(0), SQ(13) }, 2);
         Assert.Empty(urest);
         ENVNEAR(new Envelope(0, 23, 0, 10), Assert.Single(u), 0.01);
+        // Eight squares around an empty middle merge into one shape whose hole is a ring of its own.
+        var ring8 = new[] { 0, 13, 26 }.SelectMany(x => new[] { 0, 13, 26 }.Where(y => x != 13 || y != 13).Select(y => new MultiPolygon(new[] { new Polygon(new LinearRing(G.RECT(x, y, 10, 10).ToArray())) }))).ToList();
+        var u8 = AGENGINE.AGE_UNION(ring8, 2).Item1;
+        Assert.Equal(2, u8.Count);
+        ENVNEAR(new Envelope(0, 36, 0, 36), u8[0], 0.01);
+        ENVNEAR(new Envelope(10, 26, 10, 26), u8[1], 1);
 
         var m = AGENGINE.AGE_MERGE(new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(0, 0), new Coordinate(10, 0) }, new List<Coordinate> { new Coordinate(0, 3), new Coordinate(10, 3) } }, 2);
         ENVNEAR(new Envelope(0, 10, 0, 3), Assert.Single(m), 0.1);
