@@ -297,7 +297,9 @@ namespace AGE
                                 IS_STEP = true;
                             }
                         }
-                        var IREF = new LineString(RLINE.ToArray());
+                        // The buffer of a closed curve can split into parts: its boundary keeps each
+                        // ring apart, where RLINE's coordinates would join them into one line.
+                        NetTopologySuite.Geometries.Geometry IREF = CLOSED && i > 0 ? APOLY.Buffer(SPC * i * SIGNAL).Boundary : new LineString(RLINE.ToArray());
                         foreach (List<Coordinate> VPOL in LFIELDS)
                         {
                             NetTopologySuite.Geometries.Geometry LNEW = new Polygon(new LinearRing(VPOL.ToArray()));
@@ -452,22 +454,24 @@ namespace AGE
                             else
                             {
                                 RLINE = APOLY.Buffer(SPC * i * SIGNAL).Coordinates.ToList();
+                                // Cada anel do buffer vira uma faixa própria, como nos sulcos acima.
+                                IEnumerable<List<Coordinate>> ANEIS(NetTopologySuite.Geometries.Geometry B) => Enumerable.Range(0, B.Boundary.NumGeometries).Select(k => B.Boundary.GetGeometryN(k).Coordinates.ToList());
                                 if (Math.Truncate(QTDCROP / 2) * 2 < QTDCROP)//Se for ímpar eu gero uma faixa de corte
                                 {
-                                    LCROPSFUR.Add(APOLY.Buffer((SPC * i - (dif)) * SIGNAL).Coordinates.ToList());
+                                    LCROPSFUR.AddRange(ANEIS(APOLY.Buffer((SPC * i - (dif)) * SIGNAL)));
                                 }
                                 if (SIGNAL > 0 || i > 0)
                                 {
                                     for (int c = 1; c <= Math.Truncate(QTDCROP / 2); c++)
                                     {
-                                        LCROPSFUR.Add(APOLY.Buffer(((SPC * i) * SIGNAL) + ((c * SPCCROP - (dif)))).Coordinates.ToList());
+                                        LCROPSFUR.AddRange(ANEIS(APOLY.Buffer(((SPC * i) * SIGNAL) + ((c * SPCCROP - (dif))))));
                                     }
                                 }
                                 if (SIGNAL < 0 || i > 0)
                                 {
                                     for (int c = 1; c <= Math.Truncate(QTDCROP / 2); c++)
                                     {
-                                        LCROPSFUR.Add(APOLY.Buffer(((SPC * i) * SIGNAL) - (c * SPCCROP - (dif))).Coordinates.ToList());
+                                        LCROPSFUR.AddRange(ANEIS(APOLY.Buffer(((SPC * i) * SIGNAL) - (c * SPCCROP - (dif)))));
                                     }
                                 }
                             }

@@ -23,6 +23,15 @@ public class FurrowsTests
         // A cover zone over the whole field, whose obstacle leaves a hole: the line at y=20 is cut in two.
         r = AGENGINE.AGE_FURROWS(G.L(G.RECT(0, 0, 100, 50)), G.L(G.RECT(40, 15, 20, 10)), G.P(0, 0, 100, 0), new Coordinate(50, 45), 10, false, 0, 0, 2, false, 0, 0, G.L(G.RECT(0, 0, 100, 50)));
         Assert.Equal(new double[] { 0, 10, 20, 20, 30, 40 }, r.Item1.Select(l => System.Math.Round(l.Average(c => c.Y))).OrderBy(y => y));
+
+        // A closed curve round three squares joined by narrow necks: inside it the offsets part into
+        // one ring a square at 7 and 14, for furrows and centre strips alike (after the 20 outline edges
+        // that the strip at 0 leaves); none jumps from square to square.
+        var three = G.P(0, 0, 30, 0, 30, 10, 40, 10, 40, 0, 70, 0, 70, 12, 80, 12, 80, 0, 110, 0, 110, 30, 80, 30, 80, 18, 70, 18, 70, 30, 40, 30, 40, 20, 30, 20, 30, 30, 0, 30, 0, 0);
+        r = AGENGINE.AGE_FURROWS(G.L(three), G.L(), new List<Coordinate>(three), new Coordinate(15, 15), 7, true, 1, 2, 1, false, 0, 0, null);
+        Assert.Equal(6, r.Item1.Count);
+        Assert.All(r.Item1, l => Assert.InRange(ENV(l).Width, 0, 20));
+        Assert.Equal(26, r.Item2.Count);
     }
 
     [Fact]
