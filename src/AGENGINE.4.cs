@@ -138,9 +138,10 @@ namespace AGE
                                                 DBUFCROP += SPCCROP;
                                             }
                                             // The crop buffer is read with the same part index as
-                                            // the level buffer, so parts are matched by position.
+                                            // the level buffer, so parts are matched by position; a
+                                            // level part past the crop buffer's parts gets no strip.
                                             NetTopologySuite.Geometries.Geometry difcrop = bufOp.GetResultGeometry((BD * SIGNAL) + (DBUFCROP * SIGNALVAL));
-                                            if (difcrop.IsEmpty) continue;
+                                            if (difcrop.IsEmpty || ingeo >= difcrop.NumGeometries) continue;
                                             for (int j = 0; j < difcrop.GetGeometryN(ingeo).Coordinates.Count(); j++)
                                             {
                                                 lst_coord.Add(difcrop.GetGeometryN(ingeo).Coordinates[j]);
@@ -296,7 +297,9 @@ namespace AGE
                                 IS_STEP = true;
                             }
                         }
-                        var IREF = new LineString(RLINE.ToArray());
+                        // The buffer of a closed curve can split into parts: its boundary keeps each
+                        // ring apart, where RLINE's coordinates would join them into one line.
+                        NetTopologySuite.Geometries.Geometry IREF = CLOSED && i > 0 ? APOLY.Buffer(SPC * i * SIGNAL).Boundary : new LineString(RLINE.ToArray());
                         foreach (List<Coordinate> VPOL in LFIELDS)
                         {
                             NetTopologySuite.Geometries.Geometry LNEW = new Polygon(new LinearRing(VPOL.ToArray()));
@@ -343,8 +346,9 @@ namespace AGE
                                     foreach(var VCC in LCVR)
                                     {
                                         Polygon VPOLCOR = new Polygon(new LinearRing(VCC.ToArray()));
-                                        VPOLCOR = new Polygon(new LinearRing(VPOLCOR.Buffer(0.01).Intersection(LNEW).Coordinates));
-                                        LMLPL.Add(VPOLCOR);
+                                        // O corte pode ter várias partes e furos (obstáculos): cada parte entra inteira.
+                                        var VCORTE = VPOLCOR.Buffer(0.01).Intersection(LNEW);
+                                        for (int gc = 0; gc < VCORTE.NumGeometries; gc++) if (VCORTE.GetGeometryN(gc) is Polygon VPC) LMLPL.Add(VPC);
                                     }
 
                                     var MLPL = new MultiPolygon(LMLPL.ToArray());
@@ -450,22 +454,24 @@ namespace AGE
                             else
                             {
                                 RLINE = APOLY.Buffer(SPC * i * SIGNAL).Coordinates.ToList();
+                                // Cada anel do buffer vira uma faixa própria, como nos sulcos acima.
+                                IEnumerable<List<Coordinate>> ANEIS(NetTopologySuite.Geometries.Geometry B) => Enumerable.Range(0, B.Boundary.NumGeometries).Select(k => B.Boundary.GetGeometryN(k).Coordinates.ToList());
                                 if (Math.Truncate(QTDCROP / 2) * 2 < QTDCROP)//Se for ímpar eu gero uma faixa de corte
                                 {
-                                    LCROPSFUR.Add(APOLY.Buffer((SPC * i - (dif)) * SIGNAL).Coordinates.ToList());
+                                    LCROPSFUR.AddRange(ANEIS(APOLY.Buffer((SPC * i - (dif)) * SIGNAL)));
                                 }
                                 if (SIGNAL > 0 || i > 0)
                                 {
                                     for (int c = 1; c <= Math.Truncate(QTDCROP / 2); c++)
                                     {
-                                        LCROPSFUR.Add(APOLY.Buffer(((SPC * i) * SIGNAL) + ((c * SPCCROP - (dif)))).Coordinates.ToList());
+                                        LCROPSFUR.AddRange(ANEIS(APOLY.Buffer(((SPC * i) * SIGNAL) + ((c * SPCCROP - (dif))))));
                                     }
                                 }
                                 if (SIGNAL < 0 || i > 0)
                                 {
                                     for (int c = 1; c <= Math.Truncate(QTDCROP / 2); c++)
                                     {
-                                        LCROPSFUR.Add(APOLY.Buffer(((SPC * i) * SIGNAL) - (c * SPCCROP - (dif))).Coordinates.ToList());
+                                        LCROPSFUR.AddRange(ANEIS(APOLY.Buffer(((SPC * i) * SIGNAL) - (c * SPCCROP - (dif)))));
                                     }
                                 }
                             }
