@@ -155,12 +155,17 @@ public partial class AGENGINE
             var C1a = C1;
             C1 = AGE_CUT_BYBUFFER(C1, CB, RGiro * 2);
 
+            // A pass that lies wholly within 2 x RGiro of the border is cut away: there is no
+            // turn, and the empty path is returned with BEst false.
+            if (C1.Count == 0) return (LC, BEst, CLs);
+
             // Keeps the cut line in its original direction: it is reversed when its last point is
             // nearer the original first point than its own first point is.
             if (C1.Last().Distance(C1a[0]) < C1[0].Distance(C1a[0])) C1.Reverse();
             var C2a = C2;
             C2 = AGE_CUT_BYBUFFER(C2, CB, RGiro * 2);
 
+            if (C2.Count == 0) return (LC, BEst, CLs);
             if (C2.Last().Distance(C2a[0]) < C2[0].Distance(C2a[0])) C2.Reverse();
 
         }

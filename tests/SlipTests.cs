@@ -81,6 +81,11 @@ public class SlipTests
         var r = AGENGINE.AGE_TURN(c1, c2, c1, c2, L(0, 0, 200, 0, 200, 200, 0, 200), 5);
         Assert.False(r.BEst);
         Assert.Empty(r.CV1);
+        // Passes 20 apart and within 2 x 11 of the border are cut away: no turn either.
+        c1 = L(10, 10, 10, 92); c2 = L(30, 92, 30, 10);
+        r = AGENGINE.AGE_TURN(c1, c2, c1, c2, L(0, 0, 100, 0, 100, 100, 0, 100), 6);
+        Assert.False(r.BEst);
+        Assert.Empty(r.CV1);
     }
 
     [Fact] // 10
