@@ -426,6 +426,10 @@ namespace AGE
         } //AddPlineSuave
 
         //////////////////MANUAL//////////////////////
+        // Cada anel de cada parte, o contorno e depois os furos, para dar um anel por lista.
+        private static IEnumerable<LineString> AGE_RINGS(IEnumerable<Geometry> PARTES) =>
+            PARTES.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings));
+
         public static List<List<Coordinate>> AGE_ROAD_OLD(List<MultiPolygon> LBND, List<LineString> LCURVE, double SPC)
         {
             var BUFFER_PARAMS = new BufferParameters
@@ -472,7 +476,7 @@ namespace AGE
             }
 
             List<List<Coordinate>> RESULT_PTS = new List<List<Coordinate>>();
-            foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
+            foreach (var BUFF_CURVE in AGE_RINGS(BUF_CURVE))
             {
                 var EXT_COORDS = BUFF_CURVE.Coordinates;
                 var LCOORDS = new List<Coordinate>();
@@ -547,7 +551,7 @@ namespace AGE
                     }
                 }
 
-                foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
+                foreach (var BUFF_CURVE in AGE_RINGS(BUF_CURVE))
                 {
                     // Each ring of a piece, its shell and then each hole, becomes a list of its own.
                     // Z is dropped by copying only X and Y.
@@ -606,7 +610,7 @@ namespace AGE
                 }
             }
 
-            foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
+            foreach (var BUFF_CURVE in AGE_RINGS(BUF_CURVE))
             {
                 var EXT_COORDS = BUFF_CURVE.Coordinates;
                 var LCOORDS = new List<Coordinate>();
@@ -658,7 +662,7 @@ namespace AGE
             }
 
             var RESULT_PTS = new List<List<Coordinate>>();
-            foreach (var BUFF_CURVE in BUF_CURVE.OfType<Polygon>().SelectMany(PC => new[] { PC.ExteriorRing }.Concat(PC.InteriorRings))) // CONTORNO E FUROS, UM ANEL POR LISTA
+            foreach (var BUFF_CURVE in AGE_RINGS(BUF_CURVE))
             {
                 var EXT_COORDS = BUFF_CURVE.Coordinates;
                 var LCOORDS = new List<Coordinate>();

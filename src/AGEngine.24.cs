@@ -297,8 +297,7 @@ namespace AGE
                                                 // same byte size as the chosen pixel format. The TIFF
                                                 // keeps R, G, B and GDI+ B, G, R, so the first and
                                                 // third byte of each pixel are swapped first.
-                                                if (nBandsSize == 24 || nBandsSize == 32)
-                                                    for (int p = 0; p + 2 < tempBuf.Length; p += nBandsSize / 8) { byte t = tempBuf[p]; tempBuf[p] = tempBuf[p + 2]; tempBuf[p + 2] = t; }
+                                                RGB_TO_BGR(tempBuf, nBandsSize);
                                                 Marshal.Copy(tempBuf, 0, new IntPtr(bmpd.Scan0.ToInt64() + bmpd.Stride * tileRow), tempBuf.Length);
                                             }
 
@@ -650,8 +649,7 @@ namespace AGE
                             int tifRowNumber = bigPartHeight * tileOfImageNumber + tileRow;
                             tif.ReadScanline(tempBuf, 0, tifRowNumber, 0);
                             // R, G, B of the TIFF become the B, G, R that GDI+ keeps.
-                            if (nBandsSize == 24 || nBandsSize == 32)
-                                for (int p = 0; p + 2 < tempBuf.Length; p += nBandsSize / 8) { byte t = tempBuf[p]; tempBuf[p] = tempBuf[p + 2]; tempBuf[p + 2] = t; }
+                            RGB_TO_BGR(tempBuf, nBandsSize);
                             Marshal.Copy(tempBuf, 0, new IntPtr(bmpd.Scan0.ToInt64() + bmpd.Stride * tileRow), tempBuf.Length);
                         }
 
@@ -670,6 +668,13 @@ namespace AGE
             }
             g.Dispose();
             return writeToBitmap;
+        }
+        // Troca o primeiro e o terceiro byte de cada pixel de 24 ou 32 bits: R, G, B do TIFF
+        // viram o B, G, R que o GDI+ guarda.
+        private static void RGB_TO_BGR(byte[] BUF, int BITS)
+        {
+            if (BITS != 24 && BITS != 32) return;
+            for (int p = 0; p + 2 < BUF.Length; p += BITS / 8) { byte t = BUF[p]; BUF[p] = BUF[p + 2]; BUF[p + 2] = t; }
         }
         private static ImageCodecInfo GetEncoder(ImageFormat format)
         {
