@@ -27,12 +27,12 @@ namespace AGE
                 CoordinateZ p3 = new CoordinateZ(tri.GetCoordinate(2).X, tri.GetCoordinate(2).Y, tri.GetCoordinate(2).Z);
                 double MIN = Math.Min(Math.Min(p1.Z, p2.Z), p3.Z);
                 double MAX = Math.Max(Math.Max(p1.Z, p2.Z), p3.Z);
-                double MINP1P2 = Math.Min((double)p1.Z, (double)p2.Z);
-                double MAXP1P2 = Math.Max((double)p1.Z, (double)p2.Z);
-                double MINP2P3 = Math.Min((double)p2.Z, (double)p3.Z);
-                double MAXP2P3 = Math.Max((double)p2.Z, (double)p3.Z);
-                double MINP3P1 = Math.Min((double)p3.Z, (double)p1.Z);
-                double MAXP3P1 = Math.Max((double)p3.Z, (double)p1.Z);
+                double MINP1P2 = Math.Min(p1.Z, p2.Z);
+                double MAXP1P2 = Math.Max(p1.Z, p2.Z);
+                double MINP2P3 = Math.Min(p2.Z, p3.Z);
+                double MAXP2P3 = Math.Max(p2.Z, p3.Z);
+                double MINP3P1 = Math.Min(p3.Z, p1.Z);
+                double MAXP3P1 = Math.Max(p3.Z, p1.Z);
                 // First multiple of DV at or above MIN. Example: MIN 12.3 and DV 5 give 10, which
                 // is then raised to 15. Truncation rounds negatives toward zero, so MIN -3.2 and
                 // DV 1 give -3 with no raise. Each level is a whole number times DV, so every
@@ -254,7 +254,7 @@ namespace AGE
             COORDS = COORDS.OrderBy(EL => EL.Z).ToList();
             double distOP = COORDS[2].Distance(COORDS[1]);
             double angOP = angpts(new Coordinate(COORDS[2].X, COORDS[2].Y), new Coordinate(COORDS[1].X, COORDS[1].Y));
-            double declividadeOP = Math.Abs(((double)COORDS[1].Z - (double)COORDS[2].Z) / distOP);
+            double declividadeOP = Math.Abs((COORDS[1].Z - COORDS[2].Z) / distOP);
             // The reference level is halfway between the highest and middle vertices. For heights
             // 20 and 10 it is 15. The points at this level on the two edges leaving the highest
             // vertex form a level line. The perpendicular from the highest vertex to that line
@@ -267,15 +267,15 @@ namespace AGE
             Coordinate PRefOP = TOPO_PLANO ? new Coordinate((COORDS[1].X + COORDS[0].X) / 2.0, (COORDS[1].Y + COORDS[0].Y) / 2.0) : PolarPoints(COORDS[2], angOP, distp_ref);
             double distOP2 = COORDS[2].Distance(COORDS[0]);
             double angOP2 = angpts(new Coordinate(COORDS[2].X, COORDS[2].Y), new Coordinate(COORDS[0].X, COORDS[0].Y));
-            double declividadeOP2 = Math.Abs(((double)COORDS[0].Z - (double)COORDS[2].Z) / distOP2);
-            double distp_ref2 = (((double)COORDS[2].Z - ref_z) / declividadeOP2);
+            double declividadeOP2 = Math.Abs((COORDS[0].Z - COORDS[2].Z) / distOP2);
+            double distp_ref2 = ((COORDS[2].Z - ref_z) / declividadeOP2);
             Coordinate PReOP2 = PolarPoints(COORDS[2], angOP2, distp_ref2);
             Coordinate pp = AGE_POINT_PERPTO_LINE(PRefOP, PReOP2, COORDS[2]);
             double angref = angpts(COORDS[2], pp);
             // ref_z never exceeds the highest Z, so the percentage is zero or negative. Example: a
             // drop of 5 over 25 gives -20.
-            double decref = ((double)ref_z - (double)COORDS[2].Z) / ((double)COORDS[2].Distance(pp)) * 100;
-            Coordinate MIDTRI = new Coordinate(((double)COORDS[0].X + (double)COORDS[1].X + (double)COORDS[2].X) / 3.0, ((double)COORDS[0].Y + (double)COORDS[1].Y + (double)COORDS[2].Y) / 3.0);
+            double decref = (ref_z - COORDS[2].Z) / (COORDS[2].Distance(pp)) * 100;
+            Coordinate MIDTRI = new Coordinate((COORDS[0].X + COORDS[1].X + COORDS[2].X) / 3.0, (COORDS[0].Y + COORDS[1].Y + COORDS[2].Y) / 3.0);
             Coordinate LINEARR = PolarPoints(MIDTRI, angref, 1000);
             Coordinate IA = lineIntersect(MIDTRI, LINEARR, COORDS[0], COORDS[1], false);
             // A zero X from lineIntersect is treated as no crossing, and the next edge is tried.

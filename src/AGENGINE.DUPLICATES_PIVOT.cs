@@ -412,7 +412,7 @@ namespace AGE
             List<Coordinate> RETORNO = new List<Coordinate>();
             // For example, STEPANG 0.5 gives 2π/0.5 = 12.57, truncated to 12 points 0.5236 apart.
             // Whether a closing point at 2π is added depends on floating-point accumulation.
-            double NUMPTS = Convert.ToDouble(Math.Truncate(2 * Math.PI / STEPANG));
+            double NUMPTS = Math.Truncate(2 * Math.PI / STEPANG);
             double VERTSTEP = 2 * Math.PI / NUMPTS;
             double INIANG = 0;
             while (INIANG <= 2 * Math.PI)
@@ -431,7 +431,7 @@ namespace AGE
             Coordinate PF = PolarPoint(GEOM.CENTRO, GEOM.ANGFIN, Math.Abs(GEOM.RAIO));
             double ANGINCLUSIVE = included_angle(PI, GEOM.CENTRO, PF);
             // vamos calcular as subdivisoes para esse arco em funcao da STEPANG 
-            double SUBDIV = Convert.ToDouble(Math.Truncate(ANGINCLUSIVE / STEPANG));
+            double SUBDIV = Math.Truncate(ANGINCLUSIVE / STEPANG);
             // Truncation makes each step equal to or larger than STEPANG, never smaller.
             double SUBDIVANG = ANGINCLUSIVE / SUBDIV;
             if(!GEOM.CCW)
@@ -441,7 +441,7 @@ namespace AGE
             // se precisar vamos ajustar o angulo dash
             if (PolarPoints(GEOM.CENTRO, GEOM.ANGINI + (SUBDIV * SUBDIVANG), Math.Abs(GEOM.RAIO)).Distance(PF) > 0.01)
             {
-                SUBDIV = Convert.ToDouble(Math.Truncate((2 * Math.PI - ANGINCLUSIVE) / STEPANG));
+                SUBDIV = Math.Truncate((2 * Math.PI - ANGINCLUSIVE) / STEPANG);
                 SUBDIVANG = (2 * Math.PI - ANGINCLUSIVE) / SUBDIV;
                 if (!GEOM.CCW)
                 {

@@ -293,7 +293,7 @@ namespace AGE
                 }
                 // For a closed line, the pieces touching the start vertex are one piece cut by the
                 // seam. They are joined, and the joined result is appended after the other pieces.
-                if (Convert.ToDouble(LCOORDS.Last().Distance(LCOORDS.First())) < .001)
+                if (LCOORDS.Last().Distance(LCOORDS.First()) < .001)
                 {
                     if (RET.Count > 2)
                     {
@@ -301,7 +301,7 @@ namespace AGE
                         List<List<Coordinate>> CLOSECOORD = new List<List<Coordinate>>();
                         for (int i = 0; i < RET.Count; i++)
                         {
-                            if (Convert.ToDouble(RET[i].First().Distance(LCOORDS.First())) > .001 && Convert.ToDouble(RET[i].Last().Distance(LCOORDS.First())) > .001)
+                            if (RET[i].First().Distance(LCOORDS.First()) > .001 && RET[i].Last().Distance(LCOORDS.First()) > .001)
                             {
                                 LISTCOORD.Add(RET[i]);
                             }

@@ -46,7 +46,7 @@ namespace AGE
                 Geometry bufLarger = bufferOp.GetResultGeometry(DMAX);
                 geomT_minima.Add(buf);
                 // Ring between DMIN and DMAX around line i.
-                geomT_intervalo.Add((Geometry)bufLarger.Difference((Geometry)buf));
+                geomT_intervalo.Add(bufLarger.Difference(buf));
                 geomT_maxima.Add(bufLarger);
 
             }
@@ -96,9 +96,9 @@ namespace AGE
                 // buffers counts once per buffer.
                 foreach (Geometry buf in buffer_exclude)
                 {
-                    if (buf.Intersects((Geometry)p))
+                    if (buf.Intersects(p))
                     {
-                        Geometry geomT = buf.Intersection((Geometry)p);
+                        Geometry geomT = buf.Intersection(p);
                         if (geomT != null)
                         {
                             for (int L = 0; L < geomT.NumGeometries; L++)
@@ -156,7 +156,7 @@ namespace AGE
                 // measured on the earlier line of each pair.
                 for (int j = i + 1; j < multiPoly.Count; j++)
                 {
-                    if (i != j && buffer_B[j].Intersects((Geometry)multiPoly[i]))
+                    if (i != j && buffer_B[j].Intersects(multiPoly[i]))
                     {
                         {
                             g.Add(multiPoly[j]);
@@ -191,7 +191,7 @@ namespace AGE
                                         // 7.4 gives trunc(3.7)=3 and dp≈2.467, sampling at 0,
                                         // 2.47, 4.93 and the end. Below len 2 the divisor is 0, dp
                                         // is infinite and only the start is sampled.
-                                        double dp = len / Convert.ToDouble(Math.Truncate(len / 2.0));
+                                        double dp = len / Math.Truncate(len / 2.0);
                                         double posicao = 0;
                                         // The break once posicao reaches len ends the walk after
                                         // the end vertex; the bound of twice len only keeps
@@ -236,7 +236,7 @@ namespace AGE
                                     lpara_minimo_ += len;
                                     if (len > DMIN * 3)
                                     {
-                                        double dp = len / Convert.ToDouble(Math.Truncate(len / 2.0));
+                                        double dp = len / Math.Truncate(len / 2.0);
                                         double posicao = 0;
                                         while (posicao <= len * 2)
                                         {

@@ -258,7 +258,7 @@ namespace AGE
                 SALIDA=new List<Coordinate>{P1,P2};
                 return SALIDA;
             }
-            double NSEGME = Convert.ToDouble(Math.Truncate(DISTP / MAXD));
+            double NSEGME = Math.Truncate(DISTP / MAXD);
             if (NSEGME*MAXD<DISTP)
             {
                 NSEGME++;
