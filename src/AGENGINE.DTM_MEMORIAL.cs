@@ -476,10 +476,9 @@ namespace AGE
                     OFFLIN.Add(new List<Coordinate> { Inter1, Inter2 });
                 }
             }
-            List<Coordinate> iilin = new List<Coordinate>();
             // The joined offset line starts at the first offset segment, then takes the crossing
             // of each consecutive pair, and ends at the last segment.
-            iilin = new List<Coordinate> { OFFLIN[0][0] };
+            List<Coordinate> iilin = new List<Coordinate> { OFFLIN[0][0] };
             for (int i = 1; i < OFFLIN.Count; i++)
             {
                 var ii = lineIntersect(OFFLIN[i - 1][0], OFFLIN[i - 1][1], OFFLIN[i][0], OFFLIN[i][1], true);

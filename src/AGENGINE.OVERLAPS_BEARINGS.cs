@@ -383,9 +383,6 @@ namespace AGE
                 ITENS.Add(i.ToString("0") + " - " + (i + 1).ToString("0"));
                 DIST = NEW_COORD[i - 1].Distance(NEW_COORD[i]);
                 ITENS.Add(DIST.ToString("0.00"));
-                DEC = 0;
-                SENT = "";
-                AZIMUTE = "";
                 var TUP_AZ_BEAR = AGE_BEARING_AZIMUTH(NEW_COORD[i - 1], NEW_COORD[i]);
                 DEC = TUP_AZ_BEAR.Item1; AZIMUTE = TUP_AZ_BEAR.Item2; SENT = TUP_AZ_BEAR.Item3;
                 ITENS.Add(DEC.ToString("0.00"));
@@ -406,9 +403,6 @@ namespace AGE
             ITENS.Add(NEW_COORD.Count.ToString("0") + " - 1");
             DIST = NEW_COORD.Last().Distance(NEW_COORD[0]);
             ITENS.Add(DIST.ToString("0.00"));
-            DEC = 0;
-            SENT = "";
-            AZIMUTE = "";
             var TUP_AZ_BEARING = AGE_BEARING_AZIMUTH(NEW_COORD.Last(), NEW_COORD[0]);
             DEC = TUP_AZ_BEARING.Item1; AZIMUTE = TUP_AZ_BEARING.Item2; SENT = TUP_AZ_BEARING.Item3;
             ITENS.Add(DEC.ToString("0.00"));

@@ -27,8 +27,7 @@ namespace AGE
 
             foreach (List<Coordinate> LC in LCOORDS)
             {
-                Coordinate[] cc = new Coordinate[LC.Count];
-                cc = LC.ToArray();
+                Coordinate[] cc = LC.ToArray();
                 LineString l = new LineString(cc);
                 multiPoly.Add(l);
             }
@@ -140,8 +139,7 @@ namespace AGE
 
             foreach (List<Coordinate> LC in LCOORDS)
             {
-                Coordinate[] cc = new Coordinate[LC.Count];
-                cc = LC.ToArray();
+                Coordinate[] cc = LC.ToArray();
                 LineString l = new LineString(cc);
                 multiPoly.Add(l);
                 // The candidate filter reaches 1.5*DMAX (15 for DMAX 10), the outer edge of the
@@ -294,7 +292,6 @@ namespace AGE
                 for (int k = 0; k < COORDS2.Count; k++)
                 {
                     Point E3 = new Point(COORDS2[k]);
-                    GeometryFactory geometryFactory = new GeometryFactory();
                     DistanceOp op = new DistanceOp(E1, E3);
                     Coordinate[] nearestPoints = op.NearestPoints();
 
@@ -311,7 +308,6 @@ namespace AGE
                 for (int kk = 0; kk < COORDS1.Count; kk++)
                 {
                     Point E3 = new Point(COORDS1[kk]);
-                    GeometryFactory geometryFactory = new GeometryFactory();
                     DistanceOp op = new DistanceOp(E2, E3);
                     Coordinate[] nearestPoints = op.NearestPoints();
 

@@ -233,8 +233,7 @@ namespace AGE
         }
         public static List<NetTopologySuite.Geometries.Coordinate> AGE_SIMPLIFY_TONUM(List<NetTopologySuite.Geometries.Coordinate> COORDS, int TGTVERTS)
         {
-            List<NetTopologySuite.Geometries.Coordinate> PARCZCOO = new List<NetTopologySuite.Geometries.Coordinate>();
-            PARCZCOO = COORDS;
+            List<NetTopologySuite.Geometries.Coordinate> PARCZCOO = COORDS;
             double RATIO = 0.01;
             for (int i = 0; i < 1000; i++)
             { 
