@@ -51,19 +51,19 @@ namespace AGE
             }
 
             // The progress window opens even when all three inputs are empty.
-            PROGRESS UFTMPROGRESS = new PROGRESS();
-            UFTMPROGRESS.Show();
+            PROGRESS FPROG = new PROGRESS();
+            FPROG.Show();
             if (LPTS2.Count > 0)
             {
-                UFTMPROGRESS.andamento.Maximum = LPTS2.Count;
-                UFTMPROGRESS.andamento.Minimum = 0;
-                UFTMPROGRESS.txtAndamento.Text = "PROCESSING POINTS...";
-                UFTMPROGRESS.txtAndamento.Refresh();
+                FPROG.andamento.Maximum = LPTS2.Count;
+                FPROG.andamento.Minimum = 0;
+                FPROG.txtAndamento.Text = "PROCESSING POINTS...";
+                FPROG.txtAndamento.Refresh();
             }
 
             for (int i = 0; i < LPTS2.Count; i++)
             {
-                UFTMPROGRESS.andamento.Value = i;
+                FPROG.andamento.Value = i;
                 bool JADUP = false;
                 for (int u = i + 1; u < LPTS2.Count; u++)
                 {
@@ -99,16 +99,16 @@ namespace AGE
 
             if (LLIN2.Count > 0)
             {
-                UFTMPROGRESS.andamento.Maximum = LLIN2.Count;
-                UFTMPROGRESS.andamento.Minimum = 0;
-                UFTMPROGRESS.txtAndamento.Text = "PROCESSING LINES...";
-                UFTMPROGRESS.txtAndamento.Refresh();
+                FPROG.andamento.Maximum = LLIN2.Count;
+                FPROG.andamento.Minimum = 0;
+                FPROG.txtAndamento.Text = "PROCESSING LINES...";
+                FPROG.txtAndamento.Refresh();
             }
 
             List<int> EXTRALINES = new List<int>();
             for (int v = 0; v < LLIN2.Count; v++)
             {
-                UFTMPROGRESS.andamento.Value = v;
+                FPROG.andamento.Value = v;
                 bool JADUP = false;
                 // The flat-capped buffer is a corridor of half-width TLIN that does not extend
                 // past v's ends. The IsWithinDistance test rejects far lines before the costlier
@@ -191,14 +191,14 @@ namespace AGE
             }
             if (LPOL2.Count > 0)
             {
-                UFTMPROGRESS.andamento.Maximum = LPOL2.Count;
-                UFTMPROGRESS.andamento.Minimum = 0;
-                UFTMPROGRESS.txtAndamento.Text = "PROCESSING POLYGONS...";
-                UFTMPROGRESS.txtAndamento.Refresh();
+                FPROG.andamento.Maximum = LPOL2.Count;
+                FPROG.andamento.Minimum = 0;
+                FPROG.txtAndamento.Text = "PROCESSING POLYGONS...";
+                FPROG.txtAndamento.Refresh();
             }
             for (int v = 0; v < LPOL2.Count; v++)
             {
-                UFTMPROGRESS.andamento.Value = v;
+                FPROG.andamento.Value = v;
                 bool JADUP = false;
                 NetTopologySuite.Geometries.Geometry TMPBUF = LPOL2[v].Buffer(TPOL, EndCapStyle.Flat);
                 for (int u = v + 1; u < LPOL2.Count; u++)
@@ -252,7 +252,7 @@ namespace AGE
             {
                 POLYGONDUP[i] = true;
             }
-            UFTMPROGRESS.Close();
+            FPROG.Close();
             return (PTSDUP, LINESDUP, POLYGONDUP, NEWDUPS, NEWCUTS);
         }
         static void FindAndReplace(Microsoft.Office.Interop.Word.Application fileOpen, object findText, object replaceWithText)
@@ -291,26 +291,26 @@ namespace AGE
             {
                 // Any exception ends reading silently. TIPO stays "NULL" if the file cannot be
                 // opened, and otherwise the lists hold whatever was read before the failure.
-                IFeatureSet ALETRICAS = FeatureSet.Open(SHPFILE);
-                TIPO = ALETRICAS.FeatureType.ToString();
+                IFeatureSet LAYER = FeatureSet.Open(SHPFILE);
+                TIPO = LAYER.FeatureType.ToString();
                 // vamos ler os headers desse shapefile 
-                for (int cols = 0; cols < ALETRICAS.DataTable.Columns.Count; cols++)
+                for (int cols = 0; cols < LAYER.DataTable.Columns.Count; cols++)
                 {
-                    HEADERS.Add(new List<string>() { ALETRICAS.DataTable.Columns[cols].ColumnName.ToString(), ALETRICAS.DataTable.Columns[cols].DataType.ToString() });
+                    HEADERS.Add(new List<string>() { LAYER.DataTable.Columns[cols].ColumnName.ToString(), LAYER.DataTable.Columns[cols].DataType.ToString() });
                 }
                 // vamos auferir o numero de poligonos ou linhas desse shapefile 
                 // vamos ler as coordenadas em reference mesmo 
-                for (int j = 0; j < ALETRICAS.Features.Count; j++)
+                for (int j = 0; j < LAYER.Features.Count; j++)
                 {
                     // passa a coordenada de minha rede de linhas 
                     List<Coordinate> TMPCOORDS = new List<Coordinate>();
-                    foreach (DotSpatial.Topology.Coordinate P in ALETRICAS.Features[j].Coordinates)
+                    foreach (DotSpatial.Topology.Coordinate P in LAYER.Features[j].Coordinates)
                     {
                         // Only X and Y are kept, so any Z value is dropped.
                         TMPCOORDS.Add(new Coordinate(P.X, P.Y));
                     }
                     COORDS.Add(TMPCOORDS);
-                    Coordinate CENT = new Coordinate(ALETRICAS.Features[j].Centroid().Coordinates[0].X, ALETRICAS.Features[j].Centroid().Coordinates[0].Y);
+                    Coordinate CENT = new Coordinate(LAYER.Features[j].Centroid().Coordinates[0].X, LAYER.Features[j].Centroid().Coordinates[0].Y);
                     if (TIPO == "Point")
                     {
                         // For points, the stored point itself replaces the computed centroid.
@@ -324,7 +324,7 @@ namespace AGE
                         // This assumes that DataTable row j belongs to feature j. Values follow
                         // the column order in HEADERS, and each header is a pair of column name
                         // and type name.
-                        TMPDATAS.Add(ALETRICAS.DataTable.Rows[j][HEADERS[h][0]].ToString());
+                        TMPDATAS.Add(LAYER.DataTable.Rows[j][HEADERS[h][0]].ToString());
                     }
                     DATAS.Add(TMPDATAS);
                 }
@@ -463,7 +463,7 @@ namespace AGE
         public static List<Coordinate> AGE_POLY2SEGS(List<AGE_GEOMETRY> POLYARCS, double STEPANG, double STEPLEN)
         {
             List<Coordinate> RESULTADO = new List<Coordinate>();
-            List<List<Coordinate>> BACALHAU = new List<List<Coordinate>>();
+            List<List<Coordinate>> PIECES = new List<List<Coordinate>>();
             foreach (AGE_GEOMETRY a in POLYARCS)
             {
                 // Only types "A" and "L" are used, and any other TIPO is skipped. Pieces are
@@ -471,14 +471,14 @@ namespace AGE
                 if (a.TIPO == "A")
                 {
                     List<Coordinate> ARCDASH = AGE_ARC2SEGS(a, STEPANG, STEPLEN);
-                    BACALHAU.Add(ARCDASH);
+                    PIECES.Add(ARCDASH);
                 }
                 if (a.TIPO == "L")
                 {
-                    BACALHAU.Add(a.COORDS);
+                    PIECES.Add(a.COORDS);
                 }
             }
-            return AGK_EASY_JOIN(BACALHAU);
+            return AGK_EASY_JOIN(PIECES);
         }
 
         public static List<Coordinate> AGE_MILTIVERTEX_LINE(Coordinate P1, Coordinate P2, double DIST)
@@ -514,12 +514,12 @@ namespace AGE
             List<Coordinate> INNERHOLE = AGE_CIRCLE(CEN, INTRAD, VSPC);
             // LinearRing requires the first and last coordinates to be equal.
             INNERHOLE.Add(INNERHOLE.First());
-            NetTopologySuite.Geometries.Polygon DELTEME = new NetTopologySuite.Geometries.Polygon(new LinearRing(INNERHOLE.ToArray()));
+            NetTopologySuite.Geometries.Polygon INNERDISC = new NetTopologySuite.Geometries.Polygon(new LinearRing(INNERHOLE.ToArray()));
             List<Coordinate> GREATERCIRCLE = AGE_CIRCLE(CEN, TOTRAD, VSPC);
             GREATERCIRCLE.Add(GREATERCIRCLE.First());
-            NetTopologySuite.Geometries.Polygon DELTED = new NetTopologySuite.Geometries.Polygon(new LinearRing(GREATERCIRCLE.ToArray()));
+            NetTopologySuite.Geometries.Polygon OUTERDISC = new NetTopologySuite.Geometries.Polygon(new LinearRing(GREATERCIRCLE.ToArray()));
             // The annulus between INTRAD and TOTRAD is a polygon with a hole.
-            NetTopologySuite.Geometries.Geometry TMPGEOM = DELTED.Difference(DELTEME);
+            NetTopologySuite.Geometries.Geometry TMPGEOM = OUTERDISC.Difference(INNERDISC);
             NetTopologySuite.Geometries.Polygon LANEINTERDIT;
             if (HASROAD == true)
             {
@@ -583,7 +583,7 @@ namespace AGE
                         Coordinate P22 = PolarPoints(LINEPT, LANG / 180 * Math.PI + Math.PI, TOTRAD);
                         // Densifying first gives clipped lines vertices about VSPC apart. They are
                         // clipped to the full outer disc, inner hole included.
-                        NetTopologySuite.Geometries.Geometry TMPLINE = new LineString(AGE_MILTIVERTEX_LINE(P11, P22, VSPC).ToArray()).Intersection(DELTED);
+                        NetTopologySuite.Geometries.Geometry TMPLINE = new LineString(AGE_MILTIVERTEX_LINE(P11, P22, VSPC).ToArray()).Intersection(OUTERDISC);
                         if (TMPLINE != null)
                         {
                             for (int i = 0; i < TMPLINE.NumGeometries; i++)
