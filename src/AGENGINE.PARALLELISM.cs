@@ -23,22 +23,22 @@ namespace AGE
             List<List<Coordinate>> lpara = new List<List<Coordinate>>();
             List<List<Coordinate>> bufexcluido = new List<List<Coordinate>>();
 
-            List<LineString> multiPoly = new List<LineString>();
+            List<LineString> lineStrings = new List<LineString>();
 
             foreach (List<Coordinate> LC in LCOORDS)
             {
                 Coordinate[] cc = LC.ToArray();
                 LineString l = new LineString(cc);
-                multiPoly.Add(l);
+                lineStrings.Add(l);
             }
-            MultiLineString multi2 = new MultiLineString(multiPoly.ToArray());
+            MultiLineString multi2 = new MultiLineString(lineStrings.ToArray());
 
             List<Geometry> geomT_minima = new List<Geometry>();
             List<Geometry> geomT_intervalo = new List<Geometry>();
             List<Geometry> geomT_maxima = new List<Geometry>();
             List<Geometry> buffer_exclude = new List<Geometry>();
 
-            foreach (LineString p in multiPoly)
+            foreach (LineString p in lineStrings)
             {
                 BufferOp bufferOp = new BufferOp(p, bufferParameters2);
                 Geometry buf = bufferOp.GetResultGeometry(DMIN);
@@ -53,13 +53,13 @@ namespace AGE
             buffer_exclude = new List<Geometry>();
             for (int i = 0; i < geomT_maxima.Count; i++)
             {
-                for (int j = 0; j < multiPoly.Count; j++)
+                for (int j = 0; j < lineStrings.Count; j++)
                 {
                     // Pairs are visited in both orders, so a close stretch is found once from each
                     // side.
-                    if (j != i && multiPoly[j].Intersects(geomT_maxima[i]))
+                    if (j != i && lineStrings[j].Intersects(geomT_maxima[i]))
                     {
-                        Geometry geomX_maximo = multiPoly[j].Intersection(geomT_minima[i]);
+                        Geometry geomX_maximo = lineStrings[j].Intersection(geomT_minima[i]);
                         if (geomX_maximo != null)
                         {
                             for (int k = 0; k < geomX_maximo.NumGeometries; k++)
@@ -70,7 +70,7 @@ namespace AGE
                             // this stretch plus any line within 0.1 of it.
                             buffer_exclude.Add(geomX_maximo.Buffer(0.1));
                         }
-                        Geometry geomX_minimo = multiPoly[j].Intersection(geomT_intervalo[i]);
+                        Geometry geomX_minimo = lineStrings[j].Intersection(geomT_intervalo[i]);
                         if (geomX_minimo != null)
                         {
                             for (int k = 0; k < geomX_minimo.NumGeometries; k++)
@@ -87,7 +87,7 @@ namespace AGE
             List<List<Coordinate>> lbuf_exlcuir = new List<List<Coordinate>>();
             double lpara_minimo_ = 0;
             double lpy = 0;
-            foreach (LineString p in multiPoly)
+            foreach (LineString p in lineStrings)
             {
                 // lpy is the length of all lines, matched or not.
                 lpy += p.Length;
@@ -134,30 +134,30 @@ namespace AGE
             double lpara_minimo_ = 0;
             double lpara_maximo_ = 0;
 
-            List<LineString> multiPoly = new List<LineString>();
+            List<LineString> lineStrings = new List<LineString>();
             List<Geometry> buffer_B = new List<Geometry>();
 
             foreach (List<Coordinate> LC in LCOORDS)
             {
                 Coordinate[] cc = LC.ToArray();
                 LineString l = new LineString(cc);
-                multiPoly.Add(l);
+                lineStrings.Add(l);
                 // The candidate filter reaches 1.5*DMAX (15 for DMAX 10), the outer edge of the
                 // band measured below.
                 buffer_B.Add(l.Buffer(DMAX + DMAX * 0.5, bufferParameters2));
                 lpt += l.Length;
             }
-            for (int i = 0; i < multiPoly.Count; i++)
+            for (int i = 0; i < lineStrings.Count; i++)
             {
                 List<LineString> g = new List<LineString>();
                 // Starting at i+1 visits each pair once; only line i is clipped, so lengths are
                 // measured on the earlier line of each pair.
-                for (int j = i + 1; j < multiPoly.Count; j++)
+                for (int j = i + 1; j < lineStrings.Count; j++)
                 {
-                    if (i != j && buffer_B[j].Intersects(multiPoly[i]))
+                    if (i != j && buffer_B[j].Intersects(lineStrings[i]))
                     {
                         {
-                            g.Add(multiPoly[j]);
+                            g.Add(lineStrings[j]);
                         }
                     }
                 }
@@ -170,7 +170,7 @@ namespace AGE
                         Geometry bufferG = g[gg].Buffer(DMAX + DMAX * 0.5, bufferParameters2);
                         Geometry bufferInt = g[gg].Buffer(DMAX, bufferParameters2);
                         bufferG = bufferG.Difference(bufferInt);
-                        Geometry geom = multiPoly[i].Intersection(bufferG);
+                        Geometry geom = lineStrings[i].Intersection(bufferG);
                         if (geom != null)
                         {
                             for (int x = 0; x < geom.NumGeometries; x++)
@@ -222,7 +222,7 @@ namespace AGE
                         }
                         // Second measure: parts of line i closer than DMIN to g.
                         bufferG = g[gg].Buffer(DMIN, bufferParameters2);
-                        geom = multiPoly[i].Intersection(bufferG);
+                        geom = lineStrings[i].Intersection(bufferG);
                         if (geom != null)
                         {
                             for (int x = 0; x < geom.NumGeometries; x++)
@@ -320,23 +320,23 @@ namespace AGE
                         // If the first pass found no shared point, this index throws and the catch
                         // returns the empty list.
                         cc.Add(E1_SHARED[0]);
-                        bool XX = false;
-                        bool XX1 = false;
+                        bool CROSSES = false;
+                        bool CROSSED = false;
 
                         Coordinate inter = new Coordinate(0, 0);
                         for (int iii = 1; iii < E1_SHARED.Count; iii++)
                         {
                             // The midpoint goes after each chain segment its connector crosses,
                             // unless within 0.25 of either end of that segment.
-                            var xx = AGE_LINES_INTERSECTION(E1_SHARED[iii - 1], E1_SHARED[iii], nearestPoints[0], nearestPoints[1]);
-                            XX = xx.Item1;
+                            var CROSSING = AGE_LINES_INTERSECTION(E1_SHARED[iii - 1], E1_SHARED[iii], nearestPoints[0], nearestPoints[1]);
+                            CROSSES = CROSSING.Item1;
 
-                            if (XX)
+                            if (CROSSES)
                             {
                                 if (COORD_MEDIO.Distance(E1_SHARED[iii - 1]) > 0.25 && COORD_MEDIO.Distance(E1_SHARED[iii]) > 0.25)
                                     cc.Add(COORD_MEDIO);
                                 cc.Add(E1_SHARED[iii]);
-                                XX1 = true;
+                                CROSSED = true;
                             }
                             else
                             {
@@ -346,7 +346,7 @@ namespace AGE
                         E1_SHARED = cc;
                         // With no crossing, the midpoint extends the chain at its nearer end,
                         // again only if more than 0.25 away.
-                        if (!XX1)
+                        if (!CROSSED)
                         {
                             if (E1_SHARED[0].Distance(COORD_MEDIO) < E1_SHARED.Last().Distance(COORD_MEDIO))
                             {
@@ -416,15 +416,15 @@ namespace AGE
             List<Coordinate> nc = new List<Coordinate>();
             nc.Add(PTO);
 
-            bool XX = false;
+            bool FOUND = false;
             for (int i = 1; i < COORDS.Count; i++)
             {
                 LineString L1 = new LineString((new List<Coordinate>() { COORDS[i - 1], COORDS[i] }).ToArray());
-                // Once set, XX stays true, so every later segment sends its end vertex to nc.
+                // Once set, FOUND stays true, so every later segment sends its end vertex to nc.
                 if (L1.Intersects(L2))
-                    XX = true;
+                    FOUND = true;
 
-                if (!XX)
+                if (!FOUND)
                 {
                     cc.Add(COORDS[i - 1]);
                 }
