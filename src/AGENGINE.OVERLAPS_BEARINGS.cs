@@ -424,38 +424,38 @@ namespace AGE
             double BDEG = BEAR_DEG;
             // Exact multiples of 90 degrees take the cardinal cases. 0 is E and 90 is N, so the
             // angle is read counterclockwise from the X axis.
-            double X = BDEG / 90;
-            string XX = "";
-            switch (X)
+            double QUADRANT = BDEG / 90;
+            string BEARING = "";
+            switch (QUADRANT)
             {
                 case 0:
-                    XX = "E";
+                    BEARING = "E";
                     break;
                 case 1:
-                    XX = "N";
+                    BEARING = "N";
                     break;
                 case 2:
-                    XX = "W";
+                    BEARING = "W";
                     break;
                 case 3:
-                    XX = "S";
+                    BEARING = "S";
                     break;
                 default:
-                    if (X > 0 && X < 1)
+                    if (QUADRANT > 0 && QUADRANT < 1)
                     {
-                        XX = "N " + AGE_DECIMAL_DMS(90 - BDEG) + " E";
+                        BEARING = "N " + AGE_DECIMAL_DMS(90 - BDEG) + " E";
                     }
-                    if (X > 1 && X < 2)
+                    if (QUADRANT > 1 && QUADRANT < 2)
                     {
-                        XX = "N " + AGE_DECIMAL_DMS(BDEG - 90) + " W";
+                        BEARING = "N " + AGE_DECIMAL_DMS(BDEG - 90) + " W";
                     }
-                    if (X > 2 && X < 3)
+                    if (QUADRANT > 2 && QUADRANT < 3)
                     {
-                        XX = "S " + AGE_DECIMAL_DMS(270 - BDEG) + " W";
+                        BEARING = "S " + AGE_DECIMAL_DMS(270 - BDEG) + " W";
                     }
-                    if (X > 3 && X < 4)
+                    if (QUADRANT > 3 && QUADRANT < 4)
                     {
-                        XX = "S " + AGE_DECIMAL_DMS(BDEG - 270) + " E";
+                        BEARING = "S " + AGE_DECIMAL_DMS(BDEG - 270) + " E";
                     }
                     break;
             }
@@ -481,7 +481,7 @@ namespace AGE
             string AZIMUTH = AGE_DECIMAL_DMS(BDEG);
             // The second item is the quadrant bearing text and the third is the azimuth in DMS.
             // AGE_VERTICES_TABLE reads them in that order.
-            return (BEAR_DEG, XX, AZIMUTH);
+            return (BEAR_DEG, BEARING, AZIMUTH);
         }
 
         //CRIA BUFFER DE VÉRTICES, LINHAS E POLIGONOS
