@@ -365,7 +365,7 @@ namespace AGE
             List<string> ITENS_V = new List<string>();
             double DEC = 0;
             double DIST = 0;
-            string AZIMUTE = ""; string SENT = "";
+            string BEARING = ""; string AZIMUTH = "";
             List<Coordinate> XYPT = new List<Coordinate>();
             for (int i = 1; i < NEW_COORD.Count; i++)
             {
@@ -384,10 +384,10 @@ namespace AGE
                 DIST = NEW_COORD[i - 1].Distance(NEW_COORD[i]);
                 ITENS.Add(DIST.ToString("0.00"));
                 var TUP_AZ_BEAR = AGE_BEARING_AZIMUTH(NEW_COORD[i - 1], NEW_COORD[i]);
-                DEC = TUP_AZ_BEAR.Item1; AZIMUTE = TUP_AZ_BEAR.Item2; SENT = TUP_AZ_BEAR.Item3;
+                DEC = TUP_AZ_BEAR.Item1; BEARING = TUP_AZ_BEAR.Item2; AZIMUTH = TUP_AZ_BEAR.Item3;
                 ITENS.Add(DEC.ToString("0.00"));
-                ITENS.Add(AZIMUTE);
-                ITENS.Add(SENT);
+                ITENS.Add(BEARING);
+                ITENS.Add(AZIMUTH);
                 RET.Add(ITENS);
                 RET_V.Add(ITENS_V);
             }
@@ -404,10 +404,10 @@ namespace AGE
             DIST = NEW_COORD.Last().Distance(NEW_COORD[0]);
             ITENS.Add(DIST.ToString("0.00"));
             var TUP_AZ_BEARING = AGE_BEARING_AZIMUTH(NEW_COORD.Last(), NEW_COORD[0]);
-            DEC = TUP_AZ_BEARING.Item1; AZIMUTE = TUP_AZ_BEARING.Item2; SENT = TUP_AZ_BEARING.Item3;
+            DEC = TUP_AZ_BEARING.Item1; BEARING = TUP_AZ_BEARING.Item2; AZIMUTH = TUP_AZ_BEARING.Item3;
             ITENS.Add(DEC.ToString("0.00"));
-            ITENS.Add(AZIMUTE);
-            ITENS.Add(SENT);
+            ITENS.Add(BEARING);
+            ITENS.Add(AZIMUTH);
             RET.Add(ITENS);
             RET_V.Add(ITENS_V);
             return (NEW_COORD, RET, RET_V);
