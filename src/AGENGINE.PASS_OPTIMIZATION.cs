@@ -370,9 +370,9 @@ namespace AGE
                 for (var I = 0; I < COORDS2.Count; I++)
                 {
                     var pPoint = new Point(COORDS2[I]);
-                    var nnop1 = new NetTopologySuite.Operation.Distance.DistanceOp(WLinestring1, pPoint);
-                    Coordinate[] POINTS = nnop1.NearestPoints();
-                    if ((nnop1.Distance()) < MAXDIS)
+                    var distOp = new NetTopologySuite.Operation.Distance.DistanceOp(WLinestring1, pPoint);
+                    Coordinate[] POINTS = distOp.NearestPoints();
+                    if ((distOp.Distance()) < MAXDIS)
                     {
                         // Nearest points that land on an end of the extended line lie beyond the
                         // other pass, so they are dropped.
@@ -389,10 +389,10 @@ namespace AGE
                 for (var I = 0; I < COORDS1.Count; I++)
                 {
                     var pPoint = new Point(COORDS1[I]);
-                    var nnop1 = new NetTopologySuite.Operation.Distance.DistanceOp(LS2, pPoint);
-                    Coordinate[] POINTS = nnop1.NearestPoints();
+                    var distOp = new NetTopologySuite.Operation.Distance.DistanceOp(LS2, pPoint);
+                    Coordinate[] POINTS = distOp.NearestPoints();
                     Coordinate MEDIO = new Coordinate((POINTS[0].X + POINTS[1].X) / 2, (POINTS[0].Y + POINTS[1].Y) / 2);
-                    if ((nnop1.Distance()) < MAXDIS)
+                    if ((distOp.Distance()) < MAXDIS)
                     {
                         if (POINTS[0] != COORDS2[0] && POINTS[0] != COORDS2.Last() && POINTS[1] != COORDS2[0] && POINTS[1] != COORDS2.Last())
                         {
