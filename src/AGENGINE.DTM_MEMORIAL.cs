@@ -274,7 +274,7 @@ namespace AGE
             double angref = angpts(COORDS[2], pp);
             // ref_z never exceeds the highest Z, so the percentage is zero or negative. Example: a
             // drop of 5 over 25 gives -20.
-            double decref = (ref_z - COORDS[2].Z) / (COORDS[2].Distance(pp)) * 100;
+            double decref = (ref_z - COORDS[2].Z) / COORDS[2].Distance(pp) * 100;
             Coordinate MIDTRI = new Coordinate((COORDS[0].X + COORDS[1].X + COORDS[2].X) / 3.0, (COORDS[0].Y + COORDS[1].Y + COORDS[2].Y) / 3.0);
             Coordinate LINEARR = PolarPoints(MIDTRI, angref, 1000);
             Coordinate IA = lineIntersect(MIDTRI, LINEARR, COORDS[0], COORDS[1], false);

@@ -22,7 +22,7 @@ namespace AGE
             Geometry AREAE = AREA1.Envelope;
             if (AREAE != null)
             {
-                Coordinate NUCLEO = (AREAE.Centroid).Coordinate;
+                Coordinate NUCLEO = AREAE.Centroid.Coordinate;
                 for (double I = 0; I < 180; I++)
                 {
                     double NLIN = 0;
@@ -135,7 +135,7 @@ namespace AGE
             Geometry AREAE = AREA1.Envelope;
             if (AREAE != null)
             {
-                Coordinate NUCLEO = (AREAE.Centroid).Coordinate;
+                Coordinate NUCLEO = AREAE.Centroid.Coordinate;
                 ANG = (ANG / 180) * Math.PI;
                 Coordinate Seg1 = PolarPoint(NUCLEO, ANG, 99999);
                 Coordinate Seg2 = PolarPoint(NUCLEO, ANG, -99999);
@@ -291,7 +291,7 @@ namespace AGE
                 LISTA.Add(LS1);
             }
             MultiLineString MS1=new MultiLineString(LISTA.ToArray());
-            Geometry BUFFER = (MS1).Buffer(MAXDES);
+            Geometry BUFFER = MS1.Buffer(MAXDES);
             LISTA=new List<LineString>();
             foreach (List<Coordinate> cord in LEXE)
             {
@@ -372,7 +372,7 @@ namespace AGE
                     var pPoint = new Point(COORDS2[I]);
                     var distOp = new NetTopologySuite.Operation.Distance.DistanceOp(WLinestring1, pPoint);
                     Coordinate[] POINTS = distOp.NearestPoints();
-                    if ((distOp.Distance()) < MAXDIS)
+                    if (distOp.Distance() < MAXDIS)
                     {
                         // Nearest points that land on an end of the extended line lie beyond the
                         // other pass, so they are dropped.
@@ -392,7 +392,7 @@ namespace AGE
                     var distOp = new NetTopologySuite.Operation.Distance.DistanceOp(LS2, pPoint);
                     Coordinate[] POINTS = distOp.NearestPoints();
                     Coordinate MEDIO = new Coordinate((POINTS[0].X + POINTS[1].X) / 2, (POINTS[0].Y + POINTS[1].Y) / 2);
-                    if ((distOp.Distance()) < MAXDIS)
+                    if (distOp.Distance() < MAXDIS)
                     {
                         if (POINTS[0] != COORDS2[0] && POINTS[0] != COORDS2.Last() && POINTS[1] != COORDS2[0] && POINTS[1] != COORDS2.Last())
                         {
