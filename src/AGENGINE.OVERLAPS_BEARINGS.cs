@@ -293,7 +293,7 @@ namespace AGE
                 }
                 // For a closed line, the pieces touching the start vertex are one piece cut by the
                 // seam. They are joined, and the joined result is appended after the other pieces.
-                if (Convert.ToDouble(LCOORDS.Last().Distance(LCOORDS.First())) < .001)
+                if (LCOORDS.Last().Distance(LCOORDS.First()) < .001)
                 {
                     if (RET.Count > 2)
                     {
@@ -301,7 +301,7 @@ namespace AGE
                         List<List<Coordinate>> CLOSECOORD = new List<List<Coordinate>>();
                         for (int i = 0; i < RET.Count; i++)
                         {
-                            if (Convert.ToDouble(RET[i].First().Distance(LCOORDS.First())) > .001 && Convert.ToDouble(RET[i].Last().Distance(LCOORDS.First())) > .001)
+                            if (RET[i].First().Distance(LCOORDS.First()) > .001 && RET[i].Last().Distance(LCOORDS.First()) > .001)
                             {
                                 LISTCOORD.Add(RET[i]);
                             }
@@ -365,7 +365,7 @@ namespace AGE
             List<string> ITENS_V = new List<string>();
             double DEC = 0;
             double DIST = 0;
-            string AZIMUTE = ""; string SENT = "";
+            string BEARING = ""; string AZIMUTH = "";
             List<Coordinate> XYPT = new List<Coordinate>();
             for (int i = 1; i < NEW_COORD.Count; i++)
             {
@@ -383,14 +383,11 @@ namespace AGE
                 ITENS.Add(i.ToString("0") + " - " + (i + 1).ToString("0"));
                 DIST = NEW_COORD[i - 1].Distance(NEW_COORD[i]);
                 ITENS.Add(DIST.ToString("0.00"));
-                DEC = 0;
-                SENT = "";
-                AZIMUTE = "";
                 var TUP_AZ_BEAR = AGE_BEARING_AZIMUTH(NEW_COORD[i - 1], NEW_COORD[i]);
-                DEC = TUP_AZ_BEAR.Item1; AZIMUTE = TUP_AZ_BEAR.Item2; SENT = TUP_AZ_BEAR.Item3;
+                DEC = TUP_AZ_BEAR.Item1; BEARING = TUP_AZ_BEAR.Item2; AZIMUTH = TUP_AZ_BEAR.Item3;
                 ITENS.Add(DEC.ToString("0.00"));
-                ITENS.Add(AZIMUTE);
-                ITENS.Add(SENT);
+                ITENS.Add(BEARING);
+                ITENS.Add(AZIMUTH);
                 RET.Add(ITENS);
                 RET_V.Add(ITENS_V);
             }
@@ -406,14 +403,11 @@ namespace AGE
             ITENS.Add(NEW_COORD.Count.ToString("0") + " - 1");
             DIST = NEW_COORD.Last().Distance(NEW_COORD[0]);
             ITENS.Add(DIST.ToString("0.00"));
-            DEC = 0;
-            SENT = "";
-            AZIMUTE = "";
             var TUP_AZ_BEARING = AGE_BEARING_AZIMUTH(NEW_COORD.Last(), NEW_COORD[0]);
-            DEC = TUP_AZ_BEARING.Item1; AZIMUTE = TUP_AZ_BEARING.Item2; SENT = TUP_AZ_BEARING.Item3;
+            DEC = TUP_AZ_BEARING.Item1; BEARING = TUP_AZ_BEARING.Item2; AZIMUTH = TUP_AZ_BEARING.Item3;
             ITENS.Add(DEC.ToString("0.00"));
-            ITENS.Add(AZIMUTE);
-            ITENS.Add(SENT);
+            ITENS.Add(BEARING);
+            ITENS.Add(AZIMUTH);
             RET.Add(ITENS);
             RET_V.Add(ITENS_V);
             return (NEW_COORD, RET, RET_V);
@@ -430,38 +424,38 @@ namespace AGE
             double BDEG = BEAR_DEG;
             // Exact multiples of 90 degrees take the cardinal cases. 0 is E and 90 is N, so the
             // angle is read counterclockwise from the X axis.
-            double X = BDEG / 90;
-            string XX = "";
-            switch (X)
+            double QUADRANT = BDEG / 90;
+            string BEARING = "";
+            switch (QUADRANT)
             {
                 case 0:
-                    XX = "E";
+                    BEARING = "E";
                     break;
                 case 1:
-                    XX = "N";
+                    BEARING = "N";
                     break;
                 case 2:
-                    XX = "W";
+                    BEARING = "W";
                     break;
                 case 3:
-                    XX = "S";
+                    BEARING = "S";
                     break;
                 default:
-                    if (X > 0 && X < 1)
+                    if (QUADRANT > 0 && QUADRANT < 1)
                     {
-                        XX = "N " + AGE_DECIMAL_DMS(90 - BDEG) + " E";
+                        BEARING = "N " + AGE_DECIMAL_DMS(90 - BDEG) + " E";
                     }
-                    if (X > 1 && X < 2)
+                    if (QUADRANT > 1 && QUADRANT < 2)
                     {
-                        XX = "N " + AGE_DECIMAL_DMS(BDEG - 90) + " W";
+                        BEARING = "N " + AGE_DECIMAL_DMS(BDEG - 90) + " W";
                     }
-                    if (X > 2 && X < 3)
+                    if (QUADRANT > 2 && QUADRANT < 3)
                     {
-                        XX = "S " + AGE_DECIMAL_DMS(270 - BDEG) + " W";
+                        BEARING = "S " + AGE_DECIMAL_DMS(270 - BDEG) + " W";
                     }
-                    if (X > 3 && X < 4)
+                    if (QUADRANT > 3 && QUADRANT < 4)
                     {
-                        XX = "S " + AGE_DECIMAL_DMS(BDEG - 270) + " E";
+                        BEARING = "S " + AGE_DECIMAL_DMS(BDEG - 270) + " E";
                     }
                     break;
             }
@@ -487,7 +481,7 @@ namespace AGE
             string AZIMUTH = AGE_DECIMAL_DMS(BDEG);
             // The second item is the quadrant bearing text and the third is the azimuth in DMS.
             // AGE_VERTICES_TABLE reads them in that order.
-            return (BEAR_DEG, XX, AZIMUTH);
+            return (BEAR_DEG, BEARING, AZIMUTH);
         }
 
         //CRIA BUFFER DE VÉRTICES, LINHAS E POLIGONOS
