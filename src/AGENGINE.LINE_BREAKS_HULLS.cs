@@ -466,7 +466,7 @@ namespace AGE
 
             double SEGLENTMP = SEGLEN;
             double LENGTH = ls.Length;
-            double NUMPIQ = Convert.ToDouble(Math.Truncate(LENGTH / SEGLEN));
+            double NUMPIQ = Math.Truncate(LENGTH / SEGLEN);
 
             if (ROUND == "2")
             {

@@ -518,7 +518,7 @@ namespace AGE
             // Odd NLINES keep the centre line and offset at SPC, 2*SPC and so on. Even NLINES drop
             // it and shift every offset by SPC/2. Example: NLINES=4 and SPC=3 give 1.5 and 4.5 on
             // each side. NLINES=5 gives the centre plus 3 and 6.
-            if ((double)NLINES2 * 2 == NLINES)
+            if (NLINES2 * 2 == NLINES)
             {
                 idpar = true;
             }
