@@ -66,7 +66,6 @@ namespace AGE
         {
             LineString LSTRG = new LineString(COORDS_LIN.ToArray());
             Point PT = new Point(COORD);
-            GeometryFactory GFM=new GeometryFactory();
             // Index 1 is the nearest point on the line; index 0 would be the input point itself.
             return new DistanceOp(PT, LSTRG).NearestPoints()[1];
         }

@@ -120,7 +120,6 @@ namespace AGE
                             if (coordNear != null)
                             {
                                 Point point = new Point(coordNear);
-                                GeometryFactory geometryFactory = new GeometryFactory();
                                 // NearestPoints()[1] is the point on the second geometry, here the
                                 // foot of coordNear on LINE1.
                                 initialSpl = new DistanceOp(point, LINE1).NearestPoints()[1];
@@ -238,7 +237,6 @@ namespace AGE
                                 else
                                 {
                                     Point PB = new Point(ziguezaguePt);
-                                    GeometryFactory GFBE = new GeometryFactory();
 
                                     initialRnd = new DistanceOp(PB, LINE2).NearestPoints()[2];
                                 }
@@ -351,7 +349,6 @@ namespace AGE
                     if (achouSHIFT)
                     {
                         Point pt1 = new Point(LLCOORDS[F][SHIFT]);
-                        GeometryFactory geometryFactory = new GeometryFactory();
                         initialSpl = new DistanceOp(LINE1, pt1).NearestPoints()[0];
                     }
 
@@ -408,7 +405,6 @@ namespace AGE
                     if (achouSHIFT)
                     {
                         Point pt2 = new Point(LLCOORDS[F][SHIFT2]);
-                        GeometryFactory geometryFactory = new GeometryFactory();
                         initialRnd = new DistanceOp(LINE2, pt2).NearestPoints()[0];
                     }
 
@@ -633,7 +629,6 @@ namespace AGE
             LineString LAD1 = new LineString(COORDS_BND.ToArray());
 
             Point L1_1 = new Point(COORDS_LIN.First()); // calcular a menor distância
-            GeometryFactory geometryFactory1 = new GeometryFactory();
             double ld1 = new DistanceOp(L1_1, LAD1).Distance();
             double ld2 = new DistanceOp(new Point(COORDS_LIN.Last()), LAD1).Distance();
 

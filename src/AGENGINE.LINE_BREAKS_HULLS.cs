@@ -163,7 +163,6 @@ namespace AGE
             List<Coordinate> LCOORDS = new List<Coordinate>();
 
             GeometryFactory gemf = new GeometryFactory();
-            var wktReader = new WKTReader(gemf);
 
             Point[] pts = new Point[coordinates.Count];
 

@@ -58,8 +58,6 @@ namespace AGE
                 {
                     ok = false;
 
-                    GeometryFactory geomFactory = new GeometryFactory();
-
                     // Samples points near the middle of the offset segment. The segment is kept
                     // only if one of them lies at DIS from the whole path, within 0.00015.
                     // Segments whose offset falls closer to another part of the path, such as
