@@ -307,9 +307,7 @@ namespace AGE
             int M = DMS / 60;
             DMS = DMS % 60;
 
-            string STR = (D == 0 && DEC_ANGLE < 0 && M + DMS > 0 ? "-" : "") + D.ToString("0") + "d " + M + "' " + DMS + "\"";
-
-            return STR;
+            return (D == 0 && DEC_ANGLE < 0 && M + DMS > 0 ? "-" : "") + D.ToString("0") + "d " + M + "' " + DMS + "\"";
         }
 
         public static List<double> AGE_SUM_AREAS(List<List<Coordinate>> LLIMS)

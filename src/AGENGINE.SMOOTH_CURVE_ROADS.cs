@@ -133,9 +133,7 @@ namespace AGE
             // Smoothed in-region pieces come first and the untouched outside pieces after them, so
             // this list is not in along-curve order when it is handed to the join.
             LSMOOTH_REGPTS.AddRange(LCOORD);
-            var LJOIN = AGK_JOIN_LINES_SIMPLE(LSMOOTH_REGPTS);
-
-            return LJOIN;
+            return AGK_JOIN_LINES_SIMPLE(LSMOOTH_REGPTS);
         }// AGE_SMOOTH_CURVE
 
 
@@ -143,8 +141,7 @@ namespace AGE
         {
             // Twice the arctangent of RG over half of MINSPA, in degrees: RG 5 and MINSPA 10 give
             // 2 · 45 = 90.
-            double ANG = Math.Atan(RG / (MINSPA / 2)) * 2 / Math.PI * 180;
-            return ANG;
+            return Math.Atan(RG / (MINSPA / 2)) * 2 / Math.PI * 180;
         }
 
         private static List<Coordinate> AGKSampleCurve(List<Coordinate> LPTS, double MINSPC, double MAXSPC, double MINANG, double LENFAC)
