@@ -196,9 +196,9 @@ namespace AGE
 
                                 angpt = angpts(ziguezaguePt, LNCOORD1.Last());
 
-                                bool isbebass = false;
-                                double bebass = 0;
-                                double measbebass = 0;
+                                bool isSpiral = false;
+                                double spiralRadius = 0;
+                                double spiralGrowth = 0;
                                 initialRnd = null;
 
                                 // pt final da letra è a intersecção com a linha do pê
@@ -209,9 +209,9 @@ namespace AGE
                                 {
                                     if (iiIn.Coordinates.Count() > 0)
                                     {
-                                        bebass = ziguezaguePt.Distance(LNCOORD1.Last());
-                                        measbebass = ziguezaguePt.Distance(iiIn.Coordinate) - bebass;
-                                        isbebass = true;
+                                        spiralRadius = ziguezaguePt.Distance(LNCOORD1.Last());
+                                        spiralGrowth = ziguezaguePt.Distance(iiIn.Coordinate) - spiralRadius;
+                                        isSpiral = true;
                                         initialRnd = iiIn.Coordinate;
                                     }
                                     else
@@ -256,7 +256,7 @@ namespace AGE
                                             Geometry rt2 = cLineFinal.Intersection(LN3);
                                             // In the spiral case the crossing point is not kept,
                                             // because LNCOORD2 is rebuilt from scratch below.
-                                            if (rt2 != null && !isbebass)
+                                            if (rt2 != null && !isSpiral)
                                             {
                                                 LNCOORD2.Add(rt2.Coordinate);
                                             }
@@ -266,19 +266,19 @@ namespace AGE
                                     }
                                 }
 
-                                if (isbebass)
+                                if (isSpiral)
                                 {
                                     LNCOORD2 = new List<Coordinate> { LNCOORD1.Last() };
                                     // When the end line meets LINE2, the second arc becomes a
-                                    // spiral. Its radius grows linearly from bebass so the last
-                                    // step lands on that crossing. For example, bebass 3, a
+                                    // spiral. Its radius grows linearly from spiralRadius so the last
+                                    // step lands on that crossing. For example, spiralRadius 3, a
                                     // crossing 4.2 from the centre and 6 steps give 0.2 per step.
                                     // That yields radii 3.0, 3.2 … 4.0, and then the final point
                                     // is replaced by initialRnd.
-                                    double multiBE = measbebass / extendido;
+                                    double spiralStep = spiralGrowth / extendido;
                                     for (int bb = 0; bb < extendido; bb++)
                                     {
-                                        LNCOORD2.Add(PolarPoints(ziguezaguePt, (angpt + ((Math.PI * bb / 36) * multiProx)), bebass + multiBE * bb));
+                                        LNCOORD2.Add(PolarPoints(ziguezaguePt, (angpt + ((Math.PI * bb / 36) * multiProx)), spiralRadius + spiralStep * bb));
                                     }
                                     LNCOORD2.RemoveAt(LNCOORD2.Count - 1);
                                     LNCOORD2.Add(initialRnd);
@@ -481,10 +481,10 @@ namespace AGE
                 }
                 else
                 {
-                    bool isTrue = false;
+                    bool pastPT = false;
                     for (int i = 1; i < COORDS.Count; i++)
                     {
-                        if (!isTrue)
+                        if (!pastPT)
                         {
                             double ang = angpts(COORDS[i - 1], COORDS[i]);
                             Coordinate lat1 = PolarPoint(PT, (ang + (Math.PI / 2)), 0.05);
@@ -494,7 +494,7 @@ namespace AGE
 
                             if (Flag)
                             {
-                                isTrue = true;
+                                pastPT = true;
                                 LNOUT.Add(PT);
                                 LNOUT.Add(COORDS[i]);
                             }
