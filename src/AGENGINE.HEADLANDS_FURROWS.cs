@@ -239,10 +239,10 @@ namespace AGE
                 if (!CLOSED)//SE A LINHA NAO FOR UM POLIGONO
                 {
                     // Only the first field is used to measure the alignment gaps.
-                    var T2 = new Polygon(new LinearRing(LFIELDS[0].ToArray()));
+                    var FIRSTFIELD = new Polygon(new LinearRing(LFIELDS[0].ToArray()));
                     LineString LREF = AGE_LINESTRING(AgkOffset_Fast(CURVE, DREF*SIGNAL, ROUND, true));
-                    double DBEGIN = REFLINE.Distance(T2);
-                    double DEND = LREF.Distance(T2);
+                    double DBEGIN = REFLINE.Distance(FIRSTFIELD);
+                    double DEND = LREF.Distance(FIRSTFIELD);
                     // DLATERAL is the field width crossed between the curve and PT. DOFFSET is
                     // half of the width left over after whole spacings. With DLATERAL=10.5 and
                     // SPC=3, 9 fits, 1.5 is left, and DOFFSET is 0.75.
@@ -316,8 +316,8 @@ namespace AGE
                                         // The margin around an obstacle is SPCCARR. It shrinks to
                                         // 0.1 for obstacles within 0.1 of the reference curve.
                                         var blSPC = SPCCARR;
-                                        bool distination = LCOB.Distance(REFLINE) <= .1;
-                                        if(distination)
+                                        bool NEARREF = LCOB.Distance(REFLINE) <= .1;
+                                        if(NEARREF)
                                         {
                                             blSPC = .1;
                                         }
