@@ -521,10 +521,10 @@ namespace AGE
                 idpar = true;
             }
 
-            double d7 = 0;
+            double dshift = 0;
             if (idpar == true)
             {
-                d7 = SPC / 2;
+                dshift = SPC / 2;
             }
 
             List<List<Coordinate>> lines = new List<List<Coordinate>>();
@@ -561,7 +561,7 @@ namespace AGE
                         {
                             sinal = sinal * -1;
 
-                            Geometry MYGEO = buffer.GetResultGeometry((t0 * DIS - d7) * sinal);
+                            Geometry MYGEO = buffer.GetResultGeometry((t0 * DIS - dshift) * sinal);
 
                             if (MYGEO != null)
                             {
@@ -682,7 +682,7 @@ namespace AGE
                         for (int t2 = 0; t2 < Math.Truncate((double)NLINES / 2); t2++)
                         {
 
-                            Geometry MYGEO = buffer.GetResultGeometry((DIS * (t2 + 1) - d7) * sinal);
+                            Geometry MYGEO = buffer.GetResultGeometry((DIS * (t2 + 1) - dshift) * sinal);
 
                             for (int m = 0; m < MYGEO.NumGeometries; m++)
                             {

@@ -169,7 +169,7 @@ namespace AGE
 
                 var CURPT = LRET.Last();
                 Coordinate BESTPT = new Coordinate(0, 0);
-                var BESPTSPC = MAXSPC;
+                var BESTSPC = MAXSPC;
 
                 Coordinate WORSTPT = new Coordinate(0, 0);
                 double WORSTANG = 0;
@@ -199,7 +199,7 @@ namespace AGE
                             if ((PTANG >= MINANG) && (DistPts(CURPT, TSTPT) / DIST >= LENFAC)) //DISTANCIA ENTRE TRECHOS
                             {
                                 BESTPT = TSTPT;
-                                BESPTSPC = DIST;
+                                BESTSPC = DIST;
                             }
                         }
                     }
@@ -208,7 +208,7 @@ namespace AGE
                 if (BESTPT.X != 0)
                 {
                     LRET.Add(BESTPT);
-                    POS += BESPTSPC;
+                    POS += BESTSPC;
                 }
                 else
                 {
