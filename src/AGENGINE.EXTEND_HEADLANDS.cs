@@ -193,7 +193,6 @@ namespace AGE
                 MultiPolygon MLP = new MultiPolygon(PLGLS.ToArray());
                 // Subtracting a small polygon around each snapped point cuts the line there.
                 Geometry GEO = new LineString(BDD.ToArray()).Difference(MLP);
-                List<List<CoordinateZ>> LST_COORD = new List<List<CoordinateZ>>();
                 if (GEO != null)
                 {
                     for (int i = 0; i < GEO.NumGeometries; i++)

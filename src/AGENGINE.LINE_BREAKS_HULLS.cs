@@ -36,7 +36,6 @@ namespace AGE
         {
             List<List<Coordinate>> result = new List<List<Coordinate>>();
             List < Polygon > LPOLS = new List<Polygon>();
-            List<LineString> LLINS = new List<LineString>();
 
             foreach (var LIM in LLIMS)
             {
@@ -194,7 +193,6 @@ namespace AGE
         public static List<Coordinate> AGE_CONNECT_POINTS(List<Coordinate> COORDS)
         {
             List<Coordinate> LCOORDS = new List<Coordinate>();
-            List<LineString> LLINHAS = new List<LineString>();
             List<Coordinate> COORDFILA = new List<Coordinate>(COORDS);
             Coordinate P2 = COORDS.FirstOrDefault();
 
@@ -485,7 +483,6 @@ namespace AGE
             }
 
             List<List<Coordinate>> RET = new List<List<Coordinate>>();
-            List<Geometry> PIQ = new List<Geometry>();
 
             Geometry UNION = null;
 

@@ -344,13 +344,7 @@ namespace AGE
 
                     Coor_cob_total.Add(curve2[0]);
 
-                    List<List<Coordinate>> L2 = new List<List<Coordinate>>();
-
-                    List<List<Coordinate>> L3 = new List<List<Coordinate>>();
-
                     List<Coordinate> L = new List<Coordinate>();
-
-                    List<List<double>> LRAD = new List<List<double>>();
 
                     var curves_cover = AGE_EVAL_CURVE(curve1, 0.001, 100000, AGE_MIN_ANGLE_CURVE, 0.001);
 

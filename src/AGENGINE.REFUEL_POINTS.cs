@@ -62,7 +62,6 @@ namespace AGE
             // O is the offset into the current line where the next stop falls, carried over from
             // the previous line.
             double O = 0;
-            double ZA = 0;
             double TAMTRECHO = 0;
             double DISTACUM = 0;
 

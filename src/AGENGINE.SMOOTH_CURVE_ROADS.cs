@@ -30,7 +30,6 @@ namespace AGE
         {
 
             List<List<Coordinate>> LRGPTS = new List<List<Coordinate>>();
-            List<List<Coordinate>> LSMOOTH = new List<List<Coordinate>>();
             List<List<Coordinate>> LCOORD = new List<List<Coordinate>>();
 
             // With regions, only the parts of the curve inside them are smoothed and the parts
@@ -96,7 +95,6 @@ namespace AGE
                 // piece starts from the previous piece's adjusted spacing.
                 SPCSAMPLES = LINSEC.Length / AG_POINTS;
 
-                var LSAMP_PTS = new List<List<Coordinate>>();
                 var AG_SAMPPTS = AGK_CURVE_SAMPLE(COORDS, SPCSAMPLES);
 
                 List<double> LSAMP_X = new List<double>();
@@ -498,7 +496,6 @@ namespace AGE
 
             };
 
-            List<MultiPolygon> BND_GEOM = new List<MultiPolygon>();
             List<List<Coordinate>> ROAD_SSA_OLD = new List<List<Coordinate>>();
 
             List<Geometry> BUF_CURVE = new List<Geometry>();
@@ -575,7 +572,6 @@ namespace AGE
 
             };
 
-            List<MultiPolygon> BND_GEOM = new List<MultiPolygon>();
             List<List<Coordinate>> ROAD_SSA_OLD = new List<List<Coordinate>>();
 
             List<Geometry> BUF_CURVE = new List<Geometry>();
