@@ -502,8 +502,7 @@ namespace AGE
                                     }
                                     try
                                     {
-                                        NetTopologySuite.Geometries.Geometry I = null;
-                                        I = LNEW.Intersection(LNEWCROP);
+                                        NetTopologySuite.Geometries.Geometry I = LNEW.Intersection(LNEWCROP);
                                         if (I != null)
                                         {
                                             for (int ig = 0; ig < I.NumGeometries; ig++)

@@ -321,10 +321,9 @@ namespace AGE
                     LineString LIM = new LineString(L.ToArray());
                     Polygon POLG = new Polygon(LIMITE);
 
-                    double AREA = 0.0;
                     // Buffer(0) rebuilds a self-intersecting ring into a valid polygon so Area is
                     // meaningful.
-                    AREA = POLG.Buffer(0).Area;
+                    double AREA = POLG.Buffer(0).Area;
                     LISTAREAS.Add(AREA);
                     SOMAAREA = SOMAAREA + AREA;
                 }

@@ -112,8 +112,7 @@ namespace AGE
 
 
 
-                        NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
-                        P = AGE_POINTATDIST(SEQCOORDS[i], di);
+                        NetTopologySuite.Geometries.Coordinate P = AGE_POINTATDIST(SEQCOORDS[i], di);
                         if (P.X != 0) { R.Add(P); }
                         TAMTRECHO = TRECHO - di;
                         DISTTRECHO = di;
@@ -128,8 +127,7 @@ namespace AGE
                         if (CAND[i].Last().DIST>= (DISTTRECHO + DIS + DISTACUM) * (PCTMIN / 100))
                         {
                             DISTTRECHO = CAND[i].Last().DIST - DISTACUM;
-                            NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
-                            P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
+                            NetTopologySuite.Geometries.Coordinate P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
                             if (P.X != 0) { R.Add(P); }
                             TAMTRECHO = TRECHO - DISTTRECHO;
                         }
@@ -148,8 +146,7 @@ namespace AGE
                         if (CAND[i].Last().DIST>= (O + DISTACUM) * (PCTMIN / 100))
                         {
                             DISTTRECHO = CAND[i].Last().DIST - DISTACUM;
-                            NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
-                            P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
+                            NetTopologySuite.Geometries.Coordinate P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
                             if (P.X != 0) { R.Add(P); }
                             O = DISTTRECHO + DIS;
                         }
