@@ -133,14 +133,14 @@ namespace AGE
                                 // between the centres. For example, RAIO 3 and a gap distP1 of 4
                                 // give sqrt(36 - 16) ≈ 4.47. The root is real only while distP1 <=
                                 // 2*RAIO.
-                                double HipPont = Math.Sqrt(Math.Pow(RAIO * 2, 2) - Math.Pow(distP1, 2)); // cateto
+                                double cateto = Math.Sqrt(Math.Pow(RAIO * 2, 2) - Math.Pow(distP1, 2));
 
                                 double angTemp = angpts(LPTS_LIN1[LPTS_LIN1.Count - 1], LPTS_LIN1[LPTS_LIN1.Count - 2]);
 
-                                // The second circle's centre is HipPont along the direction of the
+                                // The second circle's centre is cateto along the direction of the
                                 // last segment of LPTS_LIN1, then distP1 across towards LINE2.
                                 // That puts it 2*RAIO from coordNear.
-                                Coordinate ziguezaguePt = PolarPoints(PolarPoints(coordNear, angTemp, HipPont), angpts(initialSpl, coordNear), distP1);
+                                Coordinate ziguezaguePt = PolarPoints(PolarPoints(coordNear, angTemp, cateto), angpts(initialSpl, coordNear), distP1);
                                 LineString LNPT = new LineString(new List<Coordinate> { coordNear, ziguezaguePt }.ToArray());
                                 double angpt = angpts(coordNear, initialSpl);
 
