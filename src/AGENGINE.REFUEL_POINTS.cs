@@ -62,7 +62,6 @@ namespace AGE
             // O is the offset into the current line where the next stop falls, carried over from
             // the previous line.
             double O = 0;
-            double ZA = 0;
             double TAMTRECHO = 0;
             double DISTACUM = 0;
 
@@ -113,8 +112,7 @@ namespace AGE
 
 
 
-                        NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
-                        P = AGE_POINTATDIST(SEQCOORDS[i], di);
+                        NetTopologySuite.Geometries.Coordinate P = AGE_POINTATDIST(SEQCOORDS[i], di);
                         if (P.X != 0) { R.Add(P); }
                         TAMTRECHO = TRECHO - di;
                         DISTTRECHO = di;
@@ -129,8 +127,7 @@ namespace AGE
                         if (CAND[i].Last().DIST>= (DISTTRECHO + DIS + DISTACUM) * (PCTMIN / 100))
                         {
                             DISTTRECHO = CAND[i].Last().DIST - DISTACUM;
-                            NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
-                            P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
+                            NetTopologySuite.Geometries.Coordinate P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
                             if (P.X != 0) { R.Add(P); }
                             TAMTRECHO = TRECHO - DISTTRECHO;
                         }
@@ -149,8 +146,7 @@ namespace AGE
                         if (CAND[i].Last().DIST>= (O + DISTACUM) * (PCTMIN / 100))
                         {
                             DISTTRECHO = CAND[i].Last().DIST - DISTACUM;
-                            NetTopologySuite.Geometries.Coordinate P = new NetTopologySuite.Geometries.Coordinate();
-                            P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
+                            NetTopologySuite.Geometries.Coordinate P = AGE_POINTATDIST(SEQCOORDS[i], DISTTRECHO);
                             if (P.X != 0) { R.Add(P); }
                             O = DISTTRECHO + DIS;
                         }

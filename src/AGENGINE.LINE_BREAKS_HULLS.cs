@@ -36,7 +36,6 @@ namespace AGE
         {
             List<List<Coordinate>> result = new List<List<Coordinate>>();
             List < Polygon > LPOLS = new List<Polygon>();
-            List<LineString> LLINS = new List<LineString>();
 
             foreach (var LIM in LLIMS)
             {
@@ -163,7 +162,6 @@ namespace AGE
             List<Coordinate> LCOORDS = new List<Coordinate>();
 
             GeometryFactory gemf = new GeometryFactory();
-            var wktReader = new WKTReader(gemf);
 
             Point[] pts = new Point[coordinates.Count];
 
@@ -195,7 +193,6 @@ namespace AGE
         public static List<Coordinate> AGE_CONNECT_POINTS(List<Coordinate> COORDS)
         {
             List<Coordinate> LCOORDS = new List<Coordinate>();
-            List<LineString> LLINHAS = new List<LineString>();
             List<Coordinate> COORDFILA = new List<Coordinate>(COORDS);
             Coordinate P2 = COORDS.FirstOrDefault();
 
@@ -308,9 +305,7 @@ namespace AGE
             int M = DMS / 60;
             DMS = DMS % 60;
 
-            string STR = (D == 0 && DEC_ANGLE < 0 && M + DMS > 0 ? "-" : "") + D.ToString("0") + "d " + M + "' " + DMS + "\"";
-
-            return STR;
+            return (D == 0 && DEC_ANGLE < 0 && M + DMS > 0 ? "-" : "") + D.ToString("0") + "d " + M + "' " + DMS + "\"";
         }
 
         public static List<double> AGE_SUM_AREAS(List<List<Coordinate>> LLIMS)
@@ -326,10 +321,9 @@ namespace AGE
                     LineString LIM = new LineString(L.ToArray());
                     Polygon POLG = new Polygon(LIMITE);
 
-                    double AREA = 0.0;
                     // Buffer(0) rebuilds a self-intersecting ring into a valid polygon so Area is
                     // meaningful.
-                    AREA = POLG.Buffer(0).Area;
+                    double AREA = POLG.Buffer(0).Area;
                     LISTAREAS.Add(AREA);
                     SOMAAREA = SOMAAREA + AREA;
                 }
@@ -466,7 +460,7 @@ namespace AGE
 
             double SEGLENTMP = SEGLEN;
             double LENGTH = ls.Length;
-            double NUMPIQ = Convert.ToDouble(Math.Truncate(LENGTH / SEGLEN));
+            double NUMPIQ = Math.Truncate(LENGTH / SEGLEN);
 
             if (ROUND == "2")
             {
@@ -488,7 +482,6 @@ namespace AGE
             }
 
             List<List<Coordinate>> RET = new List<List<Coordinate>>();
-            List<Geometry> PIQ = new List<Geometry>();
 
             Geometry UNION = null;
 

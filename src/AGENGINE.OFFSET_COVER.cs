@@ -58,8 +58,6 @@ namespace AGE
                 {
                     ok = false;
 
-                    GeometryFactory geomFactory = new GeometryFactory();
-
                     // Samples points near the middle of the offset segment. The segment is kept
                     // only if one of them lies at DIS from the whole path, within 0.00015.
                     // Segments whose offset falls closer to another part of the path, such as
@@ -346,13 +344,7 @@ namespace AGE
 
                     Coor_cob_total.Add(curve2[0]);
 
-                    List<List<Coordinate>> L2 = new List<List<Coordinate>>();
-
-                    List<List<Coordinate>> L3 = new List<List<Coordinate>>();
-
                     List<Coordinate> L = new List<Coordinate>();
-
-                    List<List<double>> LRAD = new List<List<double>>();
 
                     var curves_cover = AGE_EVAL_CURVE(curve1, 0.001, 100000, AGE_MIN_ANGLE_CURVE, 0.001);
 
@@ -518,15 +510,15 @@ namespace AGE
             // Odd NLINES keep the centre line and offset at SPC, 2*SPC and so on. Even NLINES drop
             // it and shift every offset by SPC/2. Example: NLINES=4 and SPC=3 give 1.5 and 4.5 on
             // each side. NLINES=5 gives the centre plus 3 and 6.
-            if ((double)NLINES2 * 2 == NLINES)
+            if (NLINES2 * 2 == NLINES)
             {
                 idpar = true;
             }
 
-            double d7 = 0;
+            double dshift = 0;
             if (idpar == true)
             {
-                d7 = SPC / 2;
+                dshift = SPC / 2;
             }
 
             List<List<Coordinate>> lines = new List<List<Coordinate>>();
@@ -563,7 +555,7 @@ namespace AGE
                         {
                             sinal = sinal * -1;
 
-                            Geometry MYGEO = buffer.GetResultGeometry((t0 * DIS - d7) * sinal);
+                            Geometry MYGEO = buffer.GetResultGeometry((t0 * DIS - dshift) * sinal);
 
                             if (MYGEO != null)
                             {
@@ -684,7 +676,7 @@ namespace AGE
                         for (int t2 = 0; t2 < Math.Truncate((double)NLINES / 2); t2++)
                         {
 
-                            Geometry MYGEO = buffer.GetResultGeometry((DIS * (t2 + 1) - d7) * sinal);
+                            Geometry MYGEO = buffer.GetResultGeometry((DIS * (t2 + 1) - dshift) * sinal);
 
                             for (int m = 0; m < MYGEO.NumGeometries; m++)
                             {

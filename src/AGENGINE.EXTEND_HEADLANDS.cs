@@ -66,7 +66,6 @@ namespace AGE
         {
             LineString LSTRG = new LineString(COORDS_LIN.ToArray());
             Point PT = new Point(COORD);
-            GeometryFactory GFM=new GeometryFactory();
             // Index 1 is the nearest point on the line; index 0 would be the input point itself.
             return new DistanceOp(PT, LSTRG).NearestPoints()[1];
         }
@@ -194,7 +193,6 @@ namespace AGE
                 MultiPolygon MLP = new MultiPolygon(PLGLS.ToArray());
                 // Subtracting a small polygon around each snapped point cuts the line there.
                 Geometry GEO = new LineString(BDD.ToArray()).Difference(MLP);
-                List<List<CoordinateZ>> LST_COORD = new List<List<CoordinateZ>>();
                 if (GEO != null)
                 {
                     for (int i = 0; i < GEO.NumGeometries; i++)

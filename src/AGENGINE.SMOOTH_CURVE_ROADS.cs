@@ -30,7 +30,6 @@ namespace AGE
         {
 
             List<List<Coordinate>> LRGPTS = new List<List<Coordinate>>();
-            List<List<Coordinate>> LSMOOTH = new List<List<Coordinate>>();
             List<List<Coordinate>> LCOORD = new List<List<Coordinate>>();
 
             // With regions, only the parts of the curve inside them are smoothed and the parts
@@ -96,7 +95,6 @@ namespace AGE
                 // piece starts from the previous piece's adjusted spacing.
                 SPCSAMPLES = LINSEC.Length / AG_POINTS;
 
-                var LSAMP_PTS = new List<List<Coordinate>>();
                 var AG_SAMPPTS = AGK_CURVE_SAMPLE(COORDS, SPCSAMPLES);
 
                 List<double> LSAMP_X = new List<double>();
@@ -133,9 +131,7 @@ namespace AGE
             // Smoothed in-region pieces come first and the untouched outside pieces after them, so
             // this list is not in along-curve order when it is handed to the join.
             LSMOOTH_REGPTS.AddRange(LCOORD);
-            var LJOIN = AGK_JOIN_LINES_SIMPLE(LSMOOTH_REGPTS);
-
-            return LJOIN;
+            return AGK_JOIN_LINES_SIMPLE(LSMOOTH_REGPTS);
         }// AGE_SMOOTH_CURVE
 
 
@@ -143,8 +139,7 @@ namespace AGE
         {
             // Twice the arctangent of RG over half of MINSPA, in degrees: RG 5 and MINSPA 10 give
             // 2 · 45 = 90.
-            double ANG = Math.Atan(RG / (MINSPA / 2)) * 2 / Math.PI * 180;
-            return ANG;
+            return Math.Atan(RG / (MINSPA / 2)) * 2 / Math.PI * 180;
         }
 
         private static List<Coordinate> AGKSampleCurve(List<Coordinate> LPTS, double MINSPC, double MAXSPC, double MINANG, double LENFAC)
@@ -172,7 +167,7 @@ namespace AGE
 
                 var CURPT = LRET.Last();
                 Coordinate BESTPT = new Coordinate(0, 0);
-                var BESPTSPC = MAXSPC;
+                var BESTSPC = MAXSPC;
 
                 Coordinate WORSTPT = new Coordinate(0, 0);
                 double WORSTANG = 0;
@@ -202,7 +197,7 @@ namespace AGE
                             if ((PTANG >= MINANG) && (DistPts(CURPT, TSTPT) / DIST >= LENFAC)) //DISTANCIA ENTRE TRECHOS
                             {
                                 BESTPT = TSTPT;
-                                BESPTSPC = DIST;
+                                BESTSPC = DIST;
                             }
                         }
                     }
@@ -211,7 +206,7 @@ namespace AGE
                 if (BESTPT.X != 0)
                 {
                     LRET.Add(BESTPT);
-                    POS += BESPTSPC;
+                    POS += BESTSPC;
                 }
                 else
                 {
@@ -501,7 +496,6 @@ namespace AGE
 
             };
 
-            List<MultiPolygon> BND_GEOM = new List<MultiPolygon>();
             List<List<Coordinate>> ROAD_SSA_OLD = new List<List<Coordinate>>();
 
             List<Geometry> BUF_CURVE = new List<Geometry>();
@@ -578,7 +572,6 @@ namespace AGE
 
             };
 
-            List<MultiPolygon> BND_GEOM = new List<MultiPolygon>();
             List<List<Coordinate>> ROAD_SSA_OLD = new List<List<Coordinate>>();
 
             List<Geometry> BUF_CURVE = new List<Geometry>();

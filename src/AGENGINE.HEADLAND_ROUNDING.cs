@@ -120,7 +120,6 @@ namespace AGE
                             if (coordNear != null)
                             {
                                 Point point = new Point(coordNear);
-                                GeometryFactory geometryFactory = new GeometryFactory();
                                 // NearestPoints()[1] is the point on the second geometry, here the
                                 // foot of coordNear on LINE1.
                                 initialSpl = new DistanceOp(point, LINE1).NearestPoints()[1];
@@ -134,14 +133,14 @@ namespace AGE
                                 // between the centres. For example, RAIO 3 and a gap distP1 of 4
                                 // give sqrt(36 - 16) ≈ 4.47. The root is real only while distP1 <=
                                 // 2*RAIO.
-                                double HipPont = Math.Sqrt(Math.Pow(RAIO * 2, 2) - Math.Pow(distP1, 2)); // cateto
+                                double cateto = Math.Sqrt(Math.Pow(RAIO * 2, 2) - Math.Pow(distP1, 2));
 
                                 double angTemp = angpts(LPTS_LIN1[LPTS_LIN1.Count - 1], LPTS_LIN1[LPTS_LIN1.Count - 2]);
 
-                                // The second circle's centre is HipPont along the direction of the
+                                // The second circle's centre is cateto along the direction of the
                                 // last segment of LPTS_LIN1, then distP1 across towards LINE2.
                                 // That puts it 2*RAIO from coordNear.
-                                Coordinate ziguezaguePt = PolarPoints(PolarPoints(coordNear, angTemp, HipPont), angpts(initialSpl, coordNear), distP1);
+                                Coordinate ziguezaguePt = PolarPoints(PolarPoints(coordNear, angTemp, cateto), angpts(initialSpl, coordNear), distP1);
                                 LineString LNPT = new LineString(new List<Coordinate> { coordNear, ziguezaguePt }.ToArray());
                                 double angpt = angpts(coordNear, initialSpl);
 
@@ -197,9 +196,9 @@ namespace AGE
 
                                 angpt = angpts(ziguezaguePt, LNCOORD1.Last());
 
-                                bool isbebass = false;
-                                double bebass = 0;
-                                double measbebass = 0;
+                                bool isSpiral = false;
+                                double spiralRadius = 0;
+                                double spiralGrowth = 0;
                                 initialRnd = null;
 
                                 // pt final da letra è a intersecção com a linha do pê
@@ -210,9 +209,9 @@ namespace AGE
                                 {
                                     if (iiIn.Coordinates.Count() > 0)
                                     {
-                                        bebass = ziguezaguePt.Distance(LNCOORD1.Last());
-                                        measbebass = ziguezaguePt.Distance(iiIn.Coordinate) - bebass;
-                                        isbebass = true;
+                                        spiralRadius = ziguezaguePt.Distance(LNCOORD1.Last());
+                                        spiralGrowth = ziguezaguePt.Distance(iiIn.Coordinate) - spiralRadius;
+                                        isSpiral = true;
                                         initialRnd = iiIn.Coordinate;
                                     }
                                     else
@@ -238,7 +237,6 @@ namespace AGE
                                 else
                                 {
                                     Point PB = new Point(ziguezaguePt);
-                                    GeometryFactory GFBE = new GeometryFactory();
 
                                     initialRnd = new DistanceOp(PB, LINE2).NearestPoints()[2];
                                 }
@@ -258,7 +256,7 @@ namespace AGE
                                             Geometry rt2 = cLineFinal.Intersection(LN3);
                                             // In the spiral case the crossing point is not kept,
                                             // because LNCOORD2 is rebuilt from scratch below.
-                                            if (rt2 != null && !isbebass)
+                                            if (rt2 != null && !isSpiral)
                                             {
                                                 LNCOORD2.Add(rt2.Coordinate);
                                             }
@@ -268,19 +266,19 @@ namespace AGE
                                     }
                                 }
 
-                                if (isbebass)
+                                if (isSpiral)
                                 {
                                     LNCOORD2 = new List<Coordinate> { LNCOORD1.Last() };
                                     // When the end line meets LINE2, the second arc becomes a
-                                    // spiral. Its radius grows linearly from bebass so the last
-                                    // step lands on that crossing. For example, bebass 3, a
+                                    // spiral. Its radius grows linearly from spiralRadius so the last
+                                    // step lands on that crossing. For example, spiralRadius 3, a
                                     // crossing 4.2 from the centre and 6 steps give 0.2 per step.
                                     // That yields radii 3.0, 3.2 … 4.0, and then the final point
                                     // is replaced by initialRnd.
-                                    double multiBE = measbebass / extendido;
+                                    double spiralStep = spiralGrowth / extendido;
                                     for (int bb = 0; bb < extendido; bb++)
                                     {
-                                        LNCOORD2.Add(PolarPoints(ziguezaguePt, (angpt + ((Math.PI * bb / 36) * multiProx)), bebass + multiBE * bb));
+                                        LNCOORD2.Add(PolarPoints(ziguezaguePt, (angpt + ((Math.PI * bb / 36) * multiProx)), spiralRadius + spiralStep * bb));
                                     }
                                     LNCOORD2.RemoveAt(LNCOORD2.Count - 1);
                                     LNCOORD2.Add(initialRnd);
@@ -351,7 +349,6 @@ namespace AGE
                     if (achouSHIFT)
                     {
                         Point pt1 = new Point(LLCOORDS[F][SHIFT]);
-                        GeometryFactory geometryFactory = new GeometryFactory();
                         initialSpl = new DistanceOp(LINE1, pt1).NearestPoints()[0];
                     }
 
@@ -408,7 +405,6 @@ namespace AGE
                     if (achouSHIFT)
                     {
                         Point pt2 = new Point(LLCOORDS[F][SHIFT2]);
-                        GeometryFactory geometryFactory = new GeometryFactory();
                         initialRnd = new DistanceOp(LINE2, pt2).NearestPoints()[0];
                     }
 
@@ -485,10 +481,10 @@ namespace AGE
                 }
                 else
                 {
-                    bool isTrue = false;
+                    bool pastPT = false;
                     for (int i = 1; i < COORDS.Count; i++)
                     {
-                        if (!isTrue)
+                        if (!pastPT)
                         {
                             double ang = angpts(COORDS[i - 1], COORDS[i]);
                             Coordinate lat1 = PolarPoint(PT, (ang + (Math.PI / 2)), 0.05);
@@ -498,7 +494,7 @@ namespace AGE
 
                             if (Flag)
                             {
-                                isTrue = true;
+                                pastPT = true;
                                 LNOUT.Add(PT);
                                 LNOUT.Add(COORDS[i]);
                             }
@@ -633,7 +629,6 @@ namespace AGE
             LineString LAD1 = new LineString(COORDS_BND.ToArray());
 
             Point L1_1 = new Point(COORDS_LIN.First()); // calcular a menor distância
-            GeometryFactory geometryFactory1 = new GeometryFactory();
             double ld1 = new DistanceOp(L1_1, LAD1).Distance();
             double ld2 = new DistanceOp(new Point(COORDS_LIN.Last()), LAD1).Distance();
 
