@@ -1,5 +1,5 @@
 // Stand-in for GeoTiffElevationReader.GeoTiff, a GeoTIFF elevation reader that the registry does not
-// serve, with only the members that AGEngine.24.cs uses. It reads the file through BitMiracle.LibTiff.NET:
+// serve, with only the members that AGENGINE.TIFF_IMAGES.cs uses. It reads the file through BitMiracle.LibTiff.NET:
 // the size, the pixel scale and tie point, the GeoKey directory, the GDAL no-data tag, the sample
 // format, and the value of the pixel under a map point.
 using System;

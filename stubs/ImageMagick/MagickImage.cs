@@ -1,4 +1,4 @@
-// Stand-in for Magick.NET (namespace ImageMagick), with only the members that AGEngine.24.cs uses.
+// Stand-in for Magick.NET (namespace ImageMagick), with only the members that AGENGINE.TIFF_IMAGES.cs uses.
 // Magick.NET is served by the registry but cannot run in this process: its native library carries
 // its own GLib, and loading it after libgdiplus aborts Mono. So each call hands on to Debian's
 // ImageMagick (/usr/bin/convert, package imagemagick): decode, resize by percent, progressive JPEG.
