@@ -719,9 +719,9 @@ namespace AGE
                         {
                             // This is ceil(dist / espMax) pieces, so an exact multiple adds no
                             // extra piece.
-                            var nletW = Convert.ToDouble(Math.Truncate((dist / espMax)));
-                            if (dist % espMax > 0) { nletW += 1; }
-                            espaco = dist / nletW;
+                            var qtdePartes = Math.Truncate(dist / espMax);
+                            if (dist % espMax > 0) { qtdePartes += 1; }
+                            espaco = dist / qtdePartes;
                         }
 
                         qtdeSub = (int)Math.Truncate((dist / espaco));

@@ -398,7 +398,7 @@ namespace AGE
 			List<List<double>> PTLIST = new List<List<double>>();
 			if (PTLST.Count() > 75000)
 			{
-				double IN = Convert.ToDouble(PTLST.Count()) / 75000.00;
+				double IN = PTLST.Count() / 75000.00;
 				int PASSO = -1;
 				double I = 0;
 				while (I < PTLST.Count())

@@ -82,11 +82,11 @@ namespace AGE
             {
                 // Converts the ground spacing SAMPLING into a pixel step. For example, 10 m over
                 // 0.5 m pixels gives a step of 20. NY takes Abs because scaleY is negative.
-                int NX = Math.Abs(Convert.ToInt32(Math.Truncate(Convert.ToDouble(SAMPLING) / scaleX)));
+                int NX = Math.Abs(Convert.ToInt32(Math.Truncate(SAMPLING / scaleX)));
                 // A spacing finer than one pixel truncates to 0. Clamping to 1 keeps the loops
                 // below from stepping by zero and never ending.
                 if (NX <= 0) { NX = 1; }
-                int NY = Math.Abs(Convert.ToInt32(Math.Truncate(Convert.ToDouble(SAMPLING) / scaleY)));
+                int NY = Math.Abs(Convert.ToInt32(Math.Truncate(SAMPLING / scaleY)));
                 if (NY <= 0) { NY = 1; }
 
                 GeoTiff geoTiff_reader = new GeoTiff(ARQ);
@@ -96,7 +96,7 @@ namespace AGE
                 {
                     fr.andamento.BackColor = System.Drawing.Color.White;
                     fr.andamento.Style = ProgressBarStyle.Continuous;
-                    fr.andamento.Maximum = (int)(HEIGHTT * WIDTHT);
+                    fr.andamento.Maximum = HEIGHTT * WIDTHT;
                     fr.andamento.Minimum = 0;
                     fr.andamento.Value = 0;
                     fr.txtAndamento.Text = "PROCESSING ELEVATION DATA...";
@@ -129,7 +129,7 @@ namespace AGE
                         // capped at the pixel total.
                         if (CONTPROCESSING > (HEIGHTT * WIDTHT))
                         {
-                            CONTPROCESSING = (int)(HEIGHTT * WIDTHT);
+                            CONTPROCESSING = HEIGHTT * WIDTHT;
                         }
                         fr.andamento.Value = CONTPROCESSING;
                     }
@@ -713,8 +713,8 @@ namespace AGE
                 int h1 = Convert.ToInt32(Math.Truncate(width * (SCALING / 100)));
                 int h2 = Convert.ToInt32(Math.Truncate(height * (SCALING / 100)));
 
-                int XX = (int)(width / h1);
-                int YY = (int)(height / h2);
+                int XX = width / h1;
+                int YY = height / h2;
                 using (Bitmap b = new Bitmap(h1, h2))
                 {
                     for (var x = 0; x < b.Width; x++)
@@ -765,7 +765,7 @@ namespace AGE
                 // Order is pixel width, pixel height, ground width, ground height (DY with its
                 // sign flipped), DX, DY and file size in bytes. On failure both lists keep their
                 // earlier contents and only a message is shown.
-                IMGBASICINFO = new List<double>() { (double)RWIDTH, (double)RHEIGH, (double)RWIDTH * DX, (double)RHEIGH * DY * -1, DX, DY, (double)fsz };
+                IMGBASICINFO = new List<double>() { RWIDTH, RHEIGH, RWIDTH * DX, RHEIGH * DY * -1, DX, DY, fsz };
             }
             catch (Exception X) { MessageBox.Show(X.Message.ToString()); }
         }
@@ -784,7 +784,7 @@ namespace AGE
             double FT = LSTR.Length;
             // Truncating the count makes the equal pieces no shorter than requested. For example,
             // length 105 with spacing 10 gives 10 pieces of 10.5.
-            double TR = Convert.ToDouble(Math.Truncate(FT / SEGLEN));
+            double TR = Math.Truncate(FT / SEGLEN);
             SEGLEN = FT / TR;
             if (ROUNDDWN)
             {

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace AGE {
   public class BREAK : Form {
     public static CultureInfo INVARIANT = CultureInfo.InvariantCulture;
-    private IContainer components = (IContainer) null;
+    private IContainer components = null;
     private GroupBox grpCriterio;
     private RadioButton rbAngMin;
     private RadioButton rbNVertices;
@@ -127,9 +127,9 @@ namespace AGE {
       // Setting Value raises ValueChanged, which writes the value straight back to its key. A
       // stored value outside the box's range throws here, since Load has no try: distance
       // 0–100000, vertices 2–100000, angle 1–179.
-      this.nrDistancia.Value = Convert.ToDecimal(AGENGINE.AGE_GETKEY("BRE_04", "200.00"), (IFormatProvider) BREAK.INVARIANT);
-      this.nrNVertices.Value = Convert.ToDecimal(AGENGINE.AGE_GETKEY("BRE_05", "1000.00"), (IFormatProvider) BREAK.INVARIANT);
-      this.nrAngMin.Value = Convert.ToDecimal(AGENGINE.AGE_GETKEY("BRE_06", "150.00"), (IFormatProvider) BREAK.INVARIANT);
+      this.nrDistancia.Value = Convert.ToDecimal(AGENGINE.AGE_GETKEY("BRE_04", "200.00"), BREAK.INVARIANT);
+      this.nrNVertices.Value = Convert.ToDecimal(AGENGINE.AGE_GETKEY("BRE_05", "1000.00"), BREAK.INVARIANT);
+      this.nrAngMin.Value = Convert.ToDecimal(AGENGINE.AGE_GETKEY("BRE_06", "150.00"), BREAK.INVARIANT);
     }
 
     /// <summary>
@@ -154,7 +154,7 @@ namespace AGE {
     private void nrDistancia_ValueChanged(object sender, EventArgs e) {
       try {
         // "0.00" invariant keeps the format Load parses, so 200 is stored as "200.00".
-        AGENGINE.AGE_SETKEY("BRE_04", this.nrDistancia.Value.ToString("0.00", (IFormatProvider) BREAK.INVARIANT));
+        AGENGINE.AGE_SETKEY("BRE_04", this.nrDistancia.Value.ToString("0.00", BREAK.INVARIANT));
       } catch {
       }
     }
@@ -189,14 +189,14 @@ namespace AGE {
 
     private void nrNVertices_ValueChanged(object sender, EventArgs e) {
       try {
-        AGENGINE.AGE_SETKEY("BRE_05", this.nrNVertices.Value.ToString("0.00", (IFormatProvider) BREAK.INVARIANT));
+        AGENGINE.AGE_SETKEY("BRE_05", this.nrNVertices.Value.ToString("0.00", BREAK.INVARIANT));
       } catch {
       }
     }
 
     private void nrAngMin_ValueChanged(object sender, EventArgs e) {
       try {
-        AGENGINE.AGE_SETKEY("BRE_06", this.nrAngMin.Value.ToString("0.00", (IFormatProvider) BREAK.INVARIANT));
+        AGENGINE.AGE_SETKEY("BRE_06", this.nrAngMin.Value.ToString("0.00", BREAK.INVARIANT));
       } catch {
       }
     }
@@ -258,12 +258,12 @@ namespace AGE {
       ((System.ComponentModel.ISupportInitialize)this.pctIlustra).BeginInit();
       this.grpRound.SuspendLayout();
       this.SuspendLayout();
-      this.grpCriterio.Controls.Add((Control) this.nrAngMin);
-      this.grpCriterio.Controls.Add((Control) this.nrNVertices);
-      this.grpCriterio.Controls.Add((Control) this.nrDistancia);
-      this.grpCriterio.Controls.Add((Control) this.rbAngMin);
-      this.grpCriterio.Controls.Add((Control) this.rbNVertices);
-      this.grpCriterio.Controls.Add((Control) this.rbDistancia);
+      this.grpCriterio.Controls.Add(this.nrAngMin);
+      this.grpCriterio.Controls.Add(this.nrNVertices);
+      this.grpCriterio.Controls.Add(this.nrDistancia);
+      this.grpCriterio.Controls.Add(this.rbAngMin);
+      this.grpCriterio.Controls.Add(this.rbNVertices);
+      this.grpCriterio.Controls.Add(this.rbDistancia);
       this.grpCriterio.Location = new Point(12, 240);
       this.grpCriterio.Margin = new Padding(4, 4, 4, 4);
       this.grpCriterio.Name = "grpCriterio";
@@ -346,17 +346,17 @@ namespace AGE {
       this.btnAplicar.Text = "Aplicar";
       this.btnAplicar.UseVisualStyleBackColor = true;
       this.btnAplicar.Click += new EventHandler(this.btnAplicar_Click);
-      this.panel1.Controls.Add((Control) this.grpRound);
-      this.panel1.Controls.Add((Control) this.pctIlustra);
-      this.panel1.Controls.Add((Control) this.btnAplicar);
-      this.panel1.Controls.Add((Control) this.btnCancelar);
-      this.panel1.Controls.Add((Control) this.grpCriterio);
+      this.panel1.Controls.Add(this.grpRound);
+      this.panel1.Controls.Add(this.pctIlustra);
+      this.panel1.Controls.Add(this.btnAplicar);
+      this.panel1.Controls.Add(this.btnCancelar);
+      this.panel1.Controls.Add(this.grpCriterio);
       this.panel1.Location = new Point(0, 0);
       this.panel1.Margin = new Padding(2, 2, 2, 2);
       this.panel1.Name = "panel1";
       this.panel1.Size = new Size(409, 555);
       this.panel1.TabIndex = 4;
-      this.pctIlustra.Image = (Image) AGENGINE_DISTRIBUTION.Properties.Resources.BREAK_DIS;
+      this.pctIlustra.Image = AGENGINE_DISTRIBUTION.Properties.Resources.BREAK_DIS;
       this.pctIlustra.Location = new Point(12, 11);
       this.pctIlustra.Margin = new Padding(2, 2, 2, 2);
       this.pctIlustra.Name = "pctIlustra";
@@ -364,9 +364,9 @@ namespace AGE {
       this.pctIlustra.SizeMode = PictureBoxSizeMode.Zoom;
       this.pctIlustra.TabIndex = 3;
       this.pctIlustra.TabStop = false;
-      this.grpRound.Controls.Add((Control) this.rbExato);
-      this.grpRound.Controls.Add((Control) this.rbAbaixo);
-      this.grpRound.Controls.Add((Control) this.rbAcima);
+      this.grpRound.Controls.Add(this.rbExato);
+      this.grpRound.Controls.Add(this.rbAbaixo);
+      this.grpRound.Controls.Add(this.rbAcima);
       this.grpRound.Location = new Point(12, 405);
       this.grpRound.Name = "grpRound";
       this.grpRound.Size = new Size(382, 75);
@@ -406,7 +406,7 @@ namespace AGE {
       this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
       this.ClientSize = new Size(409, 556);
       this.ControlBox = false;
-      this.Controls.Add((Control) this.panel1);
+      this.Controls.Add(this.panel1);
       this.Font = new Font("Microsoft Sans Serif", 10.8f, FontStyle.Regular, GraphicsUnit.Point, (byte) 0);
       this.FormBorderStyle = FormBorderStyle.FixedSingle;
       this.Margin = new Padding(4, 4, 4, 4);
