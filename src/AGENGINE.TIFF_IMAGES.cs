@@ -71,7 +71,6 @@ namespace AGE
             Ycs = ORIGINY + scaleY / 2;
             Xcs = ORIGINX + scaleX / 2;
 
-            byte[] buf = new byte[tif.ScanlineSize()];
 
             CSYSX = Xcs;
             CSYSY = Ycs;
@@ -224,10 +223,9 @@ namespace AGE
                             // try the non tif method, for RGB pictures
                             try
                             {
-                                var tile_width = tif.GetField(TiffTag.IMAGEWIDTH);
-                                int samperpixel = tif.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
+                                int bitspersample = tif.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
                                 int band_number = tif.GetField(TiffTag.SAMPLESPERPIXEL)[0].ToInt();
-                                int nBandsSize = samperpixel * band_number;
+                                int nBandsSize = bitspersample * band_number;
                                 PixelFormat newformat = PixelFormat.Format24bppRgb;
                                 if (nBandsSize == 24) { newformat = PixelFormat.Format24bppRgb; }
                                 else if (nBandsSize == 32) { newformat = PixelFormat.Format32bppArgb; }
@@ -251,7 +249,6 @@ namespace AGE
 
                                 byte[] tempBuf = new byte[tif.ScanlineSize()];
 
-                                double aspectRatio = HEIGHTT/(double)height;
                                 // The output is h1 x h2, SCALING percent of the source, the size the
                                 // world file and the returned sizes give.
                                 int writeToBitmapWidth = h1;
@@ -318,7 +315,7 @@ namespace AGE
                                 g.Dispose();
                                 writeToBitmap.Dispose();
                             }
-                            catch (Exception xgh)
+                            catch (Exception)
                             {
                                 // alternative method, if it's a band-separated TIF
                                 fr.txtAndamento.Text = "";
@@ -348,12 +345,12 @@ namespace AGE
                             fr.txtAndamento.Refresh();
                             fr.txtAndamento.Update();
 
-                            int WHB = tif.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
-                            int WHSbP = tif.GetField(TiffTag.SAMPLESPERPIXEL)[0].ToInt();
-                            int BND = WHB * WHSbP;
+                            int BITSAMPLE = tif.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
+                            int SAMPLESPIXEL = tif.GetField(TiffTag.SAMPLESPERPIXEL)[0].ToInt();
+                            int BITSPIXEL = BITSAMPLE * SAMPLESPIXEL;
                             PixelFormat newformat = PixelFormat.Format24bppRgb;
-                            if (BND == 24) { newformat = PixelFormat.Format24bppRgb; }
-                            else if (BND == 32) { newformat = PixelFormat.Format32bppArgb; }
+                            if (BITSPIXEL == 24) { newformat = PixelFormat.Format24bppRgb; }
+                            else if (BITSPIXEL == 32) { newformat = PixelFormat.Format32bppArgb; }
 
                             // The same 2 GB chunk count is turned into a power-of-two decimation
                             // factor. The factor is the largest listed power below the count,
@@ -381,13 +378,13 @@ namespace AGE
 
                             float fProp = (float)WH / (float)HEIGHTT;
 
-                            int WHTw = tif.GetField(TiffTag.TILEWIDTH)[0].ToInt();
-                            int WHTh = tif.GetField(TiffTag.TILELENGTH)[0].ToInt();
+                            int TILEW = tif.GetField(TiffTag.TILEWIDTH)[0].ToInt();
+                            int TILEH = tif.GetField(TiffTag.TILELENGTH)[0].ToInt();
 
                             int width = tif.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
                             int height = tif.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
 
-                            int[] raster1 = new int[WHTw * WHTh];
+                            int[] raster1 = new int[TILEW * TILEH];
 
                             Bitmap b = new Bitmap(WH, alturaOutput, newformat);
                             int conv_array_size = System.Convert.ToInt32(Math.Truncate(array_size));
@@ -401,12 +398,12 @@ namespace AGE
                             fr.andamento.Maximum = height;
 
 
-                            for (int y = 0; y < height; y += WHTh)
+                            for (int y = 0; y < height; y += TILEH)
                             {
                                 fr.andamento.Value = y;
                                 fr.andamento.Update();
                                 xS = 0;
-                                for (int x = 0; x < width; x += WHTw)
+                                for (int x = 0; x < width; x += TILEW)
                                 {
                                     bX = xS;
                                     bY = yS;
@@ -416,10 +413,10 @@ namespace AGE
                                         // are walked from the last to the first to write the
                                         // output top-down. Only every factor-th row and column is
                                         // sampled.
-                                        for (int i = WHTh - 1; i >= 0; i -= conv_array_size)
+                                        for (int i = TILEH - 1; i >= 0; i -= conv_array_size)
                                         {
                                             bX = xS;
-                                            for (int j = 0; j < WHTw; j += conv_array_size)
+                                            for (int j = 0; j < TILEW; j += conv_array_size)
                                             {
                                                 try
                                                 {
@@ -427,9 +424,9 @@ namespace AGE
                                                     int g = 0;
                                                     int bl = 0;
 
-                                                    r = Tiff.GetR(raster1[i * WHTw + j]);
-                                                    g = Tiff.GetG(raster1[i * WHTw + j]);
-                                                    bl = Tiff.GetB(raster1[i * WHTw + j]);
+                                                    r = Tiff.GetR(raster1[i * TILEW + j]);
+                                                    g = Tiff.GetG(raster1[i * TILEW + j]);
+                                                    bl = Tiff.GetB(raster1[i * TILEW + j]);
 
                                                     // Pure black pixels are written as white, so black
                                                     // fill around the data turns white. Real black
@@ -453,20 +450,20 @@ namespace AGE
                                     }
                                     // Each tile adds tile size / factor output pixels. For
                                     // example, a 256-pixel tile at factor 2 adds 128.
-                                    xS += WHTw / conv_array_size;
+                                    xS += TILEW / conv_array_size;
                                 }
-                                yS += WHTh / conv_array_size;
+                                yS += TILEH / conv_array_size;
                             }
 
                             var myEncoder = System.Drawing.Imaging.Encoder.Quality;
-                            var jgpEncoder = GetEncoder(ImageFormat.Jpeg);
+                            var jpgEncoder = GetEncoder(ImageFormat.Jpeg);
                             EncoderParameters myEncoderParameters = new EncoderParameters(1);
                             // JPEG quality is fixed at 75.
                             EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 75L);
                             myEncoderParameters.Param[0] = myEncoderParameter;
                             // The reduced image is saved at h1 x h2, SCALING percent of the source,
                             // the size the world file and the returned sizes give.
-                            using (Bitmap bs = new Bitmap(b, h1, h2)) bs.Save(ARQOUT, jgpEncoder, myEncoderParameters);
+                            using (Bitmap bs = new Bitmap(b, h1, h2)) bs.Save(ARQOUT, jpgEncoder, myEncoderParameters);
                             b.Dispose();
                         }
                     }
@@ -474,8 +471,8 @@ namespace AGE
                     {
                         // Nearest-neighbour step per output pixel, kept fractional so the whole
                         // source is used. For example, 120 px reduced to 36 px steps 3.33 px.
-                        double XX = (double)HEIGHTT / h1;
-                        double YY = (double)WIDTHT / h2;
+                        double STEPX = (double)HEIGHTT / h1;
+                        double STEPY = (double)WIDTHT / h2;
                         using (Bitmap b = new Bitmap(h1, h2))
                         {
                             fr.andamento.Maximum = h1;
@@ -491,16 +488,16 @@ namespace AGE
                                 fr.andamento.Value = x + 1;
                                 for (var y = 0; y < b.Height; y++)
                                 {
-                                    b.SetPixel(x, y, getSample((int)(x * XX), (int)(y * YY), raster, HEIGHTT, WIDTHT));
+                                    b.SetPixel(x, y, getSample((int)(x * STEPX), (int)(y * STEPY), raster, HEIGHTT, WIDTHT));
                                 }
                             }
 
                             var myEncoder = System.Drawing.Imaging.Encoder.Quality;
-                            var jgpEncoder = GetEncoder(ImageFormat.Jpeg);
+                            var jpgEncoder = GetEncoder(ImageFormat.Jpeg);
                             EncoderParameters myEncoderParameters = new EncoderParameters(1);
                             EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 75L);
                             myEncoderParameters.Param[0] = myEncoderParameter;
-                            b.Save(ARQOUT, jgpEncoder, myEncoderParameters);
+                            b.Save(ARQOUT, jpgEncoder, myEncoderParameters);
                         }
                     }
                 }
@@ -594,10 +591,10 @@ namespace AGE
         
         public static Bitmap ReduzTiffSize(Tiff tif)
         {
-            var tile_width = tif.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
-            var samples = tif.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
-            var tif_bytes_per_pixel = tif.GetField(TiffTag.SAMPLESPERPIXEL)[0].ToInt();
-            int nBandsSize = samples * tif_bytes_per_pixel;
+            var image_width = tif.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
+            var bits_per_sample = tif.GetField(TiffTag.BITSPERSAMPLE)[0].ToInt();
+            var samples_per_pixel = tif.GetField(TiffTag.SAMPLESPERPIXEL)[0].ToInt();
+            int nBandsSize = bits_per_sample * samples_per_pixel;
             PixelFormat newformat = PixelFormat.Format24bppRgb;
             if (nBandsSize == 24) { newformat = PixelFormat.Format24bppRgb; }
             else if (nBandsSize == 32) { newformat = PixelFormat.Format32bppArgb; }
@@ -605,26 +602,26 @@ namespace AGE
             int height = tif.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
 
             // Same banded reduction as the non-tiled fallback, based on IMAGEWIDTH as the width.
-            double estimatedAmountOfRAMNeededAtOneTime = (double)tile_width * height * 4.0 / 2000000000;
+            double estimatedAmountOfRAMNeededAtOneTime = (double)image_width * height * 4.0 / 2000000000;
             if (estimatedAmountOfRAMNeededAtOneTime < 1)
             {
                 estimatedAmountOfRAMNeededAtOneTime = 1;
             }
 
-            int newWidth = (int)Math.Round(Math.Max(height / estimatedAmountOfRAMNeededAtOneTime, tile_width / estimatedAmountOfRAMNeededAtOneTime));
+            int newWidth = (int)Math.Round(Math.Max(height / estimatedAmountOfRAMNeededAtOneTime, image_width / estimatedAmountOfRAMNeededAtOneTime));
             int rowCntTooBig = (int)Math.Ceiling(height / (double)newWidth);
-            int columnCntTooBig = (int)Math.Ceiling(tile_width / (double)newWidth);
+            int columnCntTooBig = (int)Math.Ceiling(image_width / (double)newWidth);
             rowCntTooBig = Math.Max(rowCntTooBig, columnCntTooBig);
             int bigPartHeight = height / rowCntTooBig;
             int leftoverHeight = height % rowCntTooBig;
 
             byte[] tempBuf = new byte[tif.ScanlineSize()];
 
-            double aspectRatio = tile_width / (double)height;
+            double aspectRatio = image_width / (double)height;
             int writeToBitmapWidth = newWidth;
             int writeToBitmapHeight = (int)(writeToBitmapWidth / aspectRatio);
 
-            float newWidthToOldWidth = (float)writeToBitmapWidth / (float)tile_width;
+            float newWidthToOldWidth = (float)writeToBitmapWidth / (float)image_width;
 
             Bitmap writeToBitmap = new Bitmap(writeToBitmapWidth, writeToBitmapHeight, newformat);
             Graphics g = Graphics.FromImage(writeToBitmap);
@@ -638,7 +635,7 @@ namespace AGE
                     {
                         currentBiggestTileHeight += leftoverHeight;
                     }
-                    Bitmap bitmapWritable = new Bitmap(tile_width, currentBiggestTileHeight, newformat);
+                    Bitmap bitmapWritable = new Bitmap(image_width, currentBiggestTileHeight, newformat);
                     Rectangle rect = new Rectangle(0, 0, bitmapWritable.Width, bitmapWritable.Height);
                     System.Drawing.Imaging.BitmapData bmpd = bitmapWritable.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmapWritable.PixelFormat);
 
@@ -713,15 +710,15 @@ namespace AGE
                 int h1 = Convert.ToInt32(Math.Truncate(width * (SCALING / 100)));
                 int h2 = Convert.ToInt32(Math.Truncate(height * (SCALING / 100)));
 
-                int XX = width / h1;
-                int YY = height / h2;
+                int STEPX = width / h1;
+                int STEPY = height / h2;
                 using (Bitmap b = new Bitmap(h1, h2))
                 {
                     for (var x = 0; x < b.Width; x++)
                     {
                         for (var y = 0; y < b.Height; y++)
                         {
-                            b.SetPixel(x, y, getSample(x * XX, y * YY, raster, width, height));
+                            b.SetPixel(x, y, getSample(x * STEPX, y * STEPY, raster, width, height));
                         }
                     }
                     b.Save(ARQOUT);
