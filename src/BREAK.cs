@@ -58,7 +58,7 @@ namespace AGE {
       return base.ProcessDialogKey(keyData);
     }
 
-    private void radioButton3_CheckedChanged(object sender, EventArgs e) {
+    private void rbAngMin_CheckedChanged(object sender, EventArgs e) {
       try {
         AGENGINE.AGE_SETKEY("BRE_01", "0");
         AGENGINE.AGE_SETKEY("BRE_02", "0");
@@ -75,26 +75,26 @@ namespace AGE {
     }
 
     private void btnAplicar_Click(object sender, EventArgs e) {
-      string str1 = "";
+      string criterio = "";
       if (this.rbDistancia.Checked)
-        str1 = "Distancia";
+        criterio = "Distancia";
       if (this.rbNVertices.Checked)
-        str1 = "Vertices";
+        criterio = "Vertices";
       if (this.rbAngMin.Checked)
-        str1 = "Angulo";
-      string str2 = "1";
+        criterio = "Angulo";
+      string arredonda = "1";
       if (this.rbAcima.Checked) {
-        str2 = "0";
+        arredonda = "0";
       }
       if (this.rbAbaixo.Checked) {
-        str2 = "1";
+        arredonda = "1";
       }
       if (this.rbExato.Checked) {
-        str2 = "2";
+        arredonda = "2";
       }
       // All three values are returned whatever the criterion. Round uses the BRE_07 codes: "0"
       // Acima, "1" Abaixo, "2" Exato, and "1" when none is checked.
-      AGENGINE._breakRet = new BREAK_RET() { Criterio = str1, Distancia = Convert.ToDouble(this.nrDistancia.Value), Vertices = Convert.ToInt32(this.nrNVertices.Value), Angulo = Convert.ToDouble(this.nrAngMin.Value), Round = str2, RETURN = 1 };
+      AGENGINE._breakRet = new BREAK_RET() { Criterio = criterio, Distancia = Convert.ToDouble(this.nrDistancia.Value), Vertices = Convert.ToInt32(this.nrNVertices.Value), Angulo = Convert.ToDouble(this.nrAngMin.Value), Round = arredonda, RETURN = 1 };
       this.DialogResult = DialogResult.OK;
       this.Close();
     }
@@ -204,7 +204,7 @@ namespace AGE {
     private void chkExata_CheckedChanged(object sender, EventArgs e) {
     }
 
-    private void radioButton1_CheckedChanged(object sender, EventArgs e) {
+    private void rbAcima_CheckedChanged(object sender, EventArgs e) {
       try {
         AGENGINE.AGE_SETKEY("BRE_07", "0");
       } catch {
@@ -311,7 +311,7 @@ namespace AGE {
       this.rbAngMin.TabStop = true;
       this.rbAngMin.Text = "Ângulo Mínimo";
       this.rbAngMin.UseVisualStyleBackColor = true;
-      this.rbAngMin.CheckedChanged += new EventHandler(this.radioButton3_CheckedChanged);
+      this.rbAngMin.CheckedChanged += new EventHandler(this.rbAngMin_CheckedChanged);
       this.rbNVertices.Location = new Point(19, 72);
       this.rbNVertices.Margin = new Padding(2, 2, 2, 2);
       this.rbNVertices.Name = "rbNVertices";
@@ -381,7 +381,7 @@ namespace AGE {
       this.rbAcima.TabStop = true;
       this.rbAcima.Text = "Acima";
       this.rbAcima.UseVisualStyleBackColor = true;
-      this.rbAcima.CheckedChanged += new EventHandler(this.radioButton1_CheckedChanged);
+      this.rbAcima.CheckedChanged += new EventHandler(this.rbAcima_CheckedChanged);
       this.rbAbaixo.AutoSize = true;
       this.rbAbaixo.Location = new Point(122, 32);
       this.rbAbaixo.Name = "rbAbaixo";

@@ -122,7 +122,7 @@ namespace AGE
             this.btnSair.TabIndex = 5;
             this.btnSair.Text = "Sair";
             this.btnSair.UseVisualStyleBackColor = true;
-            this.btnSair.Click += new System.EventHandler(this.button2_Click);
+            this.btnSair.Click += new System.EventHandler(this.btnSair_Click);
             // 
             // dgMemo
             // 

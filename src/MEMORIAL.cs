@@ -51,7 +51,7 @@ namespace AGE
 
 
 
-        private void button2_Click(object sender, EventArgs e)
+        private void btnSair_Click(object sender, EventArgs e)
         {
             // Every exit path saves the grid to the autosave file first, so the next open restores
             // it.

@@ -294,7 +294,7 @@ namespace AGE
       this.pctPat1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
       this.pctPat1.TabIndex = 15;
       this.pctPat1.TabStop = false;
-      this.pctPat1.Click += new System.EventHandler(this.pictureBox2_Click);
+      this.pctPat1.Click += new System.EventHandler(this.pctPat1_Click);
       // 
       // pctPat0
       // 
@@ -306,7 +306,7 @@ namespace AGE
       this.pctPat0.SizeMode = System.Windows.Forms.PictureBoxSizeMode.Zoom;
       this.pctPat0.TabIndex = 14;
       this.pctPat0.TabStop = false;
-      this.pctPat0.Click += new System.EventHandler(this.pictureBox1_Click);
+      this.pctPat0.Click += new System.EventHandler(this.pctPat0_Click);
       // 
       // grpCriarMan
       // 

@@ -188,7 +188,7 @@ namespace AGE
     /// <summary>
     /// pctPat1 is the only wired path that sends PAT = 1.
     /// </summary>
-    private void pictureBox2_Click(object sender, EventArgs e)
+    private void pctPat1_Click(object sender, EventArgs e)
     {
       AGENGINE._turnsRet = new TURNS_RET()
       {
@@ -206,7 +206,7 @@ namespace AGE
       Close();
     }
 
-    private void pictureBox1_Click(object sender, EventArgs e)
+    private void pctPat0_Click(object sender, EventArgs e)
     {
       AGENGINE._turnsRet = new TURNS_RET()
       {
