@@ -434,10 +434,10 @@ namespace AGE
             bool retsts = false;
 
             //Obtem a nova zona..
-            Tecgraf.FieldData.CoordinateSystemConversion.FindUTMZone(LONG, LAT, out int NewEPSG_AD, out string NewEPSG_BC);
+            Tecgraf.FieldData.CoordinateSystemConversion.FindUTMZone(LONG, LAT, out int NewZone, out string NewBand);
 
             //Obter zona atual do sistema
-            string CurEPSG_BC = COORDINATES.AE_EPSG_DESCRIPTION.Split(' ').Last().Trim().ToUpper();
+            string CurZone = COORDINATES.AE_EPSG_DESCRIPTION.Split(' ').Last().Trim().ToUpper();
             List<List<string>> CSYS = new List<List<string>>();
             // Without this file the list stays empty, so any zone change ends in the not-found
             // warning.
@@ -461,7 +461,7 @@ namespace AGE
 
             // The new zone is the number from FindUTMZone followed by its string, so 22 and "S"
             // compare as "22S" against the last word of the current description.
-            if (CurEPSG_BC != NewEPSG_AD + NewEPSG_BC)
+            if (CurZone != NewZone + NewBand)
             {
                 //Procura nova zona..
                 bool FND = false;
@@ -470,7 +470,7 @@ namespace AGE
                 foreach (var cs in CSYS)
                 {
                     // The first entry whose key matches wins.
-                    if (NewEPSG_AD + NewEPSG_BC == cs[0])
+                    if (NewZone + NewBand == cs[0])
                     {
                         FND = true;
                         FNDDESC = cs[1];
@@ -503,14 +503,14 @@ namespace AGE
                             break;
                         case DialogResult.Cancel:
                             //Não aplica a reconstrução (NÃO Aplica o Sistema)..
-                            MessageBox.Show(I18n.TXT("@AGENGINE_003") + NewEPSG_AD + NewEPSG_BC + I18n.TXT("@AGENGINE_004"), I18n.TXT("@AGENGINE_005"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(I18n.TXT("@AGENGINE_003") + NewZone + NewBand + I18n.TXT("@AGENGINE_004"), I18n.TXT("@AGENGINE_005"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             retnum = -1; //Cancela a reconstrução..
                             break;
                     }
                 }
                 else
                 {
-                    MessageBox.Show(I18n.TXT("@AGENGINE_003") + NewEPSG_AD + NewEPSG_BC + I18n.TXT("@AGENGINE_004"), I18n.TXT("@AGENGINE_005"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                    MessageBox.Show(I18n.TXT("@AGENGINE_003") + NewZone + NewBand + I18n.TXT("@AGENGINE_004"), I18n.TXT("@AGENGINE_005"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     retsts = false;
                 }
             }
