@@ -184,7 +184,7 @@ namespace AGE
             // The box corners and centre are converted from the project EPSG code to 4326
             // (latitude/longitude), because the map request needs geographic coordinates. The
             // first corner is repeated as the fifth point to close the ring.
-            List<Coordinate> LST_13857 = Tecgraf.GeoAPI.CS_Convertion.Reproject(LBNDS_IMAGE, Convert.ToInt32(COORDINATES.AE_EPSG_CODE), 4326);
+            List<Coordinate> LST_BND_WGS84 = Tecgraf.GeoAPI.CS_Convertion.Reproject(LBNDS_IMAGE, Convert.ToInt32(COORDINATES.AE_EPSG_CODE), 4326);
             List<Coordinate> LST_WGS84 = Tecgraf.GeoAPI.CS_Convertion.Reproject(new List<Coordinate>() { P_centro }, Convert.ToInt32(COORDINATES.AE_EPSG_CODE), 4326);
             string KEYGO = "YOUR_GOOGLE_MAPS_API_KEY";
             string XFORMAT = "jpg";
@@ -256,11 +256,11 @@ namespace AGE
             // service fits its 640x640 view around the box without drawing a visible line. Each
             // point is written latitude (Y) first, then longitude (X).
             Stream LIMG = LESTREAM(AGE_GETKEY("SRV_02", "https://maps.googleapis.com/maps/api/staticmap") + "?maptype=satellite&scale=1&size=640x640&path=color:0x00000000|weight:1|"+
-                LST_13857[0].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[0].X.ToString("0.00000000000000", INVARIANT) + "|" +
-                LST_13857[1].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[1].X.ToString("0.00000000000000", INVARIANT) + "|" +
-                LST_13857[2].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[2].X.ToString("0.00000000000000", INVARIANT) + "|" +
-                LST_13857[3].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[3].X.ToString("0.00000000000000", INVARIANT) + "|" +
-                LST_13857[0].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_13857[0].X.ToString("0.00000000000000", INVARIANT) + 
+                LST_BND_WGS84[0].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_BND_WGS84[0].X.ToString("0.00000000000000", INVARIANT) + "|" +
+                LST_BND_WGS84[1].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_BND_WGS84[1].X.ToString("0.00000000000000", INVARIANT) + "|" +
+                LST_BND_WGS84[2].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_BND_WGS84[2].X.ToString("0.00000000000000", INVARIANT) + "|" +
+                LST_BND_WGS84[3].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_BND_WGS84[3].X.ToString("0.00000000000000", INVARIANT) + "|" +
+                LST_BND_WGS84[0].Y.ToString("0.00000000000000", INVARIANT) + "," + LST_BND_WGS84[0].X.ToString("0.00000000000000", INVARIANT) + 
                 "&key=" + KEYGO).ConfigureAwait(false).GetAwaiter().GetResult();
             LST_STREAMIMG.Add(LIMG);
 
