@@ -62,7 +62,7 @@ namespace AGE
         {
 
             double retorno = 0;
-            double centro = 0;
+            double qtde = 0;
             double comp = 0;
 
             var LSPLITTED = new List<List<Coordinate>>();
@@ -89,12 +89,12 @@ namespace AGE
                 }
 
             }
-            centro = LSPLITTED.Count;
+            qtde = LSPLITTED.Count;
             comp = AE_LENGTH_FEATURES(LSPLITTED);
-            if (centro == 0) { retorno = 0; }
+            if (qtde == 0) { retorno = 0; }
             else
             {
-                retorno = comp / centro;
+                retorno = comp / qtde;
             }
             return retorno;
         }
@@ -455,14 +455,14 @@ namespace AGE
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Arial", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_028")); //"Sementes Utilizadas: "
             // 100 / G_GERMINATIVO scales up for seeds that fail to germinate; at 80 it multiplies
             // by 1.25. Example: 0.5 x 20000 / 10000 = 1, x 1.25 x 60000 = 75000 seeds.
-            var TOTAL_SAMNENTES = G_ESPACAMENTO * LEN_CROPLINES / 10000 * (100 / G_GERMINATIVO) * G_DENSIDADE;
-            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Regular, TOTAL_SAMNENTES.ToString("0"));
+            var TOTAL_SEMENTES = G_ESPACAMENTO * LEN_CROPLINES / 10000 * (100 / G_GERMINATIVO) * G_DENSIDADE;
+            AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Regular, TOTAL_SEMENTES.ToString("0"));
 
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Arial", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_029")); //"Peso de Sementes: "
             //peso por semente
             //Dividir por 1000 e multiplicar pelo peso de 1000
 
-            var TOTAL_SEMENTES_KG = (TOTAL_SAMNENTES / 1000) * (G_PESO1000 / 1000);
+            var TOTAL_SEMENTES_KG = (TOTAL_SEMENTES / 1000) * (G_PESO1000 / 1000);
             AE_REPORT_LINE(RTB, System.Drawing.Color.Black, "Courier New", 10, System.Drawing.FontStyle.Regular, TOTAL_SEMENTES_KG.ToString("0.00") + " kg");
 
             AE_REPORT_LINE(RTB, System.Drawing.Color.Blue, "Arial", 10, System.Drawing.FontStyle.Regular, AGK_Translation_Loader.I18n.TXT("@AGENGINE_030")); //"N° de Recargas: "
