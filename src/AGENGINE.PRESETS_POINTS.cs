@@ -452,7 +452,7 @@ public partial class AGENGINE {
       // and DIS 0 returns LPTS[0].
       if (DIST_PCT + DIS_IPT >= DIS) {
         double ANG = AGENGINE.angpts(LPTS[i - 1], LPTS[i]);
-        return ptRes = AGENGINE.PolarPoint(LPTS[i - 1], ANG, DIS - DIST_PCT);
+        return AGENGINE.PolarPoint(LPTS[i - 1], ANG, DIS - DIST_PCT);
       }
       DIST_PCT += DIS_IPT;
     }

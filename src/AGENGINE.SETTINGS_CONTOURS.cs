@@ -593,9 +593,9 @@ namespace AGE
 
 			List<List<List<CoordinateZ>>> CNTWITHH = extract_isolines(npts, ntri, ptx, pty, ptz, pt1, pt2, pt3, MAXSZ, zmin, zmax, DV);
 			List<List<Coordinate>> OUT = new List<List<Coordinate>>();
-			for (int YYY = 0; YYY < CNTWITHH.Count; YYY++)
+			for (int N = 0; N < CNTWITHH.Count; N++)
 			{
-				foreach (List<Coordinate> LINE in AGK_JOIN_LINES(CNTWITHH[YYY]))
+				foreach (List<Coordinate> LINE in AGK_JOIN_LINES(CNTWITHH[N]))
 				{
 					OUT.Add(LINE);
 				}
