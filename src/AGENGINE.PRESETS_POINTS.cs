@@ -481,25 +481,25 @@ public partial class AGENGINE {
   }
   private static NetTopologySuite.Geometries.Coordinate lineIntersect(NetTopologySuite.Geometries.Coordinate a1, NetTopologySuite.Geometries.Coordinate a2, NetTopologySuite.Geometries.Coordinate b1, NetTopologySuite.Geometries.Coordinate b2, Boolean infinite) {
     // FUNÇÃO QUE DESCOBRE A INTEESECÇÃO ENTRE DOIS SEGMENTOS DE RETA
-    double ax_minus_cx = a2.X - a1.X;
-    double ay_minus_cy = a2.Y - a1.Y;
-    double bx_minus_dx = b2.X - b1.X;
-    double by_minus_dy = b2.Y - b1.Y;
+    double dxa = a2.X - a1.X;
+    double dya = a2.Y - a1.Y;
+    double dxb = b2.X - b1.X;
+    double dyb = b2.Y - b1.Y;
     // A zero cross product means the segments are parallel or collinear, and they return (0,0),
     // the same value as a miss. The test is exact, so nearly parallel segments go on with a tiny
     // divisor.
-    if (bx_minus_dx * ay_minus_cy - by_minus_dy * ax_minus_cx == 0) return new NetTopologySuite.Geometries.Coordinate(0, 0);
-    // Despite the names, u_b is the parameter along a1→a2 and u_a is the parameter along b1→b2, so
-    // the point is built from a1 with u_b. Example: a (0,0)-(2,2) and b (0,2)-(2,0) give 0.5 for
+    if (dxb * dya - dyb * dxa == 0) return new NetTopologySuite.Geometries.Coordinate(0, 0);
+    // u_a is the parameter along a1→a2 and u_b is the parameter along b1→b2, so the point is
+    // built from a1 with u_a. Example: a (0,0)-(2,2) and b (0,2)-(2,0) give 0.5 for
     // both and the point (1,1).
-    double u_a = (ax_minus_cx * (b1.Y - a1.Y) + ay_minus_cy * (a1.X - b1.X)) / (bx_minus_dx * ay_minus_cy - by_minus_dy * ax_minus_cx);
-    double u_b = (bx_minus_dx * (a1.Y - b1.Y) + by_minus_dy * (b1.X - a1.X)) / (by_minus_dy * ax_minus_cx - bx_minus_dx * ay_minus_cy);
+    double u_b = (dxa * (b1.Y - a1.Y) + dya * (a1.X - b1.X)) / (dxb * dya - dyb * dxa);
+    double u_a = (dxb * (a1.Y - b1.Y) + dyb * (b1.X - a1.X)) / (dyb * dxa - dxb * dya);
 
-    if (u_a >= 0.0 & u_a <= 1.0 & u_b >= 0.0 & u_b <= 1.0) return new NetTopologySuite.Geometries.Coordinate(a1.X + u_b * ax_minus_cx, a1.Y + u_b * ay_minus_cy);
+    if (u_b >= 0.0 & u_b <= 1.0 & u_a >= 0.0 & u_a <= 1.0) return new NetTopologySuite.Geometries.Coordinate(a1.X + u_a * dxa, a1.Y + u_a * dya);
     else {
       // With infinite set, a crossing outside either segment still returns the point where the
       // extended lines meet.
-      if (infinite) return new NetTopologySuite.Geometries.Coordinate(a1.X + u_b * ax_minus_cx, a1.Y + u_b * ay_minus_cy);
+      if (infinite) return new NetTopologySuite.Geometries.Coordinate(a1.X + u_a * dxa, a1.Y + u_a * dya);
     }
 
     return new NetTopologySuite.Geometries.Coordinate(0, 0);
