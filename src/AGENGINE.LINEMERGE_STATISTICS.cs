@@ -492,7 +492,7 @@ namespace AGE
         }
         /// <summary>
         /// Saves the eleven values as one semicolon-separated line in this fixed order, which is
-        /// the file layout. "0.00" follows the current culture, so the decimal mark may be a comma.
+        /// the file layout. "0.00" is written with INVARIANT, so the decimal mark is always a point.
         /// </summary>
         public static void AE_DEFAULT_STATISTICS(
             NumericUpDown nrTempoManobra,
