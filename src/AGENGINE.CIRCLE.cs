@@ -14,7 +14,7 @@ namespace AGE
             // Angle of a chord of length E. co rounds it down so 2*co equal steps fill the turn:
             // R=10, E=2 gives co=15 and 30 points.
             double a = 2 * Math.Atan(E / 2 / R);
-            double co = Convert.ToDouble(Math.Truncate(Math.PI / a));
+            double co = Math.Truncate(Math.PI / a);
             a = Math.PI / co;
             double aa= 0;
             for (int x = 0; x < co*2; x++)

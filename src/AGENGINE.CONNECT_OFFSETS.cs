@@ -888,7 +888,7 @@ namespace AGE
 
             // With COMFUNDO false the background stays transparent, since a new Bitmap starts
             // fully transparent.
-            System.Drawing.Bitmap b = new System.Drawing.Bitmap((int)(800), (int)(800));
+            System.Drawing.Bitmap b = new System.Drawing.Bitmap(800, 800);
             using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(b))
             {
                 if (COMFUNDO)

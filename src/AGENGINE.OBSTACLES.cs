@@ -127,7 +127,7 @@ namespace AGE
                                                 {
                                                     dist1 += PTLADO.Distance(P1);
                                                 }
-                                                dist1 /= Convert.ToDouble(PObS.Coordinates.Count());
+                                                dist1 /= PObS.Coordinates.Count();
                                             }
                                             if (PObS2.Coordinates.Count() > 0)
                                             {
@@ -135,7 +135,7 @@ namespace AGE
                                                 {
                                                     dist2 += PTLADO.Distance(P2);
                                                 }
-                                                dist2 /= Convert.ToDouble(PObS2.Coordinates.Count());
+                                                dist2 /= PObS2.Coordinates.Count();
                                             }
                                             QPObS_maior = dist1 > dist2;
                                         }
@@ -248,9 +248,9 @@ namespace AGE
 
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
                                                             GeometryFactory Ssfzn = new GeometryFactory();
-                                                            Coordinate[] arpfzn1b = new DistanceOp((Geometry)SUL, (Geometry)pfzn).NearestPoints();
+                                                            Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
-                                                            Coordinate[] arpfzn2 = new DistanceOp((Geometry)LC_POBS_PTS, (Geometry)pfzn).NearestPoints();
+                                                            Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS, pfzn).NearestPoints();
                                                             PCSL.Add(arpfzn2[0]);
                                                             double angpt1 = angpts(pcroa.Coordinates[k], arpfzn1b[0]);
                                                             double inc = (angpts(pcroa.Coordinates[k], arpfzn2[0]) - angpt1) / 6;
@@ -544,7 +544,7 @@ namespace AGE
                                         BPAss.QuadrantSegments = 64;
                                     }
 
-                                    Geometry PSUb = (Geometry)PSU.Buffer(1, BPAss);
+                                    Geometry PSUb = PSU.Buffer(1, BPAss);
                                     ISUb.Add(PSUb);
 
                                 }

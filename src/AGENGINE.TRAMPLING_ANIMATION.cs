@@ -355,7 +355,7 @@ namespace AGE
                         // The segment is split into Truncate(d/STEP) equal steps, each at least
                         // STEP long: 10 at STEP 3 gives 3 steps of 3.333. A segment no longer than
                         // STEP is a single step.
-                        VOLTAS_ANIMACAO = Convert.ToDouble(Math.Truncate(DIST_ANIMACAO / STEP));
+                        VOLTAS_ANIMACAO = Math.Truncate(DIST_ANIMACAO / STEP);
                         DIST_ANIMACAO_AUX = DIST_ANIMACAO / VOLTAS_ANIMACAO;
                     }
                     else
