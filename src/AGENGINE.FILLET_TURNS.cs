@@ -559,9 +559,7 @@ namespace AGE
                     // Each line is turned so that its end nearer PINI comes first.
                     if(lremain[k].Last().Distance(PINI) < lremain[k].First().Distance(PINI))
                     {
-                        List<Coordinate> o = lremain[k];
-                        o.Reverse();
-                        lremain[k] = o;
+                        lremain[k].Reverse();
                     }
               
                 }

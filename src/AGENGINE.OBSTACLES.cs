@@ -171,7 +171,6 @@ namespace AGE
                                                             pta.Add(fzn);
 
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             // DistanceOp.NearestPoints returns the points in
                                                             // argument order, so index 0 lies on SUL and is
                                                             // where the turn leaves the route. The next lookup's
@@ -247,7 +246,6 @@ namespace AGE
                                                             pta.Add(fzn);
 
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
                                                             Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS, pfzn).NearestPoints();
@@ -376,7 +374,6 @@ namespace AGE
                                                             pta.Add(fzn);
 
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
                                                             Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS3, pfzn).NearestPoints();
@@ -432,7 +429,6 @@ namespace AGE
                                                             pta.Add(fzn);
 
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
                                                             Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS, pfzn).NearestPoints();

@@ -170,7 +170,6 @@ namespace AGE
                                 // before the end.
                                 if (hereLine.IsWithinDistance(firstLine, .1))
                                 {
-                                    var gf = new GeometryFactory();
                                     
                                     var ppairs = new DistanceOp(hereLine, firstLine);
                                     var ppnts = ppairs.NearestPoints();

@@ -37,7 +37,6 @@ public partial class AGENGINE
         var Lin02E = new LineString(AE_ESTENDE_CURVA2(C2, 1000,true,true).ToArray());
 
         var PL1 = new Point(C1.Last());
-        var gf = new GeometryFactory();
         // Measures both ways: from the end of C1 to line C2, and from the start of C2 to line C1.
         // The shorter gap picks linha_buraco, and a tie picks 2.
         var Dist01 = new NetTopologySuite.Operation.Distance.DistanceOp(Lin02, PL1);
@@ -47,7 +46,6 @@ public partial class AGENGINE
 
 
         var PL2 = new Point(C2[0]);
-        gf = new GeometryFactory();
         var Dist02 = new NetTopologySuite.Operation.Distance.DistanceOp(Lin01, PL2);
         var NP21 = Dist02.NearestPoints();
         var DIST21 = Dist02.Distance();
@@ -288,11 +286,10 @@ public partial class AGENGINE
                             var p2a = PolarPoint(POINT1C, AngPPoint1b + (Math.PI / 20), RGiro);
                             p2 = PolarPoint(POINT1C, AngPPoint1b - (Math.PI / 20), RGiro);
                             var C2Dist = C1[C1.Count - 1].Distance(PointCut1.Coordinate);
-                            var cc2 = C2Dist;
                             // cat2 is the leg that makes the centre spacing equal 2*RGiro, so
                             // C2Dist must not exceed 2*RGiro or the square root gives NaN. For
                             // example, RGiro 6 and C2Dist 8 give sqrt(144 - 64) = 8.94.
-                            var cat2 = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(cc2, 2));
+                            var cat2 = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(C2Dist, 2));
 
                             // The two circle centres end up exactly twice RGiro apart, because
                             // cat2 and C2Dist are perpendicular legs: with RGiro 6 and C2Dist 8,
@@ -626,8 +623,7 @@ public partial class AGENGINE
 
                             var C2Dist = C2[0].Distance(PointCut1.Coordinate);
 
-                            var cc2 = C2Dist;
-                            var cat2 = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(cc2, 2));
+                            var cat2 = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(C2Dist, 2));
 
                             var NPoint1 = PolarPoint(POINT1C, AngCut1 + (Math.PI / 2), cat2);
                             NPoint1 = PolarPoint(NPoint1, AngCut1 + Math.PI, C2Dist);
@@ -982,7 +978,7 @@ public partial class AGENGINE
             {
                 //Aqui nas duas situações
 
-                var ValidCoordinatesF = LPathA1.Coordinates.ToList().ToList().Distinct().ToList();
+                var ValidCoordinatesF = LPathA1.Coordinates.ToList().Distinct().ToList();
 
                 var AddF1 = new List<Coordinate>();
 
