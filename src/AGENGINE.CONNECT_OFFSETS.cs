@@ -135,7 +135,7 @@ namespace AGE
         public static List<List<Coordinate>> AGE_CONNECT(List<List<Coordinate>> LLPTS, double MAXDIS, double MINANG)
         {
             //LINKS ASSOCIATED TO POINTS
-            List<List<Coordinate>> essaferoubados = new List<List<Coordinate>>();
+            List<List<Coordinate>> LLPTS_CONNECT = new List<List<Coordinate>>();
             // This works in two passes. The first pass joins only pairs that pick each other as
             // best match. Pieces whose best partner prefers another go to othersAuxList, and the
             // second pass accepts the first best match it finds.
@@ -201,7 +201,7 @@ namespace AGE
                             // Both touching end points are kept. A gap of up to MAXDIS becomes a
                             // segment, and coincident ends leave a repeated coordinate.
                             COMBINE.AddRange(SOMEBESTCORD);
-                            essaferoubados.Add(COMBINE);
+                            LLPTS_CONNECT.Add(COMBINE);
                         }
                         else
                         {
@@ -213,7 +213,7 @@ namespace AGE
                     {
 
                         //sem conexão principal (continua analise)
-                        essaferoubados.Add(LLPTS[contLinkAtual]);
+                        LLPTS_CONNECT.Add(LLPTS[contLinkAtual]);
                     }
 
                 }
@@ -282,7 +282,7 @@ namespace AGE
 
                             }
                             COMBINE.AddRange(SOMEBESTCORD);
-                            essaferoubados.Add(COMBINE);
+                            LLPTS_CONNECT.Add(COMBINE);
                         }
 
                     }
@@ -290,7 +290,7 @@ namespace AGE
                     {
 
                         //sem conexão principal (continua analise)
-                        essaferoubados.Add(LLPTS[contLinkAtual]);
+                        LLPTS_CONNECT.Add(LLPTS[contLinkAtual]);
                         USADAS.Add(contLinkAtual);
                     }
 
@@ -300,7 +300,7 @@ namespace AGE
             }
 
 
-            return essaferoubados;
+            return LLPTS_CONNECT;
         }
 
         /// <summary>
@@ -855,29 +855,28 @@ namespace AGE
         /// <returns></returns>
         public static System.Drawing.Bitmap AGE_BITMAP(System.Collections.Generic.List<NetTopologySuite.Geometries.Coordinate> COORDS, int R, int G, int B, int ESP, bool COMFUNDO)
         {
-            // Despite the names, mX and mY collect the maximum, and MX and MY the minimum.
-            double mX = double.MinValue, MX = double.MaxValue, mY = double.MinValue, MY = double.MaxValue;
+            double MAXX = double.MinValue, MINX = double.MaxValue, MAXY = double.MinValue, MINY = double.MaxValue;
             foreach (NetTopologySuite.Geometries.Coordinate COR in COORDS)
             {
-                if (COR.X > mX)
+                if (COR.X > MAXX)
                 {
-                    mX = COR.X;
+                    MAXX = COR.X;
                 }
-                if (COR.Y > mY)
+                if (COR.Y > MAXY)
                 {
-                    mY = COR.Y;
+                    MAXY = COR.Y;
                 }
-                if (COR.X < MX)
+                if (COR.X < MINX)
                 {
-                    MX = COR.X;
+                    MINX = COR.X;
                 }
-                if (COR.Y < MY)
+                if (COR.Y < MINY)
                 {
-                    MY = COR.Y;
+                    MINY = COR.Y;
                 }
             }
 
-            double DX = mX - MX, DY = mY - MY;
+            double DX = MAXX - MINX, DY = MAXY - MINY;
 
             // The larger extent is scaled to 700 px, leaving a 50 px margin in an 800 px square.
             double ESCALA = 700.0 / DX;
@@ -908,14 +907,14 @@ namespace AGE
                 float MXS = (float)(50F + ((800.0F - 100F) - (DX * ESCALA)) / 2F);
 
                 //pega os X e Y do ponto
-                float XB = (float)((COORDS[0].X - MX) * ESCALA) + MXS; float YA = (float)((COORDS[0].Y - MY) * ESCALA) + MYS;
+                float XB = (float)((COORDS[0].X - MINX) * ESCALA) + MXS; float YA = (float)((COORDS[0].Y - MINY) * ESCALA) + MYS;
 
                 // A single coordinate draws nothing. Each segment joins the previous point to the
                 // next.
                 for (int i = 1; i < COORDS.Count; i++)
                 {
                     //pega os X e Y do ponto
-                    float XD = (float)((COORDS[i].X - MX) * ESCALA) + MXS; float YD = (float)((COORDS[i].Y - MY) * ESCALA) + MYS;
+                    float XD = (float)((COORDS[i].X - MINX) * ESCALA) + MXS; float YD = (float)((COORDS[i].Y - MINY) * ESCALA) + MYS;
 
                     //cria uma caneta com a espessura e definiçao dos argumentos
                     System.Drawing.Pen p = new System.Drawing.Pen(System.Drawing.Color.FromArgb(R, G, B), ESP);
