@@ -16,11 +16,11 @@ namespace AGE
             double a = 2 * Math.Atan(E / 2 / R);
             double co = Math.Truncate(Math.PI / a);
             a = Math.PI / co;
-            double aa= 0;
+            double ang= 0;
             for (int x = 0; x < co*2; x++)
             {
-                aa +=a;
-                R1.Add(PolarPoints(C, aa, R));
+                ang +=a;
+                R1.Add(PolarPoints(C, ang, R));
             }
             // Repeats the first point to close the ring.
             R1.Add(R1.First());

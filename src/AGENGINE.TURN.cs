@@ -347,10 +347,10 @@ public partial class AGENGINE
 
                                     if (contagem1 > 0)
                                     {
-                                        var L1234 = new LineString(new List<Coordinate>
+                                        var CHORD = new LineString(new List<Coordinate>
                                             { LC[LC.Count - 2], LC[LC.Count - 1] }.ToArray());
 
-                                        if (LineTangent1.Intersects(L1234))
+                                        if (LineTangent1.Intersects(CHORD))
                                         {
                                             LC.RemoveAt(LC.Count - 1);
                                             break;
@@ -463,10 +463,10 @@ public partial class AGENGINE
 
                                     if (contagem > 0)
                                     {
-                                        var L1234 = new LineString(new List<Coordinate>
+                                        var CHORD = new LineString(new List<Coordinate>
                                             { LC[LC.Count - 2], LC[LC.Count - 1] }.ToArray());
 
-                                        if (LineTangent1.Intersects(L1234))
+                                        if (LineTangent1.Intersects(CHORD))
                                         {
                                             LC.RemoveAt(LC.Count - 1);
                                             break;
@@ -666,10 +666,10 @@ public partial class AGENGINE
 
                                     if (contagem1 > 0)
                                     {
-                                        var L1234 = new LineString(new List<Coordinate>
+                                        var CHORD = new LineString(new List<Coordinate>
                                             { LC[LC.Count - 2], LC[LC.Count - 1] }.ToArray());
 
-                                        if (LineTangent1.Intersects(L1234))
+                                        if (LineTangent1.Intersects(CHORD))
                                         {
                                             LC.RemoveAt(LC.Count - 1);
                                             break;
@@ -768,10 +768,10 @@ public partial class AGENGINE
 
                                     if (contagem > 0)
                                     {
-                                        var L1234 = new LineString(new List<Coordinate>
+                                        var CHORD = new LineString(new List<Coordinate>
                                             { LC[LC.Count - 2], LC[LC.Count - 1] }.ToArray());
 
-                                        if (LineTangent1.Intersects(L1234))
+                                        if (LineTangent1.Intersects(CHORD))
                                         {
                                             LC.RemoveAt(LC.Count - 1);
                                             break;
