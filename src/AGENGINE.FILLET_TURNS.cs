@@ -237,7 +237,7 @@ namespace AGE
         public static List<List<Coordinate>> AGE_CONNECT_TURNS(List<List<Coordinate>> MANOBRAS, List<List<Coordinate>> CAMINHOS, Coordinate PINI, bool JOIN)
         {
             List<List<Coordinate>> to_out = new List<List<Coordinate>>();
-            List<LineString> l_para_buffah = new List<LineString>();
+            List<LineString> l_stubs = new List<LineString>();
             List<LineString> l_s = new List<LineString>();
 
             foreach (List<Coordinate> L in MANOBRAS)
@@ -257,8 +257,8 @@ namespace AGE
                     Coordinate P_firstT = AGENGINE.PolarPoints(P_first, ang_P1, 0.5);
                     Coordinate P_lastT = AGENGINE.PolarPoints(P_last, ang_PU, 0.5);
 
-                    l_para_buffah.Add(new LineString((new List<Coordinate>() { P_first, P_firstT }).ToArray()));
-                    l_para_buffah.Add(new LineString((new List<Coordinate>() { P_last, P_lastT }).ToArray()));
+                    l_stubs.Add(new LineString((new List<Coordinate>() { P_first, P_firstT }).ToArray()));
+                    l_stubs.Add(new LineString((new List<Coordinate>() { P_last, P_lastT }).ToArray()));
 
                    
                 }
@@ -270,7 +270,7 @@ namespace AGE
                 l_s.Add(new LineString(C.ToArray()));
             }
 
-            MultiLineString ml_manobrasBuff = new MultiLineString(l_para_buffah.ToArray());
+            MultiLineString ml_manobrasBuff = new MultiLineString(l_stubs.ToArray());
             MultiLineString ml_caminhosBuff = new MultiLineString(l_s.ToArray());
 
             BufferParameters bp = new BufferParameters
@@ -681,20 +681,20 @@ namespace AGE
                 for(int jp = 0; jp < CURVE.Count; jp++)
                 {
                     double dist = Double.MaxValue;
-                    Coordinate cmax = new Coordinate(0.0, 0.0);
+                    Coordinate cnear = new Coordinate(0.0, 0.0);
                     for (int jt = 0; jt < LTO.Count; jt++)
                     {
                         double d1 = CURVE[jp].Distance(LTO[jt]);
                         if(d1 < dist)
                         {
                             dist = d1;
-                            cmax = LTO[jt];
+                            cnear = LTO[jt];
                         }
                     }
 
-                    if(cmax != new Coordinate(0.0, 0.0))
+                    if(cnear != new Coordinate(0.0, 0.0))
                     {
-                        LTO2.Add(cmax);
+                        LTO2.Add(cnear);
                     }
 
 

@@ -207,18 +207,18 @@ namespace AGE
                                 var intL_i = new LineString(intL.ToArray());
                                 if (intL_i.IsWithinDistance(ptInt1geom,.1) || intL_i.IsWithinDistance(ptInt2geom, .1))
                                 {
-                                    var zzz = intL;
+                                    var rotatedCircle = intL;
                                     // If a circle lies near both contacts, the ptInt2 rotation
                                     // replaces the ptInt1 one, since both start from intL.
                                     if (intL_i.IsWithinDistance(ptInt1geom, .1)){
-                                        zzz = AGE_MUDA_INICIO(intL,ptInt1);
+                                        rotatedCircle = AGE_MUDA_INICIO(intL,ptInt1);
                                     }
                                     if (intL_i.IsWithinDistance(ptInt2geom, .1))
                                     {
-                                        zzz = AGE_MUDA_INICIO(intL, ptInt2);
+                                        rotatedCircle = AGE_MUDA_INICIO(intL, ptInt2);
                                     }
 
-                                    finalFinalInt.Add(zzz);
+                                    finalFinalInt.Add(rotatedCircle);
                                 }
 
                             }
