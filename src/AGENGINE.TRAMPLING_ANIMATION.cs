@@ -78,18 +78,18 @@ namespace AGE
                 if(LCOORDS.Last().Distance(LCOORDS[0])>0)
                 LCOORDS.Add(LCOORDS[0]);
 
-                var quadrado = new Polygon(new LinearRing(LCOORDS.ToArray()));
+                var poligono = new Polygon(new LinearRing(LCOORDS.ToArray()));
 
-                Point p = quadrado.Centroid;
+                Point p = poligono.Centroid;
 
                 // A 20000-long line at angle 0 runs through the centroid. The label is the
                 // midpoint of its first stretch inside the shape, so it lands inside even when the
                 // centroid of a concave shape falls outside.
                 LineString Li = new LineString(new List<Coordinate>() { PolarPoint(p.Coordinate, 0, 10000), PolarPoint(p.Coordinate, 0, -10000) }.ToArray());
 
-                if (quadrado.Intersects(Li))
+                if (poligono.Intersects(Li))
                 {
-                    Geometry inter_geo = quadrado.Intersection(Li);
+                    Geometry inter_geo = poligono.Intersection(Li);
                     if (inter_geo != null)
                     {
                         Coordinate P1 = inter_geo.GetGeometryN(0).Coordinates[0];
@@ -100,7 +100,7 @@ namespace AGE
 
                         CENTROID = new Coordinate(CX, CY);
 
-                        area = quadrado.Area;
+                        area = poligono.Area;
                     }
                 }
             }
@@ -439,7 +439,7 @@ namespace AGE
 
 
             List<LineString> lln = new List<LineString>();
-            List<Geometry> gccc = new List<Geometry>();
+            List<Geometry> lzones = new List<Geometry>();
 
             // The 0.02 margin keeps rows exactly MAXDIS apart out of the result; with MAXDIS 1.5
             // the zone reaches 1.48.
@@ -450,7 +450,7 @@ namespace AGE
                 //*****************************
                 //Define geometria inicial.
                 //*****************************
-                gccc.Add(LN.Buffer(MAXDIS-0.02));
+                lzones.Add(LN.Buffer(MAXDIS-0.02));
                 lln.Add(LN);
             }
 
@@ -458,16 +458,16 @@ namespace AGE
             {
                 for (int i = 0; i < lln.Count; i++)
                 {
-                    for (int j = 0; j < gccc.Count; j++)
+                    for (int j = 0; j < lzones.Count; j++)
                     {
                         // Every ordered pair is checked, so each close stretch is reported once
                         // for each of the two rows. A row near several neighbours yields one piece
                         // per neighbour.
                         if (i != j)
                         {
-                            if (gccc[j].Intersects(lln[i]))
+                            if (lzones[j].Intersects(lln[i]))
                             {
-                                Geometry geo_n1 = gccc[j].Intersection(lln[i]);
+                                Geometry geo_n1 = lzones[j].Intersection(lln[i]);
 
                                 if (geo_n1 != null)
                                 {
@@ -504,7 +504,7 @@ namespace AGE
             List<List<List<Coordinate>>> RESULT_TOO_CLOSE = new List<List<List<Coordinate>>>();
 
             List<LineString> lln = new List<LineString>();
-            List<Geometry> gccc = new List<Geometry>();
+            List<Geometry> lzones = new List<Geometry>();
 
             // The 0.02 margin keeps rows exactly MAXDIS apart from counting as too close; with
             // MAXDIS 1.5 the zone reaches 1.48. The buffer has round ends, so rows meeting end to
@@ -516,7 +516,7 @@ namespace AGE
                 //*****************************
                 //Define geometria inicial.
                 //*****************************
-                gccc.Add(LN.Buffer(MAXDIS-0.02));
+                lzones.Add(LN.Buffer(MAXDIS-0.02));
                 lln.Add(LN);
             }
 
@@ -529,11 +529,11 @@ namespace AGE
                 // overlap and the later row stays whole. Zones are built from the uncut rows, so a
                 // row that is itself cut by a later row still cuts earlier rows with its full
                 // zone.
-                for (int j = i + 1; j < gccc.Count; j++)
+                for (int j = i + 1; j < lzones.Count; j++)
                 {
-                    if (gccc[j].Intersects(lln[i]))
+                    if (lzones[j].Intersects(lln[i]))
                     {
-                        CT2.Add(gccc[j]);
+                        CT2.Add(lzones[j]);
                     }
                 }
                 CT1.Add(CT2);
@@ -548,17 +548,17 @@ namespace AGE
                 List<List<Coordinate>> LSAIDA = new List<List<Coordinate>>();
                 if (CT1[i].Count > 0)
                 {
-                    Geometry AA = lln[i].Difference(CT1[i][0]);
+                    Geometry ROWCUT = lln[i].Difference(CT1[i][0]);
                     for (int kk = 1; kk < CT1[i].Count; kk++)
                     {
-                        AA = AA.Difference(CT1[i][kk]);
+                        ROWCUT = ROWCUT.Difference(CT1[i][kk]);
                     }
 
-                    for (int w = 0; w < AA.NumGeometries; w++)
+                    for (int w = 0; w < ROWCUT.NumGeometries; w++)
                     {
-                        if (AA.GetGeometryN(w).Coordinates.Count() > 1)
+                        if (ROWCUT.GetGeometryN(w).Coordinates.Count() > 1)
                         {
-                            LSAIDA.Add(AA.GetGeometryN(w).Coordinates.ToList());
+                            LSAIDA.Add(ROWCUT.GetGeometryN(w).Coordinates.ToList());
                         }
                     }
                 }
