@@ -45,7 +45,7 @@ namespace AGE
                         {
                             List<Double> positions = new List<Double>();
                             Double ct = 0;
-                            Double dur = 0;
+                            Double mean = 0;
                             int cnt = 1;
                             foreach (NetTopologySuite.Geometries.Coordinate coo in COORDS_OBJ)
                             {
@@ -54,11 +54,11 @@ namespace AGE
                                 ct += tmp;
                             }
                             cnt = COORDS_OBJ.Count;
-                            dur = ct / cnt;
+                            mean = ct / cnt;
                             Double den = 0;
                             foreach (Double po in positions)
                             {
-                                den += Math.Pow(po - dur, 2);
+                                den += Math.Pow(po - mean, 2);
                             }
                             // This is the population variance (divided by n, not n-1). Its square
                             // root is compared directly to ACCEPTFACTOR, in map units.
@@ -309,29 +309,29 @@ namespace AGE
                 Boolean Teste = false;
                 for (int i = 0; i < COORDS.Count; i++)
                 {
-                    List<NetTopologySuite.Geometries.Coordinate> ue = new List<NetTopologySuite.Geometries.Coordinate>() { COORDS[i][0], COORDS[i][1] };
-                    if (ue[0].X.ToString("0.0000") + ue[0].Y.ToString("0.0000") == llret[0].X.ToString("0.0000") + llret[0].Y.ToString("0.0000"))
+                    List<NetTopologySuite.Geometries.Coordinate> seg = new List<NetTopologySuite.Geometries.Coordinate>() { COORDS[i][0], COORDS[i][1] };
+                    if (seg[0].X.ToString("0.0000") + seg[0].Y.ToString("0.0000") == llret[0].X.ToString("0.0000") + llret[0].Y.ToString("0.0000"))
                     {
-                        llret.Insert(0, ue[1]);
+                        llret.Insert(0, seg[1]);
                         Teste = true;
                     }
                     else
                     {
-                        if (ue[1].X.ToString("0.0000") + ue[1].Y.ToString("0.0000") == llret[0].X.ToString("0.0000") + llret[0].Y.ToString("0.0000"))
+                        if (seg[1].X.ToString("0.0000") + seg[1].Y.ToString("0.0000") == llret[0].X.ToString("0.0000") + llret[0].Y.ToString("0.0000"))
                         {
-                            llret.Insert(0, ue[0]);
+                            llret.Insert(0, seg[0]);
                             Teste = true;
                         }
                         else
                         {
-                            if (ue[0].X.ToString("0.0000") + ue[0].Y.ToString("0.0000") == llret.Last().X.ToString("0.0000") + llret.Last().Y.ToString("0.0000"))
+                            if (seg[0].X.ToString("0.0000") + seg[0].Y.ToString("0.0000") == llret.Last().X.ToString("0.0000") + llret.Last().Y.ToString("0.0000"))
                             {
-                                llret.Add(ue[1]);
+                                llret.Add(seg[1]);
                                 Teste = true;
                             }
-                            else if (ue[1].X.ToString("0.0000") + ue[1].Y.ToString("0.0000") == llret.Last().X.ToString("0.0000") + llret.Last().Y.ToString("0.0000"))
+                            else if (seg[1].X.ToString("0.0000") + seg[1].Y.ToString("0.0000") == llret.Last().X.ToString("0.0000") + llret.Last().Y.ToString("0.0000"))
                             {
-                                llret.Add(ue[0]);
+                                llret.Add(seg[0]);
                                 Teste = true;
                             }
                         }
@@ -364,21 +364,21 @@ namespace AGE
         public static List<List<NetTopologySuite.Geometries.Coordinate>> AGK_JOIN_LINES_2D(List<List<NetTopologySuite.Geometries.Coordinate>> LLCOORDS)
         {
             List<List<NetTopologySuite.Geometries.Coordinate>> ret = new List<List<NetTopologySuite.Geometries.Coordinate>>();
-            Boolean ej = true;
-            while (ej)
+            Boolean remaining = true;
+            while (remaining)
             {
                 // The seed's slot is emptied so it cannot match itself. A seed with fewer than two
                 // points is passed through without joining.
                 List<NetTopologySuite.Geometries.Coordinate> lret = LLCOORDS[0].ToList();
                 LLCOORDS[0] = new List<NetTopologySuite.Geometries.Coordinate>();
-                Boolean ek = false;
+                Boolean joined = false;
                 if (lret.Count > 1)
                 {
-                    ek = true;
+                    joined = true;
                 }
-                while (ek)
+                while (joined)
                 {
-                    ek = false;
+                    joined = false;
                     for (int i = 0; i < LLCOORDS.Count; i++)
                     {
                         List<NetTopologySuite.Geometries.Coordinate> tmp = LLCOORDS[i];
@@ -434,13 +434,13 @@ namespace AGE
                             if (tip == 1 || tip == 2 || tip == 4 || tip == 8)
                             {
                                 LLCOORDS[i] = new List<NetTopologySuite.Geometries.Coordinate>();
-                                ek = true;
+                                joined = true;
                             }
                         }
                     }
                 }
                 ret.Add(lret.ToList());
-                ej = false;
+                remaining = false;
                 List<List<NetTopologySuite.Geometries.Coordinate>> nLL = new List<List<NetTopologySuite.Geometries.Coordinate>>();
                 foreach (List<NetTopologySuite.Geometries.Coordinate> lt in LLCOORDS.ToList())
                 {
@@ -452,7 +452,7 @@ namespace AGE
                 LLCOORDS = nLL.ToList();
                 if (LLCOORDS.Count > 0)
                 {
-                    ej = true;
+                    remaining = true;
                 }
             }
             // Consecutive points closer than 0.0001 are collapsed. A path left with fewer than two
