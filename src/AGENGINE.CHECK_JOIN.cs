@@ -222,7 +222,6 @@ namespace AGE
                 {
                     for (int i = 0; i < polouts.Count; i++)
                     {
-                        curr.Difference(polouts[i]);
                         curr = curr.Difference(polouts[i]);
                     }
                 }
