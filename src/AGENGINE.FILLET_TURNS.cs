@@ -82,8 +82,6 @@ namespace AGE
                         LS.Add(LINE);
                     }
 
-                    int cont = 0;
-
                     foreach (Coordinate CI in LCOORD)
                     {
                         Point pt = new Point(CI);
@@ -215,9 +213,6 @@ namespace AGE
                             }
 
                         }
-
-
-                        cont += 1;
 
                     }
 
@@ -758,7 +753,6 @@ namespace AGE
                 }
 
                     LineMerger lmp = new LineMerger();
-                    List<LineString> lxm = new List<LineString>();
                     foreach (List<Coordinate> lstr in LOUTPUT)
                 {
                     LineString ll = new LineString(lstr.ToArray());

@@ -57,8 +57,6 @@ namespace AGE
                 {
                     try
                     {
-                        List<LineString> pta = new List<LineString>();
-
                         Polygon OBja = new Polygon(new LinearRing(LOBS[j].ToArray()));
                         Geometry OBJb = OBja.Buffer(AFA);
 
@@ -168,8 +166,6 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS2, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
                                                             // DistanceOp.NearestPoints returns the points in
                                                             // argument order, so index 0 lies on SUL and is
@@ -243,8 +239,6 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS2, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
@@ -371,8 +365,6 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
@@ -426,8 +418,6 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);

@@ -231,11 +231,6 @@ public partial class AGENGINE
 
                         var AngCut1 = angpts(C1[C1.Count - 1], PointCut1.Coordinate);
 
-                        var NExtCurv2 = PolarPoints(C2[0], AngCut1 + Math.PI, RGiro);
-                        var NExtCurv3 = PolarPoints(NExtCurv2, CutAngle1, 50);
-
-                        var LineExt2_3 = new LineString(new List<Coordinate> { NExtCurv2, NExtCurv3 }.ToArray());
-
                         // Candidate centres for the first circle are where the border, shrunk by
                         // RGiro, meets the outline of CV2 buffered by RGiro. Each candidate is
                         // RGiro from both, and the one nearest the end of C1 is kept. When
@@ -571,11 +566,6 @@ public partial class AGENGINE
                     if (PointCut1 != null && PointCut1.NumPoints > 0)
                     {
                         var AngCut1 = angpts(C2[0], PointCut1.Coordinate);
-
-                        var NExtCurv2 = PolarPoints(C1[C1.Count - 1], AngCut1 + Math.PI, RGiro);
-                        var NExtCurv3 = PolarPoints(NExtCurv2, CutAngle1, 50);
-
-                        var LineExt2_3 = new LineString(new List<Coordinate> { NExtCurv2, NExtCurv3 }.ToArray());
 
                         var POINT1 = LEdgebuffer.Intersection(new LineString(new LineString(CV1.ToArray()).Buffer(RGiro).Coordinates));
 
@@ -958,10 +948,6 @@ public partial class AGENGINE
                     }
                 }
             }
-
-            var L1q1 = LengthIndexOfPoint.IndexOf(LBorder, POINT1C);
-            var L1q2 = LengthIndexOfPoint.IndexOf(LBorder, POINT1Cb);
-
 
             var L1q1a = LocationIndexOfPoint.IndexOf(LBorder, POINT1C);
             var L1q2a = LocationIndexOfPoint.IndexOf(LBorder, POINT1Cb);
