@@ -715,8 +715,7 @@ namespace AGE
         {
             // Returns the direction from p1 to p2 in radians, counterclockwise from +X, in the
             // range (-π, π].
-            double deltaX = p2.X - p1.X;
-            return Math.Atan2(p2.Y - p1.Y, deltaX);
+            return Math.Atan2(p2.Y - p1.Y, p2.X - p1.X);
 
         }
 

@@ -405,7 +405,7 @@ namespace AGE
                                             else
                                             {
                                                 List<Coordinate> POBS_PTS = PObS.Coordinates.Distinct().ToList();
-                                                LineString LC_POBS_PTS = new LineString(POBS_PTS.ToList().ToArray());
+                                                LineString LC_POBS_PTS = new LineString(POBS_PTS.ToArray());
                                                 List<Coordinate> SULap1 = new List<Coordinate>();
                                                 List<Coordinate> SULap2 = new List<Coordinate>();
                                                 //procurar objetos dentro da buffer da linha

@@ -130,8 +130,8 @@ namespace AGE
                                         Geometry BUFLINE = LINEBORDER.Buffer(RAIO);
                                         if (BUFLINE is Geometry)
                                         {
-                                            LineString lineExpand1 = new LineString(EXPAND.Coordinates.ToList().ToArray());
-                                            LineString lineExpand2 = new LineString(BUFLINE.Coordinates.ToList().ToArray());
+                                            LineString lineExpand1 = new LineString(EXPAND.Coordinates);
+                                            LineString lineExpand2 = new LineString(BUFLINE.Coordinates);
 
                                             if (lineExpand2.Intersects(lineExpand1))
                                             {
