@@ -57,8 +57,6 @@ namespace AGE
                 {
                     try
                     {
-                        List<LineString> pta = new List<LineString>();
-
                         Polygon OBja = new Polygon(new LinearRing(LOBS[j].ToArray()));
                         Geometry OBJb = OBja.Buffer(AFA);
 
@@ -127,7 +125,7 @@ namespace AGE
                                                 {
                                                     dist1 += PTLADO.Distance(P1);
                                                 }
-                                                dist1 /= Convert.ToDouble(PObS.Coordinates.Count());
+                                                dist1 /= PObS.Coordinates.Count();
                                             }
                                             if (PObS2.Coordinates.Count() > 0)
                                             {
@@ -135,7 +133,7 @@ namespace AGE
                                                 {
                                                     dist2 += PTLADO.Distance(P2);
                                                 }
-                                                dist2 /= Convert.ToDouble(PObS2.Coordinates.Count());
+                                                dist2 /= PObS2.Coordinates.Count();
                                             }
                                             QPObS_maior = dist1 > dist2;
                                         }
@@ -168,10 +166,7 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS2, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             // DistanceOp.NearestPoints returns the points in
                                                             // argument order, so index 0 lies on SUL and is
                                                             // where the turn leaves the route. The next lookup's
@@ -244,13 +239,10 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS2, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
-                                                            Coordinate[] arpfzn1b = new DistanceOp((Geometry)SUL, (Geometry)pfzn).NearestPoints();
+                                                            Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
-                                                            Coordinate[] arpfzn2 = new DistanceOp((Geometry)LC_POBS_PTS, (Geometry)pfzn).NearestPoints();
+                                                            Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS, pfzn).NearestPoints();
                                                             PCSL.Add(arpfzn2[0]);
                                                             double angpt1 = angpts(pcroa.Coordinates[k], arpfzn1b[0]);
                                                             double inc = (angpts(pcroa.Coordinates[k], arpfzn2[0]) - angpt1) / 6;
@@ -373,10 +365,7 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
                                                             Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS3, pfzn).NearestPoints();
@@ -416,7 +405,7 @@ namespace AGE
                                             else
                                             {
                                                 List<Coordinate> POBS_PTS = PObS.Coordinates.Distinct().ToList();
-                                                LineString LC_POBS_PTS = new LineString(POBS_PTS.ToList().ToArray());
+                                                LineString LC_POBS_PTS = new LineString(POBS_PTS.ToArray());
                                                 List<Coordinate> SULap1 = new List<Coordinate>();
                                                 List<Coordinate> SULap2 = new List<Coordinate>();
                                                 //procurar objetos dentro da buffer da linha
@@ -429,10 +418,7 @@ namespace AGE
                                                         LineString fzn = new LineString(AGE_CIRCLE(pcroa.Coordinates[k], RAIO, RAIO / 10).ToArray());
                                                         if (fzn.IsWithinDistance(PObS, 0.1))
                                                         {
-                                                            pta.Add(fzn);
-
                                                             Point pfzn = new Point(pcroa.Coordinates[k]);
-                                                            GeometryFactory Ssfzn = new GeometryFactory();
                                                             Coordinate[] arpfzn1b = new DistanceOp(SUL, pfzn).NearestPoints();
                                                             PCSU.Add(arpfzn1b[0]);
                                                             Coordinate[] arpfzn2 = new DistanceOp(LC_POBS_PTS, pfzn).NearestPoints();
@@ -544,7 +530,7 @@ namespace AGE
                                         BPAss.QuadrantSegments = 64;
                                     }
 
-                                    Geometry PSUb = (Geometry)PSU.Buffer(1, BPAss);
+                                    Geometry PSUb = PSU.Buffer(1, BPAss);
                                     ISUb.Add(PSUb);
 
                                 }
