@@ -67,7 +67,9 @@ static class Program
             }
             finally
             {
-                for (int i = 0; i < 3; i++) { if (old[i] == null) reg.DeleteValue(keys[i], false); else reg.SetValue(keys[i], old[i]); }
+                // AGE_SETKEY closes its own handle on the key, which leaves reg unusable under Mono.
+                using (var back = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Tecgraf\AgEngine"))
+                    for (int i = 0; i < 3; i++) { if (old[i] == null) back.DeleteValue(keys[i], false); else back.SetValue(keys[i], old[i]); }
             }
         }
     }
