@@ -41,11 +41,8 @@ namespace AGE
             Tiff tif = Tiff.Open(ARQ, "r");
 
             //DIMENSÕES(pixels) DA IMAGEM
-            int HEIGHTT = tif.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
-            // HEIGHTT holds the pixel count across (IMAGEWIDTH) and WIDTHT the row count
-            // (IMAGELENGTH). The sampling loop, ReadRGBAImage and the output sizes below all use
-            // them in that sense.
-            int WIDTHT = tif.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
+            int NCOLS = tif.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
+            int NROWS = tif.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
 
             //RESOLUÇÃO DA IMAGEM(metros)
             byte[] tiffTags = tif.GetField((TiffTag)33550)[1].GetBytes();
@@ -95,7 +92,7 @@ namespace AGE
                 {
                     fr.andamento.BackColor = System.Drawing.Color.White;
                     fr.andamento.Style = ProgressBarStyle.Continuous;
-                    fr.andamento.Maximum = HEIGHTT * WIDTHT;
+                    fr.andamento.Maximum = NCOLS * NROWS;
                     fr.andamento.Minimum = 0;
                     fr.andamento.Value = 0;
                     fr.txtAndamento.Text = "PROCESSING ELEVATION DATA...";
@@ -103,10 +100,10 @@ namespace AGE
 
                     int CONTPROCESSING = 0;
                     var DMNVALUE = geoTiff_reader.metadata.NoDataValueFloat;
-                    for (int i = 0; i < HEIGHTT; i = i + NX)
+                    for (int i = 0; i < NCOLS; i = i + NX)
                     {
                         CSYSX = Xcs + i * scaleX;
-                        for (int j2 = 0; j2 < WIDTHT; j2 = j2 + NY)
+                        for (int j2 = 0; j2 < NROWS; j2 = j2 + NY)
                         {
                             CSYSY = Ycs + j2 * scaleY;
                             // The reader takes Y before X, so the arguments are given in that
@@ -126,9 +123,9 @@ namespace AGE
                         }
                         // Setting a ProgressBar Value above its Maximum throws, so the counter is
                         // capped at the pixel total.
-                        if (CONTPROCESSING > (HEIGHTT * WIDTHT))
+                        if (CONTPROCESSING > (NCOLS * NROWS))
                         {
-                            CONTPROCESSING = HEIGHTT * WIDTHT;
+                            CONTPROCESSING = NCOLS * NROWS;
                         }
                         fr.andamento.Value = CONTPROCESSING;
                     }
@@ -155,8 +152,8 @@ namespace AGE
                     string ARQOUT1 = Path.GetDirectoryName(ARQ) + @"\" + Path.GetFileNameWithoutExtension(ARQ) + "_OUT" + ext_jpgw;
 
                     //REDIMENSIONAMENTO DA MATRIZ DE ELEVAÇÃO
-                    int h1 = Convert.ToInt32(Math.Truncate(HEIGHTT * (SCALING / 100)));
-                    int h2 = Convert.ToInt32(Math.Truncate(WIDTHT * (SCALING / 100)));
+                    int h1 = Convert.ToInt32(Math.Truncate(NCOLS * (SCALING / 100)));
+                    int h2 = Convert.ToInt32(Math.Truncate(NROWS * (SCALING / 100)));
 
                     RASTERPATH = ARQOUT;
                     ORIGIN = new List<double>() { ORIGINX, ORIGINY, 0 };
@@ -202,10 +199,10 @@ namespace AGE
                     int[] raster = new int[100];
                     try
                     {
-                        raster = new int[HEIGHTT * WIDTHT];
+                        raster = new int[NCOLS * NROWS];
                         fr.txtAndamento.Text = "TRYING TO CREATE RGB MATRIX...";
                         fr.txtAndamento.Refresh();
-                        test = tif.ReadRGBAImage(HEIGHTT, WIDTHT, raster);
+                        test = tif.ReadRGBAImage(NCOLS, NROWS, raster);
                     }
                     catch { }
 
@@ -235,14 +232,14 @@ namespace AGE
 
 
                                 // read the tif in parts to limit the memory used at one time
-                                double estimatedAmountOfRAMNeededAtOneTime = (double)HEIGHTT * height * 4.0 / (2000000000);
+                                double estimatedAmountOfRAMNeededAtOneTime = (double)NCOLS * height * 4.0 / (2000000000);
                                 if (estimatedAmountOfRAMNeededAtOneTime < 1)
                                 {
                                     estimatedAmountOfRAMNeededAtOneTime = 1;
                                 }
-                                int newWidth = (int)Math.Round(Math.Max(height / estimatedAmountOfRAMNeededAtOneTime, HEIGHTT / estimatedAmountOfRAMNeededAtOneTime));
+                                int newWidth = (int)Math.Round(Math.Max(height / estimatedAmountOfRAMNeededAtOneTime, NCOLS / estimatedAmountOfRAMNeededAtOneTime));
                                 int rowCntTooBig = (int)Math.Ceiling(height / (double)newWidth);
-                                int columnCntTooBig = (int)Math.Ceiling(HEIGHTT / (double)newWidth);
+                                int columnCntTooBig = (int)Math.Ceiling(NCOLS / (double)newWidth);
                                 rowCntTooBig = Math.Max(rowCntTooBig, columnCntTooBig);
                                 int bigPartHeight = height / rowCntTooBig;
                                 int leftoverHeight = height % rowCntTooBig;
@@ -254,7 +251,7 @@ namespace AGE
                                 int writeToBitmapWidth = h1;
                                 int writeToBitmapHeight = h2;
 
-                                float newWidthToOldWidth = (float)writeToBitmapWidth / HEIGHTT;
+                                float newWidthToOldWidth = (float)writeToBitmapWidth / NCOLS;
 
                                 Bitmap writeToBitmap = new Bitmap(writeToBitmapWidth, writeToBitmapHeight, newformat);
                                 Graphics g = Graphics.FromImage(writeToBitmap);
@@ -276,7 +273,7 @@ namespace AGE
                                         {
                                             currentBiggestTileHeight += leftoverHeight;
                                         }
-                                        Bitmap bitmapWritable = new Bitmap(HEIGHTT, currentBiggestTileHeight, newformat);
+                                        Bitmap bitmapWritable = new Bitmap(NCOLS, currentBiggestTileHeight, newformat);
                                         Rectangle rect = new Rectangle(0, 0, bitmapWritable.Width, bitmapWritable.Height);
                                         System.Drawing.Imaging.BitmapData bmpd = bitmapWritable.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, bitmapWritable.PixelFormat);
 
@@ -357,7 +354,7 @@ namespace AGE
                             // never less than 2 and never more than 1024. For example, a count of
                             // 0.5 gives 2, 3 gives 2 and 5 gives 4. Tiled images are therefore
                             // always at least halved.
-                            double array_size = (double)HEIGHTT * WIDTHT * 4.0 / 2000000000;
+                            double array_size = (double)NCOLS * NROWS * 4.0 / 2000000000;
 
                             List<int> MultiplesOf2 = new List<int> { 2, 4, 8, 16, 32, 64, 128, 256, 512, 1024 };
                             int matriz_array_size = 2;
@@ -372,11 +369,11 @@ namespace AGE
 
                             // The working bitmap's width is the longer side divided by the factor,
                             // and its height keeps the image's proportion.
-                            int WH = (int)Math.Round(Math.Max(WIDTHT / array_size, HEIGHTT / array_size));
-                            Double proporcao = (double)HEIGHTT / (double)WIDTHT;
+                            int WH = (int)Math.Round(Math.Max(NROWS / array_size, NCOLS / array_size));
+                            Double proporcao = (double)NCOLS / (double)NROWS;
                             int alturaOutput = (int)((double)WH / proporcao);
 
-                            float fProp = (float)WH / (float)HEIGHTT;
+                            float fProp = (float)WH / (float)NCOLS;
 
                             int TILEW = tif.GetField(TiffTag.TILEWIDTH)[0].ToInt();
                             int TILEH = tif.GetField(TiffTag.TILELENGTH)[0].ToInt();
@@ -471,8 +468,8 @@ namespace AGE
                     {
                         // Nearest-neighbour step per output pixel, kept fractional so the whole
                         // source is used. For example, 120 px reduced to 36 px steps 3.33 px.
-                        double STEPX = (double)HEIGHTT / h1;
-                        double STEPY = (double)WIDTHT / h2;
+                        double STEPX = (double)NCOLS / h1;
+                        double STEPY = (double)NROWS / h2;
                         using (Bitmap b = new Bitmap(h1, h2))
                         {
                             fr.andamento.Maximum = h1;
@@ -488,7 +485,7 @@ namespace AGE
                                 fr.andamento.Value = x + 1;
                                 for (var y = 0; y < b.Height; y++)
                                 {
-                                    b.SetPixel(x, y, getSample((int)(x * STEPX), (int)(y * STEPY), raster, HEIGHTT, WIDTHT));
+                                    b.SetPixel(x, y, getSample((int)(x * STEPX), (int)(y * STEPY), raster, NCOLS, NROWS));
                                 }
                             }
 
