@@ -66,12 +66,12 @@ public class CurveTests
         var (lines, hands) = AGENGINE.AGK_JOIN_LINES_SPACE(GAP(), new List<string> { "A", "B" }, 1);
         NEAR(L(0, 0, 10, 0, 10.5, 0, 20, 0), Assert.Single(lines));
         Assert.Equal(new[] { "A", "B" }, hands);
-        // Issue 17 find 17: B's start, already bridged to A, takes no second bridge to C.
+        // B's start, already bridged to A, takes no second bridge to C.
         (lines, hands) = AGENGINE.AGK_JOIN_LINES_SPACE(new List<List<Coordinate>> { L(0, 0, 10, 0), L(10.5, 0, 20, 0), L(10.5, 0.8, 10.5, 10) }, new List<string> { "A", "B", "C" }, 1);
         Assert.Equal(2, lines.Count);
         NEAR(L(0, 0, 10, 0, 10.5, 0, 20, 0), lines[0]);
         Assert.Equal(new[] { "A", "B" }, hands);
-        // Issue 17 find 16: the third line joins nothing already joined, and the fourth is kept.
+        // The third line joins nothing already joined, and the fourth is kept.
         var old = AGENGINE.AGE_CONNECT_OLD(new List<List<Coordinate>> { L(0, 0, 10, 0), L(10.5, 0, 20, 0), L(-10, 0, -0.5, 0), L(0, 50, 10, 50) }, 1, 0.1);
         Assert.Equal(3, old.Count);
         NEAR(L(0, 0, 10, 0, 10.5, 0, 20, 0), old[0]);
@@ -111,7 +111,7 @@ public class CurveTests
         Assert.Contains(r2, c => c.Distance(new Coordinate(100, 10)) < 1e-3);
         Assert.All(r2.Where(c => c.X > 90.01 && c.Y < 9.99), c => Assert.Equal(10, c.Distance(new Coordinate(90, 10)), 2));
         Assert.True(r2.Min(c => c.Distance(new Coordinate(0, 0))) < 0.2 && r2.Min(c => c.Distance(new Coordinate(100, 100))) < 0.2);
-        // Issue 17 find 24: the arc piece, whose last point lies next to the end of the joined path, is turned and added
+        // The arc piece, whose last point lies next to the end of the joined path, is turned and added
         // there instead of at the front, so no step jumps across the field (before: 127).
         var r4 = Assert.Single(AGENGINE.AGE_FILLET2(L(0, 0, 100, 0, 0, 100), L(0, -20, 100, -20, 100, 100, 0, 100, 0, -20), 10));
         Assert.True(r4.Zip(r4.Skip(1), (a, b) => a.Distance(b)).Max() < 100);

@@ -151,7 +151,7 @@ public class DialogTests
         Assert.Equal(0, AGENGINE._memorialRet.RETURN);
     }
 
-    [Fact] // 20 (issue 16)
+    [Fact]
     public void MEMORIAL_takes_a_two_part_bearing_in_the_translated_quadrants()
     {
         Color cor = Color.Empty;

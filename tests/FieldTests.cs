@@ -44,7 +44,7 @@ public class FieldTests
         var back = Assert.Single(AGENGINE.AE_READ_KML(file, 32723));
         Assert.Equal(5, back.Count);
         for (int i = 0; i < 5; i++) Assert.True(back[i].Distance(sq[i]) < 0.01, back[i].ToString());
-        // 60 (issue 16): the field colour is the outline's; 56: a file that cannot be written gives false.
+        // The field colour is the outline's; a file that cannot be written gives false.
         Assert.Matches("<LineStyle>\\s*<color> ff0000ff </color>", kml);
         Assert.False(AGENGINE.AE_WRITE_KMZ(Path.Combine(Path.GetTempPath(), "no-such-folder", "t.kml"), 32723, new List<List<Coordinate>> { sq }, none, none, none, none,
             new List<List<object>>(), none, new List<string> { "ff0000ff" }, null, null, null, null, null, false, false));
@@ -53,7 +53,7 @@ public class FieldTests
     [Fact]
     public void AE_READ_KML_reads_tuples_on_separate_lines_into_the_asked_system()
     {
-        // Issue 16: 58 tuples split by newlines, 1 the asked system (32722, not the global 32723), 62 no coordinates.
+        // Tuples split by newlines, the asked system (32722, not the global 32723), a KML with no coordinates.
         COORDINATES.AE_EPSG_CODE = "32723"; COORDINATES.AE_EPSG_DESCRIPTION = "WGS 84 / UTM zone 23S";
         string file = Path.GetFullPath("lines.kml");
         File.WriteAllText(file, "<kml><Placemark><coordinates>-47.1,-22.3,0\n-47.2,-22.3,0\n-47.2,-22.4,0\n-47.1,-22.3,0</coordinates></Placemark></kml>");
@@ -75,7 +75,7 @@ public class FieldTests
         var pts = new List<CoordinateZ>();
         for (int x = 0; x <= 100; x += 10) for (int y = 0; y <= 100; y += 10) pts.Add(new CoordinateZ(x, y, 0.1 * x + 0.05));
         var r = AGENGINE.AGE_CREATE_CONTOURS(pts, 1, 0);
-        // Pieces per level are not asserted: issue 7 item 18 (fragments).
+        // Pieces per level are not asserted: a level may come in fragments.
         Assert.Equal(Enumerable.Range(1, 10).Select(i => (double)i), r.Select(c => c.COTA).Distinct().OrderBy(z => z));
         Assert.All(r, c => Assert.All(c.COORDS, p => Assert.Equal(c.COTA * 10 - 0.5, p.X, 6)));
     }

@@ -146,7 +146,7 @@ public class FurrowsTests
     [Fact]
     public void AGE_REFUELPTS_stops_every_DIS_or_at_an_earlier_limit_crossing()
     {
-        // 1200 m, not jobs.md's 1000 m: a stop exactly at the end is issue 7 item 1.
+        // 1200 m, not 1000 m, so that no stop falls exactly at the end of the line: that case has its own test.
         var seq = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(500000, 7500000), new Coordinate(501200, 7500000) } };
         Assert.Equal(new double[] { 500000, 500500, 501000 }, AGENGINE.AGE_REFUELPTS(seq, new List<List<Coordinate>>(), 500, 80).Select(c => c.X));
         var lim = new List<List<Coordinate>> { new List<Coordinate> { new Coordinate(500450, 7499990), new Coordinate(500450, 7500010) } };

@@ -104,7 +104,7 @@ public class ImageTests
             for (int y = 0; y < 15; y++) Assert.InRange(jpg.GetPixel(10, y).R, y * 16 - 12, y * 16 + 12);
         }
 
-        // 35 (issue 16): under a comma culture the world file still takes points (2.5 m at 40 %).
+        // Under a comma culture the world file still takes points (2.5 m at 40 %).
         var culture = Thread.CurrentThread.CurrentCulture;
         Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
         try { AGENGINE.AGE_IMAGE_PROCESSING(rgb, false, false, true, false, 10, 40, "JPG"); }
@@ -112,7 +112,7 @@ public class ImageTests
         Assert.Equal(new[] { "2.5", "0.0", "0.0", "-2.5", "500000", "7500000" }, File.ReadAllLines(Path.Combine("geo", "rgb_OUT.jgw")));
     }
 
-    [Fact] // 45 (issue 16)
+    [Fact]
     public void ReduzTiffSize_keeps_red_and_blue_of_an_RGB_image_in_place()
     {
         string rgb = GEOTIFF("rb.tif", 40, 30, 3, 8, SampleFormat.UINT, r => Enumerable.Range(0, 40).SelectMany(c => new byte[] { 200, 0, 50 }).ToArray());
@@ -121,7 +121,7 @@ public class ImageTests
             Assert.Equal((200, 0, 50), ((int)b.GetPixel(20, 15).R, (int)b.GetPixel(20, 15).G, (int)b.GetPixel(20, 15).B));
     }
 
-    [Fact] // 8 (issue 12)
+    [Fact]
     public void AGE_IMAGE_PROCESSING_samples_the_whole_source_when_the_ratio_is_not_whole()
     {
         COORDINATES.AE_EPSG_CODE = "32723";

@@ -42,7 +42,7 @@ public class MemorialTests
     [Fact]
     public void AGE_MEMORIAL_reports_a_save_that_fails()
     {
-        // 36 (issue 16): the picked file is held open elsewhere, so saving fails and the error reaches the caller.
+        // The picked file is held open elsewhere, so saving fails and the error reaches the caller.
         string saved = Path.GetFullPath("locked.docx");
         using (var held = new FileStream(saved, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
         {

@@ -71,7 +71,7 @@ public class PassTests
             Assert.True(new LineString(around.ToArray()).Distance(poly) > 0.99);
             Assert.Equal(volta, around.Any(c => c.Y < -5));
         }
-        // Issue 17 find 6: INTER with no closed obstacle passes the route on unchanged.
+        // INTER with no closed obstacle passes the route on unchanged.
         G.Near(G.P(0, 0, 100, 0), Assert.Single(AGENGINE.AGE_OBSTACLES(G.L(G.P(40, -5, 60, -5, 60, 5)), G.L(G.P(0, 0, 100, 0)), G.L(), 1, 3, true, false, new Coordinate(50, 10)).Item1));
 
         // The obstacle crosses the boundary y=0; circles of radius 3 touch its inner side (towards PTLADO).
@@ -81,7 +81,7 @@ public class PassTests
         Assert.All(x.Item1[1], c => Assert.Equal(3, c.Distance(new Coordinate(37, 3)), 2));
         Assert.All(x.Item1[2], c => Assert.Equal(3, c.Distance(new Coordinate(63, 3)), 2));
 
-        // Issue 17 find 34: the bent boundary cuts a 2.8-long stretch off one side of the triangle, and no circle of radius 5 touches it.
+        // The bent boundary cuts a 2.8-long stretch off one side of the triangle, and no circle of radius 5 touches it.
         var none = AGENGINE.AGE_OBSTACLES_EXTRA(G.P(38, 10, 58, -10, 70, 20, 38, 10), G.P(0, 0, 50, 0, 50, -50), 5, new Coordinate(30, -20));
         Assert.Empty(none.Item1);
         Assert.Empty(none.Item2);

@@ -90,7 +90,7 @@ public class PresetTests
         Assert.True(b.nr[4].Enabled && b.nr[5].Enabled);
     }
 
-    [Fact] // 33 (issue 16)
+    [Fact]
     public void Presets_saved_under_a_comma_culture_load_back_the_same_values()
     {
         var a = new HOST();

@@ -34,7 +34,7 @@ public class WebTests
             string page = Encoding.UTF8.GetString(new WebClient().DownloadData(link));
             Assert.Equal(File.ReadAllText(Path.Combine(Path.GetTempPath(), Path.GetFileName(link))), page.TrimStart('\uFEFF'));
             Assert.Contains("const F1 = [", page);
-            // 7 (issue 12): SIMPLIFICAR true drops the collinear vertex (300050,7400000).
+            // SIMPLIFICAR true drops the collinear vertex (300050,7400000).
             string f1 = page.Substring(page.IndexOf("const F1 = ["));
             Assert.Equal(5, f1.Substring(0, f1.IndexOf("];")).Count(ch => ch == '{'));
             Assert.Contains("const R1 = [", page);
@@ -70,7 +70,7 @@ public class WebTests
         var all = AGENGINE.AGE_ROUNDGRADE_CENTROIDS(2900, 2900, 4300, 4300, new List<string>());
         Assert.Equal(new[] { "3500 3500", "3500 4900", "4900 3500", "4900 4900" }, all.Select(c => c.X + " " + c.Y));
         Assert.Equal(3, AGENGINE.AGE_ROUNDGRADE_CENTROIDS(2900, 2900, 4300, 4300, L("35004900")).Count);
-        // 10 (issue 16): a box starting just left of the origin also gets the tile below zero.
+        // A box starting just left of the origin also gets the tile below zero.
         Assert.Equal(new[] { "-700 700", "700 700" }, AGENGINE.AGE_ROUNDGRADE_CENTROIDS(-700, 100, 600, 600, new List<string>()).Select(c => c.X + " " + c.Y));
     }
 
@@ -93,17 +93,17 @@ public class WebTests
             for (int k = 0; k < grid.Count; k++)
                 Assert.Equal(700 + 200 * (geo[k].Y + 23.55) + 100 * (geo[k].X + 47), grid[k].Z, 2);
 
-            // 6 (issue 12): a box whose span is not a round multiple of the step still reaches MAXX and MAXY.
+            // A box whose span is not a round multiple of the step still reaches MAXX and MAXY.
             var box = AGENGINE.AE_READ_MAPS(C(312000, 7418000), C(313000, 7418700), 31983);
             Assert.Equal(256, box.Count);
             Assert.True(box.Last().Distance(C(313000, 7418700)) < 0.05, "last point " + box.Last());
 
-            // 47 (issue 16): a box of zero width gives one column of 16 points.
+            // A box of zero width gives one column of 16 points.
             var flat = AGENGINE.AE_READ_MAPS(C(300000, 7400000), C(300000, 7401500), 31983);
             Assert.Equal(16, flat.Count);
             Assert.All(flat, p => Assert.Equal(300000, p.X, 1));
         }
-        // 37 (issue 16): a server that cannot be reached gives the message and an empty grid.
+        // A server that cannot be reached gives the message and an empty grid.
         AGENGINE.AGE_SETKEY("SRV_03", "http://127.0.0.1:1/elevation/xml");
         string seen = null;
         UI.ANSWER_BOX(SEEN: t => seen = t);

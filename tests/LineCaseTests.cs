@@ -6,29 +6,29 @@ using NetTopologySuite.Geometries;
 using NetTopologySuite.Triangulate.Tri;
 using Xunit;
 
-// Issue 7: one short test per slip mended in the core files.
+// Cases of the line, turn and survey functions, one short test each.
 [Collection("AGE")]
-public class SlipTests
+public class LineCaseTests
 {
     static Coordinate C(double x, double y) => new Coordinate(x, y);
     static List<Coordinate> L(params double[] xy) => Enumerable.Range(0, xy.Length / 2).Select(i => C(xy[2 * i], xy[2 * i + 1])).ToList();
     static string S(IEnumerable<Coordinate> l) => string.Join(" ", l.Select(c => $"({Math.Round(c.X, 2)},{Math.Round(c.Y, 2)})"));
 
-    [Fact] // 1
+    [Fact]
     public void REFUELPTS_keeps_the_stop_at_the_end_of_a_line()
     {
         var r = AGENGINE.AGE_REFUELPTS(new List<List<Coordinate>> { L(500000, 7500000, 501000, 7500000) }, new List<List<Coordinate>>(), 500, 80);
         Assert.Equal("(500000,7500000) (500500,7500000) (501000,7500000)", S(r));
     }
 
-    [Fact] // 2
+    [Fact]
     public void JOIN_LINES_CREATIVE_returns_the_lines_by_end_X()
     {
         var r = AGENGINE.AGK_JOIN_LINES_CREATIVE(new List<List<Coordinate>> { L(20, 0, 30, 0), L(0, 0, 10, 0) });
         Assert.Equal(new[] { "(0,0) (10,0)", "(20,0) (30,0)" }, r.Select(S));
     }
 
-    [Fact] // 3
+    [Fact]
     public void REORDER_SEGMENTS_orders_every_segment_from_PINI()
     {
         var r = AGENGINE.AGE_REORDER_SEGMENTS(new List<List<Coordinate>> { L(10, 0, 0, 0), L(20, 5, 10, 5), L(20, 10, 30, 10) }, C(0, 0));
@@ -36,19 +36,19 @@ public class SlipTests
         Assert.Equal("(0,0) (10,0) (10,5) (20,5) (20,10) (30,10)", S(r.Item2));
     }
 
-    [Fact] // 4
+    [Fact]
     public void CONNECT_POINTS_joins_each_point_to_its_nearest_free_point()
     {
         Assert.Equal("(0,0) (1,0) (10,0) (11,0)", S(AGENGINE.AGE_CONNECT_POINTS(L(0, 0, 10, 0, 1, 0, 11, 0))));
     }
 
-    [Fact] // 5
+    [Fact]
     public void STRETCH_LINE_returns_the_stretched_line()
     {
         Assert.Equal("(-2,0) (12,0)", S(AGENGINE.AGE_STRETCH_LINE(L(0, 0, 10, 0), 2, C(0, 0))));
     }
 
-    [Fact] // 6, 7
+    [Fact]
     public void BREAK_BYVERTICES_and_BYDIST_give_whole_pieces()
     {
         var line = Enumerable.Range(0, 10).Select(i => C(i, 0)).ToList();
@@ -56,14 +56,14 @@ public class SlipTests
         Assert.Equal(new[] { "(0,0) (5,0)" }, AGENGINE.AGE_BREAK_BYDIST(L(0, 0, 5, 0), 10).Select(S));
     }
 
-    [Fact] // 8
+    [Fact]
     public void OFFSET_gives_the_mitred_offset_line()
     {
         var r = AGENGINE.AGE_OFFSET(L(1000, 1000, 1100, 1000, 1100, 1100), 10);
         Assert.Equal("(1000,1010) (1090,1010) (1090,1100)", S(r.LIREC));
     }
 
-    [Fact] // 9
+    [Fact]
     public void TURN_uses_the_fallback_when_the_ray_misses()
     {
         var c1 = L(10, 10, 10, 90); var c2 = L(20, 90, 20, 10);
@@ -73,7 +73,7 @@ public class SlipTests
         Assert.Equal("(10,90)", S(r.CV1.Skip(r.CV1.Count - 1)));
     }
 
-    [Fact] // issue 17 find 38
+    [Fact]
     public void TURN_with_no_centre_near_the_border_returns_an_empty_path()
     {
         // The passes end 50 from the border, so CV2 buffered by 5 never meets the border shrunk by 5.
@@ -88,7 +88,7 @@ public class SlipTests
         Assert.Empty(r.CV1);
     }
 
-    [Fact] // 10
+    [Fact]
     public void CONNECT_TURNS_joins_each_piece_once()
     {
         var r = AGENGINE.AGE_CONNECT_TURNS(new List<List<Coordinate>> { L(0, 100, 5, 105, 10, 100), L(-10, 0, -5, -5, 0, 0) },
@@ -96,10 +96,10 @@ public class SlipTests
         Assert.Equal(new[] { "(10,0) (10,100) (5,105) (0,100) (0,0) (-5,-5) (-10,0)" }, r.Select(S));
     }
 
-    [Fact] // 11
+    [Fact]
     public void TIE_ENDPOINTS_and_PARALLELISM_put_the_new_start_vertex_second()
     {
-        // Issue 12 item 5: the end tie lies DTIE before the end.
+        // The end tie lies DTIE before the end.
         Assert.Equal("(0,0) (1,0) (10,0) (19,0) (20,0)", S(AGENGINE.AGE_TIE_ENDPOINTS(L(0, 0, 10, 0, 20, 0), 1)));
         var c1 = L(0, 0, 10, 0); var c2 = L(0, 1, 10, 1);
         var m = AGENGINE.AGE_PARALLELISM(c1, c2, 1, 1, 2);
@@ -107,7 +107,7 @@ public class SlipTests
         Assert.Equal("(0,1) (0.25,1) (9.75,1) (10,1)", S(c2));
     }
 
-    [Fact] // 12
+    [Fact]
     public void EXTRACT_EXT_measures_the_end_piece_from_the_end()
     {
         var line = L(0, 0, 10, 0);
@@ -115,7 +115,7 @@ public class SlipTests
         Assert.Equal("(0,0) (10,0)", S(line));
     }
 
-    [Fact] // 13, 14
+    [Fact]
     public void BEARING_and_DMS_text()
     {
         Assert.Equal("N 30d 0' 0\" W", AGENGINE.AGE_BEARING_AZIMUTH(C(0, 0), C(-5, 8.660254)).AZIMUTE);
@@ -123,7 +123,7 @@ public class SlipTests
         Assert.Equal("-0d 30' 0\"", AGENGINE.AGE_DECIMAL_DMS(-0.5));
     }
 
-    [Fact] // 15
+    [Fact]
     public void VERTICES_TABLE_takes_the_ring_orientation()
     {
         var notch = AGENGINE.AGE_VERTICES_TABLE(L(0, 0, 5, 2, 10, 0, 10, 10, 0, 10), C(0, 0), "H");
@@ -132,7 +132,7 @@ public class SlipTests
         Assert.Equal("(0,0) (5,2) (10,0) (10,10) (0,10)", S(notch.COORD));
     }
 
-    [Fact] // 16
+    [Fact]
     public void POLYGONBYAXIS_returns_the_largest_part()
     {
         var r = AGENGINE.AGE_POLYGONBYAXIS(L(0, 0, 100, 0, 100, 100, 0, 100, 0, 0), L(10, 10, 90, 10, 90, 90, 10, 90, 10, 10));
@@ -140,7 +140,7 @@ public class SlipTests
         Assert.True(new Polygon(new LinearRing(r.Item2.ToArray())).IsValid);
     }
 
-    [Fact] // 17
+    [Fact]
     public void SIMPLIFY_CURVE_closes_a_closed_line_once()
     {
         Assert.Equal("(0,0) (10,0) (10,10) (0,10) (0,0)", S(AGENGINE.AGE_SIMPLIFY_CURVE(L(0, 0, 5, 0, 10, 0, 10, 10, 0, 10, 0, 0), 0.1)));
@@ -160,7 +160,7 @@ public class SlipTests
         }
     }
 
-    [Fact] // 18
+    [Fact]
     public void CONTOURS_give_each_level_as_one_line()
     {
         foreach (var (z, x0) in new (Func<double, double>, double)[] { (x => 0.1 * x + 0.05, 0.5), (x => x / 10, 0) })

@@ -5,11 +5,11 @@ using AGE;
 using NetTopologySuite.Geometries;
 using Xunit;
 
-// Issue 12: items 1-4 and 9-14 here; items 5 (SlipTests 11), 6, 7 (WebTests) and 8 (ImageTests) extend older tests.
+// Cases of obstacle paths, bearings, breaking, headlands, projects, parallelism, gaps, centrelines, close rows and rounding.
 [Collection("AGE")]
-public class Slip12Tests
+public class PathCaseTests
 {
-    [Fact] // 1
+    [Fact]
     public void OBSTACLES_EXTRA_runs_from_one_contact_around_the_obstacle_to_the_other()
     {
         var cases = new[] {
@@ -23,26 +23,26 @@ public class Slip12Tests
         }
     }
 
-    [Fact] // 2
+    [Fact]
     public void BEARING_AZIMUTH_of_a_due_east_leg_is_90()
     {
         Assert.Equal("90d 0' 0\"", AGENGINE.AGE_BEARING_AZIMUTH(new Coordinate(0, 0), new Coordinate(100, 0)).SENTIDO);
     }
 
-    [Fact] // 3
+    [Fact]
     public void BREAK_BYVERTICES_breaks_a_line_of_NUMVERT_plus_one_points()
     {
         Assert.Equal(new[] { "0-3", "3-4" }, AGENGINE.AGE_BREAK_BYVERTICES(G.P(0, 0, 1, 0, 2, 0, 3, 0, 4, 0), 4).Select(p => p[0].X + "-" + p.Last().X));
     }
 
-    [Fact] // 4
+    [Fact]
     public void EXTEND_HEADLANDS_keeps_a_border_with_no_sharp_corner_as_its_closed_ring()
     {
         var ring = AGENGINE.AGE_CIRCLE(new Coordinate(0, 0), 50, 10);
         G.Near(ring, Assert.Single(AGENGINE.AGE_EXTEND_HEADLANDS(ring.ToList(), 120, 10, 5)));
     }
 
-    [Fact] // 9
+    [Fact]
     public void AGE_WRITE_PROJECT_saved_again_replaces_the_AGX()
     {
         string json = Path.GetFullPath("again.json");
@@ -52,7 +52,7 @@ public class Slip12Tests
         Assert.Equal("b.tif", Assert.Single(AGENGINE.AE_EXTRACT_AGX(Path.ChangeExtension(json, ".AGX"))).DAP_FILE);
     }
 
-    [Fact] // 10
+    [Fact]
     public void AGE_PARALLELISM_keeps_samples_on_the_axes()
     {
         // Only the sample at (0,0) itself is still taken for AGE_POINTATDIST's "no point" (51 and 102 elsewhere).
@@ -60,14 +60,14 @@ public class Slip12Tests
         Assert.Equal((50, 101), (p.lpara_minimo.Count, p.lpara_maximo.Count));
     }
 
-    [Fact] // 11
+    [Fact]
     public void AGE_FIXGAPS_moves_the_last_point_too()
     {
         var r = AGENGINE.AGE_FIXGAPS(G.P(0, 1, 10, 1.5, 20, 1, 30, 1.2), G.L(G.P(-100, 2, 100, 2)));
         G.Near(G.P(-0.05, 2, 10.025, 2, 19.98, 2, 29.984, 2), r, 0.001);
     }
 
-    [Fact] // 12
+    [Fact]
     public void AGE_CVG2AXS_METODO_0_pairs_the_sides_across_the_strip()
     {
         var ring = new List<Coordinate>();
@@ -77,7 +77,7 @@ public class Slip12Tests
         G.Near(Enumerable.Range(0, 11).Select(i => new Coordinate(2 * i, 2)).ToList(), ax);
     }
 
-    [Fact] // 13
+    [Fact]
     public void AGE_TOO_CLOSE_with_DEL_returns_the_cut_rows()
     {
         var r = AGENGINE.AGE_TOO_CLOSE(G.L(G.P(0, 0, 100, 0), G.P(50, 1, 150, 1), G.P(0, 10, 100, 10)), 1.5, true);
@@ -87,7 +87,7 @@ public class Slip12Tests
         G.Near(G.P(0, 10, 100, 10), r[2]);
     }
 
-    [Fact] // 14
+    [Fact]
     public void AGE_ROUND_GEOMETRY_starts_on_the_lines()
     {
         var r = AGENGINE.AGE_ROUND_GEOMETRY(G.RECT(0, 0, 100, 20), 5, G.P(0, 0, 100, 0), G.P(0, 20, 100, 20), G.P(0, 20, 0, 0), G.P(100, 0, 100, 20));
